@@ -5,6 +5,8 @@ using UnityEngine;
 //============================================
 public class GUIBattleInfo : UIMappings
 {
+	public const string MappingCategory = "BattleInfo";
+
 	/// <summary>
 	/// Registers no mappings yet.
 	/// </summary>
@@ -15,5 +17,6 @@ public class GUIBattleInfo : UIMappings
 
 	public static void RegisterUIMappings()
 	{
+		new GUIBattleInfo().RegisterMappings(MappingCategory);
 	}
 }

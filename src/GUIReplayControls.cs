@@ -124,4 +124,9 @@ public partial class GUIReplayControls : UIMappings
     {
         ReplaySpeed
     }
+
+    // GetState answers no state, so the controls have none of their own.
+    enum States
+    {
+    }
 }

@@ -1,0 +1,301 @@
+// The host's part of the game: what the engine and the scene would do. It builds the scene
+// objects the game's behaviours sit on, runs frames through the engine stand-in's player loop and
+// plays the UI from typed lines on standard input.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using TMPro;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+using UnityStandardAssets.Utility;
+
+public static class Program
+{
+    public static void Main(string[] args)
+    {
+        BuildScene(args.Contains("--tools"));
+        PlayerLoop.RunFrame();
+        Console.WriteLine("Ready. Commands: frames N, press <Key>[+<Key>], invoke <Object>.<Component>.<Method> [args], inspect <Object>,");
+        Console.WriteLine("  label|value|state|sprite|count <path>, set <path> <text>, setvalue <path> <number>, call <path>, mappings [<Category>], visible <UIName>, quit");
+        string line;
+        while ((line = Console.ReadLine()) != null)
+        {
+            line = line.Trim();
+            if (line.Length == 0 || line.StartsWith("#"))
+            {
+                continue;
+            }
+            if (line == "quit" || line == "exit")
+            {
+                break;
+            }
+            Console.WriteLine("> " + line);
+            try
+            {
+                Execute(line);
+            }
+            catch (Exception e)
+            {
+                while (e is TargetInvocationException && e.InnerException != null)
+                {
+                    e = e.InnerException;
+                }
+                Console.WriteLine("error: " + e.Message);
+            }
+        }
+    }
+
+    /// <summary>
+    /// The scene: the game object the engine starts, and the few objects the behaviours live on.
+    /// </summary>
+    public static void BuildScene(bool toolsMode)
+    {
+        GameObject gameObject = new GameObject("Game");
+        gameObject.AddComponent<Game>().ToolsMode = toolsMode;
+
+        GameObject uiCamera = new GameObject("UICamera");
+        uiCamera.AddComponent<Camera>().cullingMask = 1 << 0;
+        uiCamera.AddComponent<GUIHUDHider>();
+
+        GameObject fpsText = new GameObject("FPSText");
+        fpsText.AddComponent<TextMeshProUGUI>();
+        fpsText.AddComponent<FPSCounter>();
+
+        GameObject tank = new GameObject("Tank");
+        tank.transform.position = new Vector3(2f, 1.5f, 3f);
+        tank.transform.rotation = Quaternion.Euler(10f, 45f, 5f);
+        GameObject marker = new GameObject("BaseMarker");
+        marker.transform.SetParent(tank.transform);
+        marker.transform.localPosition = new Vector3(0.5f, 0f, -0.5f);
+        GameObject offset = new GameObject("base_offset");
+        offset.transform.SetParent(marker.transform);
+        offset.transform.localPosition = new Vector3(0f, 0.05f, 0.25f);
+        marker.AddComponent<BasePointProjector>();
+
+        GameObject region = new GameObject("CursorRegion");
+        ControllerCursorRegion cursorRegion = region.AddComponent<ControllerCursorRegion>();
+        cursorRegion.Extents.min = new FixedVector2(FixedFloat.FromIntValue(-2), FixedFloat.FromIntValue(-1));
+        cursorRegion.Extents.max = new FixedVector2(FixedFloat.FromIntValue(2), FixedFloat.FromIntValue(1));
+        GameObject hiddenRegion = new GameObject("HiddenCursorRegion");
+        hiddenRegion.layer = 8;
+        hiddenRegion.AddComponent<ControllerCursorRegion>();
+
+        GameObject tab = new GameObject("TabButton");
+        Animator animator = tab.AddComponent<Animator>();
+        GUIAnimatorStateChecker checker = tab.AddComponent<GUIAnimatorStateChecker>();
+        checker.AnimatorToMonitor = animator;
+        checker.StateToCheckFor = "Selected";
+        checker.EventToTrigger = new UnityEvent();
+        checker.EventToTrigger.AddListener(() => Console.WriteLine("TabButton: Selected event (frame " + Time.frameCount + ")"));
+
+        GameObject list = new GameObject("CardList");
+        ContentSizeFitter fitter = list.AddComponent<ContentSizeFitter>();
+        GUIContentSizeFitterOverride fitterOverride = list.AddComponent<GUIContentSizeFitterOverride>();
+        fitterOverride.TargetObject = fitter;
+        fitterOverride.HorizontalFitSize = ContentSizeFitter.FitMode.PreferredSize;
+        fitterOverride.VerticalFitSize = ContentSizeFitter.FitMode.MinSize;
+
+        GameObject row = new GameObject("CardRow");
+        row.AddComponent<GUICardPromoteStreakTrigger>();
+        for (int i = 0; i < 3; ++i)
+        {
+            GameObject card = new GameObject("Card" + i);
+            card.transform.SetParent(row.transform);
+            GameObject stats = new GameObject("Stats");
+            stats.transform.SetParent(card.transform);
+            stats.AddComponent<GUIState>().State = i == 1 ? "Disabled" : GUIState.EnabledState;
+            GameObject streak = new GameObject("VictoryStreak");
+            streak.transform.SetParent(card.transform);
+            streak.AddComponent<ParticleSystem>();
+        }
+    }
+
+    public static void Execute(string line)
+    {
+        int space = line.IndexOf(' ');
+        string command = space < 0 ? line : line.Substring(0, space);
+        string rest = space < 0 ? string.Empty : line.Substring(space + 1).Trim();
+        string mappingName;
+        switch (command)
+        {
+            case "frames":
+                PlayerLoop.RunFrames(rest.Length == 0 ? 1 : int.Parse(rest));
+                Console.WriteLine("frame " + Time.frameCount);
+                break;
+            case "press":
+                Input.SetKeysForFrame(rest.Split('+').Select(k => (KeyCode)Enum.Parse(typeof(KeyCode), k.Trim(), true)).ToArray());
+                Console.WriteLine("held for the next frame");
+                break;
+            case "invoke":
+                Invoke(rest);
+                break;
+            case "inspect":
+                Inspect(rest);
+                break;
+            case "label":
+                Console.WriteLine(UIMappings.Resolve(rest, out mappingName).GetLabel(mappingName));
+                break;
+            case "value":
+                Console.WriteLine(UIMappings.Resolve(rest, out mappingName).GetValue(mappingName).ToString(CultureInfo.InvariantCulture));
+                break;
+            case "state":
+                Console.WriteLine(UIMappings.Resolve(rest, out mappingName).GetState(mappingName));
+                break;
+            case "sprite":
+                Console.WriteLine(UIMappings.Resolve(rest, out mappingName).GetSprite(mappingName));
+                break;
+            case "count":
+                Console.WriteLine(UIMappings.Resolve(rest, out mappingName).GetObjectCount(mappingName));
+                break;
+            case "call":
+                UIMappings.Resolve(rest, out mappingName).CallFunction(mappingName);
+                Console.WriteLine("called " + rest);
+                break;
+            case "set":
+            {
+                string[] parts = rest.Split(new[] { ' ' }, 2);
+                UIMappings.Resolve(parts[0], out mappingName).SetLabel(mappingName, parts.Length > 1 ? parts[1] : string.Empty);
+                Console.WriteLine("set " + parts[0]);
+                break;
+            }
+            case "setvalue":
+            {
+                string[] parts = rest.Split(new[] { ' ' }, 2);
+                UIMappings.Resolve(parts[0], out mappingName).SetValue(mappingName, float.Parse(parts[1], CultureInfo.InvariantCulture));
+                Console.WriteLine("set " + parts[0]);
+                break;
+            }
+            case "mappings":
+                if (rest.Length == 0)
+                {
+                    Console.WriteLine(string.Join(" ", UIMappings.GetRegisteredCategories()));
+                }
+                else
+                {
+                    Console.WriteLine(string.Join(" ", UIMappings.GetMappingNames(rest)));
+                }
+                break;
+            case "visible":
+                Console.WriteLine(GUIHelper.IsUIVisible(rest));
+                break;
+            default:
+                Console.WriteLine("error: unknown command " + command);
+                break;
+        }
+    }
+
+    /// <summary>
+    /// What a UI event or an animation event would call: a method of a component on a scene object.
+    /// </summary>
+    static void Invoke(string text)
+    {
+        string[] words = text.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+        string[] path = words[0].Split('.');
+        if (path.Length != 3)
+        {
+            throw new ArgumentException("expected <Object>.<Component>.<Method>");
+        }
+        Component component = FindComponent(path[0], path[1]);
+        string[] args = words.Skip(1).ToArray();
+        MethodInfo method = component.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+            .FirstOrDefault(m => m.Name == path[2] && m.GetParameters().Length == args.Length);
+        if (method == null)
+        {
+            throw new ArgumentException("no method " + path[2] + " taking " + args.Length + " arguments on " + path[1]);
+        }
+        object[] values = method.GetParameters().Select((p, i) => Convert.ChangeType(args[i], p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
+        int linesBefore = Gizmos.Lines.Count;
+        Camera previous = Camera.current;
+        Camera.current = Camera.main;
+        method.Invoke(component, values);
+        Camera.current = previous;
+        Console.WriteLine("invoked " + words[0]);
+        for (int i = linesBefore; i < Gizmos.Lines.Count; ++i)
+        {
+            Console.WriteLine("  gizmo line " + Gizmos.Lines[i]);
+        }
+    }
+
+    static Component FindComponent(string objectName, string componentName)
+    {
+        GameObject gameObject = GameObject.Find(objectName);
+        if (gameObject == null)
+        {
+            throw new ArgumentException("no object " + objectName);
+        }
+        Component component = gameObject.GetComponents<Component>().FirstOrDefault(c => c.GetType().Name == componentName);
+        if (component == null)
+        {
+            throw new ArgumentException("no component " + componentName + " on " + objectName);
+        }
+        return component;
+    }
+
+    /// <summary>
+    /// The public state of an object's components, as an inspector shows it.
+    /// </summary>
+    static void Inspect(string objectName)
+    {
+        GameObject gameObject = GameObject.Find(objectName);
+        if (gameObject == null)
+        {
+            throw new ArgumentException("no object " + objectName);
+        }
+        Transform transform = gameObject.transform;
+        Console.WriteLine(objectName + " active=" + gameObject.activeSelf + " layer=" + gameObject.layer + " position=" + transform.position + " rotation=" + transform.eulerAngles + " children=" + transform.childCount);
+        foreach (Component component in gameObject.GetComponents<Component>())
+        {
+            if (component is Transform)
+            {
+                continue;
+            }
+            Console.WriteLine("  " + component.GetType().Name);
+            Type type = component.GetType();
+            foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public))
+            {
+                Console.WriteLine("    " + field.Name + " = " + Show(field.GetValue(component)));
+            }
+            foreach (PropertyInfo property in type.GetProperties(BindingFlags.Instance | BindingFlags.Public))
+            {
+                if (property.GetIndexParameters().Length > 0 || property.DeclaringType == typeof(Component) || property.DeclaringType == typeof(UnityEngine.Object) || property.Name == "gameObject" || property.Name == "transform")
+                {
+                    continue;
+                }
+                object value;
+                try
+                {
+                    value = property.GetValue(component);
+                }
+                catch (Exception e)
+                {
+                    value = "<" + (e.InnerException ?? e).GetType().Name + ">";
+                }
+                Console.WriteLine("    " + property.Name + " = " + Show(value));
+            }
+        }
+    }
+
+    static string Show(object value)
+    {
+        if (value == null)
+        {
+            return "null";
+        }
+        if (value is string)
+        {
+            return "\"" + value + "\"";
+        }
+        if (value is UnityEngine.Object && !(value is Component))
+        {
+            return ((UnityEngine.Object)value).name;
+        }
+        if (value is Component)
+        {
+            return ((Component)value).gameObject.name + " (" + value.GetType().Name + ")";
+        }
+        return Convert.ToString(value, CultureInfo.InvariantCulture);
+    }
+}

@@ -1,0 +1,37 @@
+using UnityEngine;
+
+/// <summary>
+/// Asks the player to rate the app in the store, once, after the game has made the rating
+/// available to them (PlayerInfo.AppRatingAvailable). The instance made last is AppRatingInstance.
+/// </summary>
+public class AppRatingManager
+{
+    private bool _reviewRequested;
+
+    public AppRatingManager()
+    {
+        AppRatingInstance = this;
+    }
+
+    public static AppRatingManager AppRatingInstance { get; private set; }
+
+    public bool CanRateApp
+    {
+        get
+        {
+            Player player = Singleton<PlayerManager>.Instance.DefaultPlayer;
+            return !_reviewRequested && player != null && player.PlayerInfo != null && player.PlayerInfo.AppRatingAvailable;
+        }
+    }
+
+    public void AskForReview()
+    {
+        _reviewRequested = true;
+        Player player = Singleton<PlayerManager>.Instance.DefaultPlayer;
+        if (player != null && player.PlayerInfo != null)
+        {
+            player.PlayerInfo.AppRatingAvailable = false;
+        }
+        Debug.Log("AppRatingManager: asking the player for a store review");
+    }
+}

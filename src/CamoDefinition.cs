@@ -1,0 +1,7 @@
+/// <summary>
+/// Camouflage: the speed a unit keeps while hidden.
+/// </summary>
+public class CamoDefinition
+{
+    public FixedFloat CamoSpeed { get; set; }
+}

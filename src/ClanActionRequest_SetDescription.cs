@@ -1,0 +1,9 @@
+/// <summary>
+/// Sets the clan's description.
+/// </summary>
+public class ClanActionRequest_SetDescription : ClanActionRequest_SetProperty
+{
+    public ClanActionRequest_SetDescription(Clan clan, string description) : base(clan, data => data.Set("Description", description ?? string.Empty))
+    {
+    }
+}

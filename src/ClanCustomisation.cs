@@ -1,0 +1,27 @@
+using PlayerIOClient;
+
+/// <summary>
+/// How a clan looks: its team colour as a hue from 0 to 1. Stored in the clan's "Customisation"
+/// sub-object.
+/// </summary>
+public class ClanCustomisation
+{
+    public const float DefaultColour = 0.6f;
+
+    public ClanCustomisation()
+    {
+        Colour = DefaultColour;
+    }
+
+    public float Colour { get; set; }
+
+    public void Load(DatabaseObject data)
+    {
+        Colour = data.GetFloat("Colour", DefaultColour);
+    }
+
+    public void Save(DatabaseObject data)
+    {
+        data.Set("Colour", Colour);
+    }
+}

@@ -1,0 +1,22 @@
+/// <summary>
+/// Damage a unit does when it dies, described by an entity of its own (DeathDamageId in the cards
+/// table) that carries the DamageDefinition.
+/// </summary>
+public class DeathDamageDefinition
+{
+    private EntityDefinition _deathDamageEntityDefinition;
+
+    public string DeathDamageId { get; set; }
+
+    public EntityDefinition DeathDamageEntityDefinition
+    {
+        get
+        {
+            if (_deathDamageEntityDefinition == null)
+            {
+                _deathDamageEntityDefinition = GameData<GameData_Cards>.Instance.GetCard(DeathDamageId);
+            }
+            return _deathDamageEntityDefinition;
+        }
+    }
+}

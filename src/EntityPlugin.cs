@@ -1,0 +1,20 @@
+/// <summary>
+/// An optional part of a unit (such as LimitedAmmo), set up from its definition. A plugin with
+/// state writes it in Serialise and reads it back in Deserialise, in the same order.
+/// </summary>
+public class EntityPlugin<TDefinition> where TDefinition : class
+{
+    public EntityPlugin()
+    {
+    }
+
+    public TDefinition Definition { get; set; }
+
+    public virtual void Serialise(EntityDataSerialiser serialiser)
+    {
+    }
+
+    public virtual void Deserialise(EntityDataDeserialiser stream)
+    {
+    }
+}

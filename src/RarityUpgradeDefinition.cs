@@ -1,0 +1,14 @@
+/// <summary>
+/// The cards needed for each upgrade of a card of one rarity: UpgradeLevels[0] copies take it from
+/// level 1 to 2, UpgradeLevels[1] from 2 to 3, and so on, so its top level is
+/// UpgradeLevels.Length + 1.
+/// </summary>
+public class RarityUpgradeDefinition
+{
+    public int[] UpgradeLevels { get; private set; }
+
+    public RarityUpgradeDefinition(int[] upgradeLevels)
+    {
+        UpgradeLevels = upgradeLevels;
+    }
+}

@@ -1,0 +1,112 @@
+using System;
+using System.Collections.Generic;
+
+/// <summary>
+/// The string mappings of one kind (labels, states or sprites) of a UIMappings: enum names, each
+/// with the enum value as id, a getter, an optional setter and, for states, the allowed values.
+/// Callbacks take either the id, or the reading screen's InstanceObject and the id.
+/// </summary>
+public class UIStringMapping
+{
+    public delegate string Callback(int id);
+    public delegate string InstanceCallback(object instance, int id);
+    public delegate void SetStringCallback(int id, string value);
+    public delegate void InstanceSetStringCallback(object instance, int id, string value);
+
+    private class Entry
+    {
+        public int Id;
+        public string[] AllowedValues;
+        public Callback Getter;
+        public InstanceCallback InstanceGetter;
+        public SetStringCallback Setter;
+        public InstanceSetStringCallback InstanceSetter;
+    }
+
+    private readonly string _kind;
+    private readonly List<string> _names = new List<string>();
+    private readonly Dictionary<string, Entry> _entries = new Dictionary<string, Entry>();
+
+    public UIStringMapping(string kind)
+    {
+        _kind = kind;
+    }
+
+    public IList<string> Names
+    {
+        get { return _names.AsReadOnly(); }
+    }
+
+    public bool Contains(string name)
+    {
+        return _entries.ContainsKey(name);
+    }
+
+    /// <summary>
+    /// Adds every name of the enum. allowedValues holds one row per enum value, in enum order; a
+    /// missing row (or a null table) leaves that name unchecked. A name added again (a subclass
+    /// mapping a name of its base screen) replaces the earlier mapping.
+    /// </summary>
+    public void Add(Type enumType, Callback getter, InstanceCallback instanceGetter, SetStringCallback setter, InstanceSetStringCallback instanceSetter, string[][] allowedValues)
+    {
+        string[] names = Enum.GetNames(enumType);
+        Array values = Enum.GetValues(enumType);
+        for (int i = 0; i < names.Length; i++)
+        {
+            Entry entry = new Entry();
+            entry.Id = Convert.ToInt32(values.GetValue(i));
+            entry.AllowedValues = (allowedValues != null && i < allowedValues.Length) ? allowedValues[i] : null;
+            entry.Getter = getter;
+            entry.InstanceGetter = instanceGetter;
+            entry.Setter = setter;
+            entry.InstanceSetter = instanceSetter;
+            if (!_entries.ContainsKey(names[i]))
+            {
+                _names.Add(names[i]);
+            }
+            _entries[names[i]] = entry;
+        }
+    }
+
+    /// <summary>
+    /// Reads the mapping. A value outside the allowed values throws; an empty value (no state) is
+    /// always allowed.
+    /// </summary>
+    public string Get(string name, object instance)
+    {
+        Entry entry = Find(name);
+        string value = (entry.InstanceGetter != null) ? entry.InstanceGetter(instance, entry.Id) : entry.Getter(entry.Id);
+        if (entry.AllowedValues != null && !string.IsNullOrEmpty(value) && Array.IndexOf(entry.AllowedValues, value) < 0)
+        {
+            throw new InvalidOperationException("The " + _kind + " '" + name + "' is '" + value + "', not one of: " + string.Join(", ", entry.AllowedValues));
+        }
+        return value;
+    }
+
+    public void Set(string name, object instance, string value)
+    {
+        Entry entry = Find(name);
+        if (entry.InstanceSetter != null)
+        {
+            entry.InstanceSetter(instance, entry.Id, value);
+        }
+        else if (entry.Setter != null)
+        {
+            entry.Setter(entry.Id, value);
+        }
+        else
+        {
+            throw new InvalidOperationException("The " + _kind + " '" + name + "' cannot be set");
+        }
+    }
+
+    private Entry Find(string name)
+    {
+        Entry entry;
+        if (name == null || !_entries.TryGetValue(name, out entry))
+        {
+            throw new KeyNotFoundException("No " + _kind + " named '" + name + "'");
+        }
+        return entry;
+    }
+}
