@@ -56,6 +56,9 @@ public static class Program
         GameObject gameObject = new GameObject("Game");
         gameObject.AddComponent<Game>().ToolsMode = toolsMode;
 
+        GameObject sceneCamera = new GameObject("SceneCamera");
+        sceneCamera.AddComponent<Camera>().cullingMask = ~(1 << 8);
+
         GameObject uiCamera = new GameObject("UICamera");
         uiCamera.AddComponent<Camera>().cullingMask = 1 << 0;
         uiCamera.AddComponent<GUIHUDHider>();
@@ -122,7 +125,12 @@ public static class Program
         switch (command)
         {
             case "frames":
-                PlayerLoop.RunFrames(rest.Length == 0 ? 1 : int.Parse(rest));
+                // Frames take their time, as on a device running at 60 frames a second.
+                for (int i = rest.Length == 0 ? 1 : int.Parse(rest); i > 0; --i)
+                {
+                    PlayerLoop.RunFrame();
+                    System.Threading.Thread.Sleep(16);
+                }
                 Console.WriteLine("frame " + Time.frameCount);
                 break;
             case "press":
@@ -208,10 +216,8 @@ public static class Program
         }
         object[] values = method.GetParameters().Select((p, i) => Convert.ChangeType(args[i], p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
         int linesBefore = Gizmos.Lines.Count;
-        Camera previous = Camera.current;
-        Camera.current = Camera.main;
+        Camera.current = GameObject.Find("SceneCamera").GetComponent<Camera>();
         method.Invoke(component, values);
-        Camera.current = previous;
         Console.WriteLine("invoked " + words[0]);
         for (int i = linesBefore; i < Gizmos.Lines.Count; ++i)
         {

@@ -87,6 +87,16 @@ public class Game : MonoBehaviour
         GUICrateReward.RegisterUIMappings();
         GUIBundleIAPManager.RegisterUIMappings();
 
+        GUIBattleTaunt.RegisterUIMappings();
+        GUIBattleTauntManager.RegisterUIMappings();
+        GUITauntMappings.RegisterUIMappings();
+        GUIDisplayMappings.RegisterUIMappings();
+        GUIReplayControls.RegisterUIMappings();
+        GUIReplayViewer.RegisterUIMappings();
+        GUIBattleHistoryEntry.RegisterUIMappings();
+        GUIBattleHistoryEntryPlayer.RegisterUIMappings();
+        GUIBattleHistoryManager.RegisterUIMappings();
+
         GUIPromoManager.RegisterUIMappings();
         GUITabAttractors.RegisterUIMappings();
         GUISpecialOffersManager.RegisterUIMappings();
@@ -114,6 +124,12 @@ public class Game : MonoBehaviour
         GUIBundleIAPManager.Instance = new GUIBundleIAPManager();
         Singleton<CrateManager>.Instance.CrateDataChanged += GUICrateManager.Instance.SyncCrates;
 
+        GUIBattleTauntManager.Instance = new GUIBattleTauntManager();
+        GUIBattleTauntManager.Instance.BuildTauntEntries();
+        GUIBattleHistoryManager.Instance = new GUIBattleHistoryManager();
+        GUIReplayViewer.Instance = new GUIReplayViewer();
+        ReplayViewer.Instance = new ReplayViewer();
+
         GUIPromoManager.Instance = new GUIPromoManager();
         GUITabAttractors.Instance = new GUITabAttractors();
     }
@@ -127,6 +143,8 @@ public class Game : MonoBehaviour
         GUIPlayerDeck.Instance.SyncCards();
         GUICrateManager.Instance.SyncCrates();
         GUIPlayerInfoManager.Instance.SetLocalPlayer(player);
+        Singleton<PlayerBattleHistory>.Instance.LoadHistory(player.Id);
+        ReplayViewer.Instance.Refresh();
     }
 
     void Update()
@@ -151,6 +169,14 @@ public class Game : MonoBehaviour
             Singleton<SpecialOffersManager>.Instance.PlayerData = offers;
         }
         Singleton<SpecialOffersManager>.Instance.Update();
+
+        Singleton<PlayerBattleHistory>.Instance.Update();
+        ReplayViewer.Instance.Update();
+        BattleRoom room = Singleton<BattleManager>.Instance.CurrentGame;
+        if (room != null && !room.Replay)
+        {
+            room.Simulation.OnUpdate(Time.deltaTime);
+        }
 
         if (GameState.Current != null)
         {
