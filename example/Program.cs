@@ -19,7 +19,9 @@ public static class Program
         BuildScene(args.Contains("--tools"));
         PlayerLoop.RunFrame();
         Console.WriteLine("Ready. Commands: frames N, press <Key>[+<Key>], invoke <Object>.<Component>.<Method> [args], inspect <Object>,");
-        Console.WriteLine("  label|value|state|sprite|count <path>, set <path> <text>, setvalue <path> <number>, call <path>, mappings [<Category>], visible <UIName>, quit");
+        Console.WriteLine("  label|value|state|sprite|count <path>, set <path> <text>, setvalue <path> <number>, call <path>, mappings [<Category>], visible <UIName>,");
+        Console.WriteLine("  clock <seconds>, gamestate <State>, player <id> <name>, clan <leaderId|me> <name>, join <clanId> <playerId|me>,");
+        Console.WriteLine("  replay <id> <homeId|me> <awayId|me|AI> <homeScore> <awayScore> [<taunt>@<player>@<seconds>...], spawn <cardId> <side> [<name>], quit");
         string line;
         while ((line = Console.ReadLine()) != null)
         {
@@ -189,10 +191,106 @@ public static class Program
             case "visible":
                 Console.WriteLine(GUIHelper.IsUIVisible(rest));
                 break;
+            case "clock":
+                ServerAPI_Time.Offset += TimeSpan.FromSeconds(double.Parse(rest, CultureInfo.InvariantCulture));
+                Console.WriteLine("server time " + TimeManager.Now.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture));
+                break;
+            case "gamestate":
+            {
+                Type state = typeof(GameState).Assembly.GetType(rest);
+                if (state == null || !typeof(GameState).IsAssignableFrom(state))
+                {
+                    throw new ArgumentException("no game state " + rest);
+                }
+                typeof(GameState).GetMethod("Switch").MakeGenericMethod(state).Invoke(null, null);
+                Console.WriteLine("current state " + GameState.Current.GetType().Name);
+                break;
+            }
+            case "player":
+            case "clan":
+            case "join":
+            case "replay":
+            case "spawn":
+                World(command, rest.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries));
+                break;
             default:
                 Console.WriteLine("error: unknown command " + command);
                 break;
         }
+    }
+
+    /// <summary>
+    /// What the rest of the world does: other players sign up, found and join clans, matches end
+    /// and are stored as replays, units are placed in the battle being shown.
+    /// </summary>
+    static void World(string command, string[] words)
+    {
+        // "me" stands for the local player's id.
+        words = words.Select(w => w == "me" ? Singleton<PlayerManager>.Instance.DefaultPlayer.Id : w).ToArray();
+        switch (command)
+        {
+            case "player":
+            {
+                Player player = new Player();
+                player.Id = words[0];
+                player.LoadOrCreate();
+                player.PlayerInfo.Alias = words.Length > 1 ? string.Join(" ", words.Skip(1)) : words[0];
+                player.PlayerInfo.UseDefaultAlias = false;
+                PlayerCache.AddPlayer(player);
+                PlayerLoop.RunFrame();
+                player.RequestSave();
+                PlayerLoop.RunFrame();
+                Console.WriteLine("player " + player.Id + " " + player.State);
+                break;
+            }
+            case "clan":
+            {
+                ClanServerRequest_Create request = ServerAPI_Clan.CreateClan(words[0], string.Join(" ", words.Skip(1)), string.Empty, new ClanCustomisation(), 0, true, false, string.Empty);
+                PlayerLoop.RunFrames(2);
+                Console.WriteLine(request.Clan != null ? "clan " + request.Clan.Information.Id + " " + request.Clan.Information.Name : "clan not created");
+                break;
+            }
+            case "join":
+                Clan.GetClan(words[0]).Management.Join(words[1]);
+                PlayerLoop.RunFrames(2);
+                Console.WriteLine(words[1] + " joined " + words[0]);
+                break;
+            case "replay":
+            {
+                DateTime start = TimeManager.Now.AddMinutes(-5);
+                Card[] used = { Singleton<PlayerManager>.Instance.DefaultPlayer.GetOwnedCard(0) };
+                BattleReplayData replay = new BattleReplayData(words[0], true, 1, start,
+                    ReplayPlayer(words[1], int.Parse(words[3]), used), ReplayPlayer(words[2], int.Parse(words[4]), used));
+                foreach (string taunt in words.Skip(5))
+                {
+                    string[] parts = taunt.Split('@');
+                    replay.AddCommand(TauntCommand.SetupNew(int.Parse(parts[0]), int.Parse(parts[1]), start.AddSeconds(double.Parse(parts[2], CultureInfo.InvariantCulture))));
+                }
+                replay.Save();
+                Singleton<PlayerBattleHistory>.Instance.LoadHistory(Singleton<PlayerManager>.Instance.DefaultPlayer.Id);
+                PlayerLoop.RunFrame();
+                Console.WriteLine("replay " + words[0] + " stored");
+                break;
+            }
+            case "spawn":
+            {
+                BattleRoom room = Singleton<BattleManager>.Instance.CurrentGame;
+                if (room == null)
+                {
+                    throw new InvalidOperationException("no battle is running");
+                }
+                Entity entity = room.World.SpawnEntity(GameData<GameData_Cards>.Instance.GetCard(words[0]), int.Parse(words[1]), int.Parse(words[1]), 1, FixedVector2.Zero, FixedFloat.Zero);
+                entity.GUIDisplay.gameObject.name = words.Length > 2 ? words[2] : words[0];
+                Console.WriteLine("spawned " + entity.GUIDisplay.gameObject.name);
+                break;
+            }
+        }
+    }
+
+    static BattleReplayPlayerData ReplayPlayer(string id, int score, Card[] used)
+    {
+        bool ai = id == BattleReplayPlayerData.AIPlayerId;
+        return new BattleReplayPlayerData(id, ai ? GameData<GameData_LocalAI>.Instance.GetFirstOpponent().Id : null, 1000, ai ? 0 : 15, score, used);
     }
 
     /// <summary>
