@@ -103,6 +103,9 @@ public static class Program
         fitterOverride.HorizontalFitSize = ContentSizeFitter.FitMode.PreferredSize;
         fitterOverride.VerticalFitSize = ContentSizeFitter.FitMode.MinSize;
 
+        GameObject popup = new GameObject("CommandPointsPopup");
+        popup.AddComponent<CommandPointsPopup>().Cost = 4;
+
         GameObject row = new GameObject("CardRow");
         row.AddComponent<GUICardPromoteStreakTrigger>();
         for (int i = 0; i < 3; ++i)
