@@ -136,7 +136,10 @@ public class BattleReplayData
         data.Set("NumCommands", _numCommands);
         data.Set("Commands", Convert.ToBase64String(_commands.ToArray()));
 
-        ServerAPI_Storage.CommitChanges(StorageCacheTable.GetTable(ReplayTable).GetEntry(_id, data));
+        // Saved again under its id, the replay replaces the one stored, even a copy loaded before.
+        StorageCache entry = StorageCacheTable.GetTable(ReplayTable).GetEntry(_id, data);
+        entry.DatabaseObject = data;
+        ServerAPI_Storage.CommitChanges(entry);
 
         if (!_homePlayer.IsAI)
         {

@@ -209,15 +209,15 @@ using System.Linq;
                         {
                             count = pair.Value.BundleItemIAP.RewardedCrate == _guiCrate.CrateDefinition.Id ? 1 : 0; // only process 1 of each crate.
                         }
-                        if (count > 0)
+                        if (count > 0 && !_clearOnNextAdd)
                         {
                             pair.Value.BundleItemIAP.Purchased(pair.Value.StoreProductId, pair.Value.TransationId, pair.Value.Receipt, pair.Value.ReceiptSigniture, count);
                         }
                     }
 
                     // The list is not cleared here, so labels and sprites still show this purchase
-                    // while the screen stays open; the next AddBundleItems empties it before
-                    // adding.
+                    // while the screen stays open (a second collect grants nothing); the next
+                    // AddBundleItems empties it before adding.
                     _clearOnNextAdd = true;
                     break;
                 }

@@ -470,9 +470,8 @@ public class GUICardInformation : UIMappings
                     if (TryGetOverridingStat(cardstats.DisplayedStats[i], out newStat)) {
                         statHolder = _parent._card.Card.CardDefinition;
                         statDisplayType = cardstats.DisplayedStats[i].Type; 
-                        // This writes to the parent's shared CardStat object, so the last child to
-                        // be built sets the index.
-                        newStat.SpawnedDefinitionIndex = GetSpawnDefinitionIndex();                         
+                        // A copy, so the parent's own row keeps its spawn index.
+                        newStat = new CardStat { Type = newStat.Type, BarMaxValue = newStat.BarMaxValue, StatsFromSpawned = newStat.StatsFromSpawned, SpawnedDefinitionIndex = GetSpawnDefinitionIndex() };
                     }
                     else {
                         newStat = cardstats.DisplayedStats[i];

@@ -138,9 +138,9 @@ public class GUIClan : UIMappings
 		switch (state)
 		{
 		case Values.ClanRatingRequirement:
-			// Rounds to the nearest multiple. For example, 1249 becomes 1200 and 1250 becomes
-			// 1300. A negative value truncates toward zero, so -30 gives 0.
-			PendingRequiredRating = _ratingQuantization * (int)((value / (float)_ratingQuantization) + .5f); // Round to nearest multiple of _ratingQuantization
+			// Rounds to the nearest multiple, never below 0. For example, 1249 becomes 1200, 1250
+			// becomes 1300, and -30 or -180 give 0.
+			PendingRequiredRating = System.Math.Max(0, _ratingQuantization * (int)((value / (float)_ratingQuantization) + .5f)); // Round to nearest multiple of _ratingQuantization
 			break;
 		}
 	}

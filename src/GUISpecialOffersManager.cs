@@ -3,7 +3,8 @@ using System.Collections.Generic;
 /// <summary>
 /// The special offers screen: the active offer's texts and timer, and the items on offer (the
 /// active one, then the seasonal ones, then the card promotions), taken from the player's offer
-/// data each time RefreshItems runs.
+/// data each time the screen is read, so a change made without RefreshItems (DebugClearActive)
+/// shows too.
 /// </summary>
 public class GUISpecialOffersManager : UIMappings
 {
@@ -89,6 +90,7 @@ public class GUISpecialOffersManager : UIMappings
 
     private string GetLabel(int label)
     {
+        RefreshItems();
         string text = string.Empty;
         if (_activeItem == null)
         {
@@ -128,6 +130,7 @@ public class GUISpecialOffersManager : UIMappings
 
     private float GetValue(int value)
     {
+        RefreshItems();
         switch ((Values)value)
         {
             case Values.Items:
@@ -138,6 +141,7 @@ public class GUISpecialOffersManager : UIMappings
 
     private string GetState(int state)
     {
+        RefreshItems();
         switch ((States)state)
         {
             case States.HasActiveOffer:

@@ -38,8 +38,8 @@ public class GameSimulation
 			_frameDelegates.Add(value);
 		}
 		remove {
-			// No index adjustment here, unlike the step lists, because frame listeners are walked
-			// with a local index in SendSimulationFrame.
+			// No index adjustment here, unlike the step lists, because SendSimulationFrame walks a
+			// copy of the frame listeners.
 			int index = _frameDelegates.IndexOf(value);
 			if(index != -1) {
 				_frameDelegates.RemoveAt(index);
@@ -118,7 +118,7 @@ public class GameSimulation
 		while(_realTime >= SimulationTime + _simulationStepTimeSpan)
 		{
 			StepSimulation();
-            if(startTime < _baseTime)
+            if(startTime < SimulationTime)
             {
                 SendSimulationFrame();
                 startTime += _frameTimeSpan;
@@ -236,8 +236,8 @@ public class GameSimulation
 
 	private void SendSimulationFrame()
     {
-		for(int i = 0; i < _frameDelegates.Count; i++) {
-			_frameDelegates[i].Invoke();
+		foreach(Action frameDelegate in _frameDelegates.ToArray()) {
+			frameDelegate.Invoke();
 		}
 	}
 

@@ -143,6 +143,10 @@ public class Player
     public void ResetCardsAndDecks()
     {
         SetStartingCards();
+        if (GUIPlayerDeck.Instance != null && Singleton<PlayerManager>.Instance.DefaultPlayer == this)
+        {
+            GUIPlayerDeck.Instance.SyncCards();
+        }
         RequestSave();
     }
 

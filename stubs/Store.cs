@@ -2,7 +2,8 @@
 // purchase callback). No real store is reached and no one pays: the store answers unpaid, and a
 // purchase exists only when a test's own call, SimulatePurchaseForTest, says it was paid. The
 // game acknowledges a purchase with CompletePurchase once it has saved what the purchase gave;
-// the store records the acknowledgement of a purchase it knows and ignores any other.
+// the store records the acknowledgement of a purchase it knows and ignores any other. A special
+// offer (SpecialOffersIAP) is handed straight to the offer, whose Purchased grants it.
 using System;
 using System.Collections.Generic;
 
@@ -129,5 +130,38 @@ public class Store
         }
 
         GUIBundleIAPManager.Instance.AddBundleItems(bundle, purchase.TransactionId, purchase.StoreProductId, purchase.Receipt, purchase.ReceiptSigniture, purchase.Count);
+    }
+
+    /// <summary>
+    /// TEST HOOK - the only way a special offer is paid. Records the offer's product as paid under
+    /// transactionId and hands it to the offer as the store's purchase callback does: an offer whose
+    /// values no longer match its CRC is refused (false, nothing granted); otherwise
+    /// SpecialOffersIAP.Purchased grants it (once per offer id) and the purchase is completed.
+    /// </summary>
+    public bool SimulatePurchaseForTest(SpecialOffersIAP offer, string transactionId)
+    {
+        if (null == offer || string.IsNullOrEmpty(transactionId))
+        {
+            throw new ArgumentException("A simulated purchase needs an offer and a transaction id");
+        }
+
+        for (int i = 0; i < _completed.Count; i++)
+        {
+            if (_completed[i].TransactionId == transactionId)
+            {
+                throw new InvalidOperationException("Transaction " + transactionId + " is already completed");
+            }
+        }
+
+        if (!offer.ValidateCRC())
+        {
+            return false;
+        }
+
+        offer.Purchased();
+        Purchase purchase = new Purchase(transactionId, offer.StoreIdentifier, "receipt:" + transactionId, "signature:" + transactionId, 1);
+        purchase.CompletedCount = 1;
+        _completed.Add(purchase);
+        return true;
     }
 }
