@@ -149,35 +149,35 @@ public static class Program
                 Inspect(rest);
                 break;
             case "label":
-                Console.WriteLine(UIMappings.Resolve(rest, out mappingName).GetLabel(mappingName));
+                Console.WriteLine(Resolve(rest, out mappingName).GetLabel(mappingName));
                 break;
             case "value":
-                Console.WriteLine(UIMappings.Resolve(rest, out mappingName).GetValue(mappingName).ToString(CultureInfo.InvariantCulture));
+                Console.WriteLine(Resolve(rest, out mappingName).GetValue(mappingName).ToString(CultureInfo.InvariantCulture));
                 break;
             case "state":
-                Console.WriteLine(UIMappings.Resolve(rest, out mappingName).GetState(mappingName));
+                Console.WriteLine(Resolve(rest, out mappingName).GetState(mappingName));
                 break;
             case "sprite":
-                Console.WriteLine(UIMappings.Resolve(rest, out mappingName).GetSprite(mappingName));
+                Console.WriteLine(Resolve(rest, out mappingName).GetSprite(mappingName));
                 break;
             case "count":
-                Console.WriteLine(UIMappings.Resolve(rest, out mappingName).GetObjectCount(mappingName));
+                Console.WriteLine(Resolve(rest, out mappingName).GetObjectCount(mappingName));
                 break;
             case "call":
-                UIMappings.Resolve(rest, out mappingName).CallFunction(mappingName);
+                Resolve(rest, out mappingName).CallFunction(mappingName);
                 Console.WriteLine("called " + rest);
                 break;
             case "set":
             {
                 string[] parts = rest.Split(new[] { ' ' }, 2);
-                UIMappings.Resolve(parts[0], out mappingName).SetLabel(mappingName, parts.Length > 1 ? parts[1] : string.Empty);
+                Resolve(parts[0], out mappingName).SetLabel(mappingName, parts.Length > 1 ? parts[1] : string.Empty);
                 Console.WriteLine("set " + parts[0]);
                 break;
             }
             case "setvalue":
             {
                 string[] parts = rest.Split(new[] { ' ' }, 2);
-                UIMappings.Resolve(parts[0], out mappingName).SetValue(mappingName, float.Parse(parts[1], CultureInfo.InvariantCulture));
+                Resolve(parts[0], out mappingName).SetValue(mappingName, float.Parse(parts[1], CultureInfo.InvariantCulture));
                 Console.WriteLine("set " + parts[0]);
                 break;
             }
@@ -220,6 +220,28 @@ public static class Program
                 Console.WriteLine("error: unknown command " + command);
                 break;
         }
+    }
+
+    /// <summary>
+    /// A screen's path, or "<Object>/<Component>.<Name>" for the mappings of a UI component on a
+    /// scene object, as a unit's overlay binds to the GUIDisplay or GUITaunt on that unit.
+    /// </summary>
+    static UIMappings Resolve(string path, out string mappingName)
+    {
+        string[] parts = path.Split('/', '.');
+        GameObject gameObject = parts.Length == 3 && !UIMappings.GetRegisteredCategories().Contains(parts[0]) ? GameObject.Find(parts[0]) : null;
+        if (gameObject == null)
+        {
+            return UIMappings.Resolve(path, out mappingName);
+        }
+        Component component = FindComponent(parts[0], parts[1]);
+        PropertyInfo mappings = component.GetType().GetProperty("Mappings");
+        if (mappings == null || !typeof(UIMappings).IsAssignableFrom(mappings.PropertyType))
+        {
+            throw new ArgumentException(parts[1] + " on " + parts[0] + " has no UI mappings");
+        }
+        mappingName = parts[2];
+        return (UIMappings)mappings.GetValue(component);
     }
 
     /// <summary>

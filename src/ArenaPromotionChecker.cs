@@ -1,6 +1,7 @@
 /// <summary>
 /// Shows the arena promotion popup once for each arena the player is promoted into: a promotion
-/// to an arena no higher than the last one shown brings up nothing.
+/// to an arena no higher than the last one shown brings up nothing. The arena's special offers are
+/// handed on each time.
 /// </summary>
 public class ArenaPromotionChecker
 {
@@ -24,10 +25,13 @@ public class ArenaPromotionChecker
         }
 
         int arena = player.PlayerRating.Arena;
-        if (arena > _lastDisplayedArena)
+        bool arenaChanged = arena > _lastDisplayedArena;
+        if (arenaChanged)
         {
             _lastDisplayedArena = arena;
             GUIHelper.SetUIVisible(PopupName, true);
         }
+        // The special offers that come with the arena are unlocked, and on a change activated.
+        Singleton<SpecialOffersManager>.Instance.ArenaPromotion(arena, arenaChanged);
     }
 }

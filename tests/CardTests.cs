@@ -136,6 +136,8 @@ public class CardTests
         Assert.Equal("Disabled", S("ArenaManager.ArenaPromote"));
         Assert.True(GUIHelper.IsUIVisible(ArenaPromotionChecker.PopupName));
         Assert.Equal(appRating, TestGame.Player.PlayerInfo.AppRatingAvailable);
+        // The promotion hands the new arena's theater promo on to the special offers.
+        Assert.Equal("TheaterPromo" + arena, TestGame.Player.SpecialOffersData.ActiveItem.Id);
     }
 
     [Fact]
