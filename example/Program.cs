@@ -21,7 +21,8 @@ public static class Program
         Console.WriteLine("Ready. Commands: frames N, press <Key>[+<Key>], invoke <Object>.<Component>.<Method> [args], inspect <Object>,");
         Console.WriteLine("  label|value|state|sprite|count <path>, set <path> <text>, setvalue <path> <number>, call <path>, mappings [<Category>], visible <UIName>,");
         Console.WriteLine("  clock <seconds>, gamestate <State>, player <id> <name>, clan <leaderId|me> <name>, join <clanId> <playerId|me>,");
-        Console.WriteLine("  replay <id> <homeId|me> <awayId|me|AI> <homeScore> <awayScore> [<taunt>@<player>@<seconds>...], spawn <cardId> <side> [<name>], quit");
+        Console.WriteLine("  replay <id> <homeId|me> <awayId|me|AI> <homeScore> <awayScore> [<taunt>@<player>@<seconds>...], spawn <cardId> <side> [<name>],");
+        Console.WriteLine("  crate <crateId> [<arena>], quit");
         string line;
         while ((line = Console.ReadLine()) != null)
         {
@@ -214,6 +215,7 @@ public static class Program
             case "join":
             case "replay":
             case "spawn":
+            case "crate":
                 World(command, rest.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries));
                 break;
             default:
@@ -295,6 +297,20 @@ public static class Program
                 Singleton<PlayerBattleHistory>.Instance.LoadHistory(Singleton<PlayerManager>.Instance.DefaultPlayer.Id);
                 PlayerLoop.RunFrame();
                 Console.WriteLine("replay " + words[0] + " stored");
+                break;
+            }
+            case "crate":
+            {
+                // A won match's crate lands in the first empty slot.
+                PendingCrate[] slots = Singleton<PlayerManager>.Instance.DefaultPlayer.CrateData.CrateSlots;
+                int slot = Array.IndexOf(slots, null);
+                if (slot < 0)
+                {
+                    throw new InvalidOperationException("every crate slot is taken");
+                }
+                slots[slot] = new PendingCrate(GameData<GameData_Crates>.Instance.GetCrate(words[0]), words.Length > 1 ? int.Parse(words[1]) : 1);
+                GUICrateManager.Instance.SyncCrates();
+                Console.WriteLine(words[0] + " crate in slot " + slot);
                 break;
             }
             case "spawn":
