@@ -64,11 +64,6 @@ public class BattleReplayData
         get { return _ranked; }
     }
 
-    public int Arena
-    {
-        get { return _arena; }
-    }
-
     public DateTime StartTime
     {
         get { return _startTime; }

@@ -16,11 +16,6 @@ public class BattleReplayLoader
         _listLoad = ServerAPI_Storage.LoadData(listTable, key);
     }
 
-    public bool IsLoaded
-    {
-        get { return _listLoad == null && _replayLoads == null; }
-    }
-
     /// <summary>
     /// The loaded replays, newest first; empty until loaded. A list or replay that failed to load
     /// is left out.

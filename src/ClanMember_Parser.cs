@@ -15,7 +15,6 @@ public static class ClanMember_Parser
         public const ClanMember.Rank Leader = ClanMember.Rank.Leader;
         public const ClanMember.Rank CoLeader = ClanMember.Rank.CoLeader;
         public const ClanMember.Rank Elder = ClanMember.Rank.Elder;
-        public const ClanMember.Rank Member = ClanMember.Rank.Member;
     }
 
     public const string MembersKey = "Members";

@@ -7,11 +7,6 @@ public class ClanSearch : Singleton<ClanSearch>
 {
     private List<Clan> _results = new List<Clan>();
 
-    public List<Clan> Results
-    {
-        get { return _results; }
-    }
-
     /// <summary>
     /// Forgets the results, e.g. after one of them was disbanded.
     /// </summary>

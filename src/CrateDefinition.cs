@@ -27,11 +27,6 @@ public class CrateDefinition
     /// </summary>
     public int UnlockArena { get; set; }
 
-    public int NumArenas
-    {
-        get { return _arenaData.Count; }
-    }
-
     public void AddCrateArenaData(CrateArenaData arenaData)
     {
         _arenaData.Add(arenaData);

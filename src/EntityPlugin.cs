@@ -4,10 +4,6 @@
 /// </summary>
 public class EntityPlugin<TDefinition> where TDefinition : class
 {
-    public EntityPlugin()
-    {
-    }
-
     public TDefinition Definition { get; set; }
 
     public virtual void Serialise(EntityDataSerialiser serialiser)

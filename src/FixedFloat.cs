@@ -62,42 +62,14 @@ public struct FixedFloat : IComparable<FixedFloat>, IEquatable<FixedFloat>
         return (double)_value / Scale;
     }
 
-    /// <summary>
-    /// Truncates towards zero, as a cast of the float would.
-    /// </summary>
-    public int ToInt()
-    {
-        return (int)(_value / Scale);
-    }
-
     public static implicit operator FixedFloat(int value)
     {
         return FromIntValue(value);
     }
 
-    public static explicit operator FixedFloat(float value)
-    {
-        return FromFloatValue(value);
-    }
-
-    public static explicit operator FixedFloat(double value)
-    {
-        return FromDoubleValue(value);
-    }
-
     public static explicit operator float(FixedFloat value)
     {
         return value.ToFloat();
-    }
-
-    public static explicit operator double(FixedFloat value)
-    {
-        return value.ToDouble();
-    }
-
-    public static explicit operator int(FixedFloat value)
-    {
-        return value.ToInt();
     }
 
     public static FixedFloat operator +(FixedFloat a, FixedFloat b)
@@ -110,11 +82,6 @@ public struct FixedFloat : IComparable<FixedFloat>, IEquatable<FixedFloat>
         return FromFixedValue(a._value - b._value);
     }
 
-    public static FixedFloat operator -(FixedFloat a)
-    {
-        return FromFixedValue(-a._value);
-    }
-
     public static FixedFloat operator *(FixedFloat a, FixedFloat b)
     {
         return FromFixedValue(a._value * b._value / Scale);
@@ -123,11 +90,6 @@ public struct FixedFloat : IComparable<FixedFloat>, IEquatable<FixedFloat>
     public static FixedFloat operator /(FixedFloat a, FixedFloat b)
     {
         return FromFixedValue(a._value * Scale / b._value);
-    }
-
-    public static FixedFloat operator %(FixedFloat a, FixedFloat b)
-    {
-        return FromFixedValue(a._value % b._value);
     }
 
     public static bool operator ==(FixedFloat a, FixedFloat b)

@@ -150,11 +150,6 @@ public abstract class GameDataLoader
         return result;
     }
 
-    public float GetFloat(string id)
-    {
-        return GetFloat(id, 0.0f);
-    }
-
     public float GetFloat(string id, float defaultValue)
     {
         JsonElement value;

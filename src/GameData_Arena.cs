@@ -7,10 +7,6 @@ public class GameData_Arena : GameData<GameData_Arena>
 {
     private List<ArenaDefinition> _arenas = new List<ArenaDefinition>();
 
-    public GameData_Arena()
-    {
-    }
-
     public override string TableId()
     {
         return "Arenas";

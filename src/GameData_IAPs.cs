@@ -27,7 +27,6 @@ public class GameData_IAPs : GameData<GameData_IAPs>
         if (type == "Premium")
         {
             PremiumIAP iap = new PremiumIAP();
-            iap.Id = GetString("Id");
             iap.PremiumAmount = GetInt("Amount", 0);
             iap.DisplayModel = GetString("DisplayModel", string.Empty);
             _premiumIAPs.Add(iap);
@@ -35,7 +34,6 @@ public class GameData_IAPs : GameData<GameData_IAPs>
         else if (type == "Supply")
         {
             SupplyIAP iap = new SupplyIAP();
-            iap.Id = GetString("Id");
             iap.SuppliesAmount = GetInt("Amount", 0);
             iap.DisplayModel = GetString("DisplayModel", string.Empty);
             _supplyIAPs.Add(iap);

@@ -8,10 +8,6 @@ public class GameData_PlayerXP : GameData<GameData_PlayerXP>
 {
     private List<int> _maxXP = new List<int>();
 
-    public GameData_PlayerXP()
-    {
-    }
-
     public override string TableId()
     {
         return "PlayerXP";

@@ -11,10 +11,6 @@ public class GameData_Taunts : GameData<GameData_Taunts>
     private int _maxTaunts;
     private double _maxTauntTime;
 
-    public GameData_Taunts()
-    {
-    }
-
     public override string TableId()
     {
         return "Taunts";

@@ -22,11 +22,6 @@ public class LocalisationTable
         }
     }
 
-    public string Name
-    {
-        get { return _name; }
-    }
-
     /// <summary>
     /// Throws KeyNotFoundException when the table has no string with this id.
     /// </summary>

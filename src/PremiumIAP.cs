@@ -4,8 +4,6 @@
 /// </summary>
 public class PremiumIAP
 {
-    public string Id { get; set; }
-
     public int PremiumAmount { get; set; }
 
     public string DisplayModel { get; set; }

@@ -4,8 +4,6 @@
 /// </summary>
 public class SupplyIAP
 {
-    public string Id { get; set; }
-
     public int SuppliesAmount { get; set; }
 
     public string DisplayModel { get; set; }

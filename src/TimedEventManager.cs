@@ -3,10 +3,7 @@
 /// </summary>
 public class TimedEventManager
 {
-    private GameSimulation _simulation;
-
     public TimedEventManager(GameSimulation simulation)
     {
-        _simulation = simulation;
     }
 }

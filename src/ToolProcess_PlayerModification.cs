@@ -16,11 +16,6 @@ public abstract class ToolProcess_PlayerModification
         _playerId = playerId;
     }
 
-    public string PlayerId
-    {
-        get { return _playerId; }
-    }
-
     public bool Finished { get; private set; }
 
     public abstract string GetUIDescription();

@@ -37,11 +37,6 @@ public class UIStringMapping
         get { return _names.AsReadOnly(); }
     }
 
-    public bool Contains(string name)
-    {
-        return _entries.ContainsKey(name);
-    }
-
     /// <summary>
     /// Adds every name of the enum. allowedValues holds one row per enum value, in enum order; a
     /// missing row (or a null table) leaves that name unchecked. A name added again (a subclass

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 /// <summary>
 /// Counts shown values up (or down) to their new amount over a short time, one ticker per reward
-/// type, on game time. A ticker exists from StartTicker until it reaches its target.
+/// type, on game time. A ticker exists until it reaches its target.
 /// </summary>
 public class ValueTickerManager : Singleton<ValueTickerManager>
 {
@@ -21,16 +21,6 @@ public class ValueTickerManager : Singleton<ValueTickerManager>
     /// Set while an XP ticker runs across a level up.
     /// </summary>
     public bool LevelUpTrigger { get; set; }
-
-    public void StartTicker(RewardAnimationManager.RewardType type, float from, float to, float seconds)
-    {
-        Ticker ticker = new Ticker();
-        ticker.From = from;
-        ticker.To = to;
-        ticker.Start = TimeManager.Now;
-        ticker.Seconds = seconds;
-        _tickers[type] = ticker;
-    }
 
     public bool TickerExists(RewardAnimationManager.RewardType type)
     {

@@ -39,11 +39,6 @@ namespace DeltaDNA
             return this;
         }
 
-        public IReadOnlyList<string> ParameterNames
-        {
-            get { return _order; }
-        }
-
         public IReadOnlyDictionary<string, object> Parameters
         {
             get { return _parameters; }
@@ -101,8 +96,6 @@ namespace DeltaDNA
 
         public bool IsStarted { get; private set; }
 
-        public string UserID { get; private set; }
-
         /// <summary>
         /// Every event recorded while started, oldest first.
         /// </summary>
@@ -110,7 +103,6 @@ namespace DeltaDNA
 
         public void StartSDK(string userID)
         {
-            UserID = userID;
             IsStarted = true;
             Console.WriteLine("[DDNA] started for user " + userID + " (client version " + ClientVersion + ")");
         }
@@ -118,7 +110,6 @@ namespace DeltaDNA
         public void StopSDK()
         {
             IsStarted = false;
-            UserID = null;
         }
 
         /// <summary>

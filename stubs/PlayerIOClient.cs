@@ -13,10 +13,7 @@ using System.Text;
 
 namespace PlayerIOClient
 {
-    public delegate void Callback();
     public delegate void Callback<T>(T value);
-    public delegate void MessageReceivedEventHandler(object sender, Message e);
-    public delegate void DisconnectEventHandler(object sender, string message);
 
     public enum ErrorCode
     {
@@ -303,25 +300,10 @@ namespace PlayerIOClient
             get { return _values.Count; }
         }
 
-        public object this[int index]
-        {
-            get { return _values[index]; }
-        }
-
         public DatabaseArray Add(string value) { return AddValue(value); }
-        public DatabaseArray Add(int value) { return AddValue(value); }
-        public DatabaseArray Add(long value) { return AddValue(value); }
-        public DatabaseArray Add(bool value) { return AddValue(value); }
-        public DatabaseArray Add(float value) { return AddValue(value); }
-        public DatabaseArray Add(double value) { return AddValue(value); }
-        public DatabaseArray Add(DateTime value) { return AddValue(value); }
         public DatabaseArray Add(DatabaseObject value) { return AddValue(value); }
-        public DatabaseArray Add(DatabaseArray value) { return AddValue(value); }
 
         public string GetString(int index) { return DatabaseObject.Convert<string>("[" + index + "]", _values[index]); }
-        public int GetInt(int index) { return DatabaseObject.Convert<int>("[" + index + "]", _values[index]); }
-        public long GetLong(int index) { return DatabaseObject.Convert<long>("[" + index + "]", _values[index]); }
-        public bool GetBool(int index) { return DatabaseObject.Convert<bool>("[" + index + "]", _values[index]); }
         public DatabaseObject GetObject(int index) { return DatabaseObject.Convert<DatabaseObject>("[" + index + "]", _values[index]); }
 
         public DatabaseArray Copy()
@@ -380,11 +362,6 @@ namespace PlayerIOClient
             get { return (uint)_values.Count; }
         }
 
-        public object this[uint index]
-        {
-            get { return _values[(int)index]; }
-        }
-
         public void Add(params object[] parameters)
         {
             if (parameters == null)
@@ -402,8 +379,6 @@ namespace PlayerIOClient
         }
 
         public int GetInt(uint index) { return DatabaseObject.Convert<int>("message argument " + index, _values[(int)index]); }
-        public long GetLong(uint index) { return DatabaseObject.Convert<long>("message argument " + index, _values[(int)index]); }
-        public bool GetBool(uint index) { return DatabaseObject.Convert<bool>("message argument " + index, _values[(int)index]); }
         public string GetString(uint index) { return DatabaseObject.Convert<string>("message argument " + index, _values[(int)index]); }
 
         internal Message Copy()
@@ -464,12 +439,9 @@ namespace PlayerIOClient
     {
         internal Client(string userId)
         {
-            ConnectUserId = userId;
             BigDB = new BigDB();
             Multiplayer = new Multiplayer(userId);
         }
-
-        public string ConnectUserId { get; private set; }
 
         public BigDB BigDB { get; private set; }
 
@@ -497,25 +469,6 @@ namespace PlayerIOClient
                 return;
             }
             Answer(successCallback, LocalServer.Read(table, key));
-        }
-
-        /// <summary>
-        /// One answer per key, in the keys' order, null for each key with no object.
-        /// </summary>
-        public void LoadKeys(string table, string[] keys, Callback<DatabaseObject[]> successCallback, Callback<PlayerIOError> errorCallback)
-        {
-            DatabaseObject[] results = new DatabaseObject[keys.Length];
-            for (int i = 0; i < keys.Length; i++)
-            {
-                PlayerIOError error = LocalServer.CheckRequest(table, keys[i]);
-                if (error != null)
-                {
-                    PlayerIO.Answer(errorCallback, error);
-                    return;
-                }
-                results[i] = LocalServer.Read(table, keys[i]);
-            }
-            Answer(successCallback, results);
         }
 
         /// <summary>
@@ -557,29 +510,6 @@ namespace PlayerIOClient
         }
 
         /// <summary>
-        /// Stores a new object; a null key gets a new unique key. Fails when the key is taken.
-        /// </summary>
-        public void CreateObject(string table, string key, DatabaseObject obj, Callback<DatabaseObject> successCallback, Callback<PlayerIOError> errorCallback)
-        {
-            if (key == null)
-            {
-                key = Guid.NewGuid().ToString("N");
-            }
-            PlayerIOError error = LocalServer.CheckRequest(table, key);
-            if (error == null && LocalServer.Read(table, key) != null)
-            {
-                error = new PlayerIOError(ErrorCode.KeyAlreadyUsed, "Table " + table + " already has key " + key);
-            }
-            if (error != null)
-            {
-                PlayerIO.Answer(errorCallback, error);
-                return;
-            }
-            LocalServer.Write(table, key, obj ?? new DatabaseObject());
-            Answer(successCallback, LocalServer.Read(table, key));
-        }
-
-        /// <summary>
         /// Stores the object under the key, replacing any object there.
         /// </summary>
         public void SaveObject(string table, string key, DatabaseObject obj, Callback<DatabaseObject> successCallback, Callback<PlayerIOError> errorCallback)
@@ -592,27 +522,6 @@ namespace PlayerIOClient
             }
             LocalServer.Write(table, key, obj ?? new DatabaseObject());
             Answer(successCallback, LocalServer.Read(table, key));
-        }
-
-        public void DeleteKeys(string table, string[] keys, Callback successCallback, Callback<PlayerIOError> errorCallback)
-        {
-            foreach (string key in keys)
-            {
-                PlayerIOError error = LocalServer.CheckRequest(table, key);
-                if (error != null)
-                {
-                    PlayerIO.Answer(errorCallback, error);
-                    return;
-                }
-            }
-            foreach (string key in keys)
-            {
-                LocalServer.Delete(table, key);
-            }
-            if (successCallback != null)
-            {
-                successCallback();
-            }
         }
 
         private static void Answer<T>(Callback<T> successCallback, T value)
@@ -642,28 +551,8 @@ namespace PlayerIOClient
         /// </summary>
         public void CreateJoinRoom(string roomId, string roomType, bool visible, Dictionary<string, string> roomData, Dictionary<string, string> joinData, Callback<Connection> successCallback, Callback<PlayerIOError> errorCallback)
         {
-            Room room = LocalServer.GetOrCreateRoom(roomId ?? Guid.NewGuid().ToString("N"), roomType);
-            Join(room, successCallback);
-        }
-
-        /// <summary>
-        /// Joins an existing room; fails when there is no room with the id.
-        /// </summary>
-        public void JoinRoom(string roomId, Dictionary<string, string> joinData, Callback<Connection> successCallback, Callback<PlayerIOError> errorCallback)
-        {
-            Room room = roomId == null ? null : LocalServer.GetRoom(roomId);
-            if (room == null)
-            {
-                PlayerIO.Answer(errorCallback, new PlayerIOError(ErrorCode.UnknownRoom, "There is no room " + roomId));
-                return;
-            }
-            Join(room, successCallback);
-        }
-
-        private void Join(Room room, Callback<Connection> successCallback)
-        {
+            Room room = LocalServer.GetOrCreateRoom(roomId ?? Guid.NewGuid().ToString("N"));
             Connection connection = new Connection(room, _userId);
-            room.Join(connection);
             if (successCallback != null)
             {
                 successCallback(connection);
@@ -672,7 +561,7 @@ namespace PlayerIOClient
     }
 
     /// <summary>
-    /// A user's connection to a room: sends messages to it and receives the room's messages.
+    /// A user's connection to a room: sends messages to it until disconnected.
     /// </summary>
     public class Connection
     {
@@ -683,14 +572,6 @@ namespace PlayerIOClient
             _room = room;
             UserId = userId;
             Connected = true;
-        }
-
-        public event MessageReceivedEventHandler OnMessage;
-        public event DisconnectEventHandler OnDisconnect;
-
-        public string RoomId
-        {
-            get { return _room.Id; }
         }
 
         public string UserId { get; private set; }
@@ -708,50 +589,29 @@ namespace PlayerIOClient
             }
         }
 
-        public void Send(string type, params object[] parameters)
-        {
-            Send(Message.Create(type, parameters));
-        }
-
         public void Disconnect()
         {
             if (Connected)
             {
                 Connected = false;
-                _room.Leave(this);
-                if (OnDisconnect != null)
-                {
-                    OnDisconnect(this, "Disconnected");
-                }
-            }
-        }
-
-        internal void Deliver(Message message)
-        {
-            if (Connected && OnMessage != null)
-            {
-                OnMessage(this, message.Copy());
             }
         }
     }
 
     /// <summary>
-    /// A message a room received, with its sender and the time it arrived.
+    /// A message a room received, with its sender.
     /// </summary>
     public class ReceivedMessage
     {
-        internal ReceivedMessage(string userId, Message message, DateTime time)
+        internal ReceivedMessage(string userId, Message message)
         {
             UserId = userId;
             Message = message;
-            Time = time;
         }
 
         public string UserId { get; private set; }
 
         public Message Message { get; private set; }
-
-        public DateTime Time { get; private set; }
 
         public override string ToString()
         {
@@ -760,83 +620,23 @@ namespace PlayerIOClient
     }
 
     /// <summary>
-    /// A room on the server: records every message it is sent and can send messages to the users
-    /// in it.
+    /// A room on the server: records every message it is sent.
     /// </summary>
     public class Room
     {
-        private readonly List<Connection> _connections = new List<Connection>();
-
-        internal Room(string id, string roomType)
+        internal Room(string id)
         {
             Id = id;
-            RoomType = roomType;
             ReceivedMessages = new List<ReceivedMessage>();
         }
 
         public string Id { get; private set; }
 
-        public string RoomType { get; private set; }
-
         public List<ReceivedMessage> ReceivedMessages { get; private set; }
-
-        /// <summary>
-        /// Users connected now.
-        /// </summary>
-        public List<string> Users
-        {
-            get
-            {
-                List<string> users = new List<string>();
-                foreach (Connection connection in _connections)
-                {
-                    if (!users.Contains(connection.UserId))
-                    {
-                        users.Add(connection.UserId);
-                    }
-                }
-                return users;
-            }
-        }
-
-        /// <summary>
-        /// Sends the message to every user in the room.
-        /// </summary>
-        public void Broadcast(Message message)
-        {
-            foreach (Connection connection in _connections.ToArray())
-            {
-                connection.Deliver(message);
-            }
-        }
-
-        /// <summary>
-        /// Sends the message to one user's connections.
-        /// </summary>
-        public void Send(string userId, Message message)
-        {
-            foreach (Connection connection in _connections.ToArray())
-            {
-                if (connection.UserId == userId)
-                {
-                    connection.Deliver(message);
-                }
-            }
-        }
-
-        internal void Join(Connection connection)
-        {
-            _connections.Add(connection);
-        }
-
-        internal void Leave(Connection connection)
-        {
-            _connections.Remove(connection);
-        }
 
         internal void Receive(string userId, Message message)
         {
-            ReceivedMessage received = new ReceivedMessage(userId, message.Copy(), DateTime.UtcNow);
+            ReceivedMessage received = new ReceivedMessage(userId, message.Copy());
             ReceivedMessages.Add(received);
             Console.WriteLine("[PlayerIO] room " + Id + " <- " + received);
         }
@@ -860,7 +660,7 @@ namespace PlayerIOClient
 
     /// <summary>
     /// The server: its stored objects, indexes and rooms, kept in memory for the run. A run reads
-    /// back what was stored (GetObject, GetKeys) and what rooms were sent (GetRoom), and can store
+    /// back what was stored (GetObject) and what rooms were sent (GetRoom), and can store
     /// objects of its own (PutObject). Requests on a table in FailingTables answer with an error,
     /// as when the server cannot be reached.
     /// </summary>
@@ -887,15 +687,6 @@ namespace PlayerIOClient
         }
 
         /// <summary>
-        /// The keys of a table, in the order they were first stored.
-        /// </summary>
-        public static List<string> GetKeys(string table)
-        {
-            Dictionary<string, DatabaseObject> objects;
-            return _tables.TryGetValue(table, out objects) ? new List<string>(objects.Keys) : new List<string>();
-        }
-
-        /// <summary>
         /// Stores a copy of the object under the key, replacing any object there.
         /// </summary>
         public static void PutObject(string table, string key, DatabaseObject obj)
@@ -918,11 +709,6 @@ namespace PlayerIOClient
         {
             Room room;
             return _rooms.TryGetValue(roomId, out room) ? room : null;
-        }
-
-        public static List<Room> Rooms
-        {
-            get { return new List<Room>(_rooms.Values); }
         }
 
         /// <summary>
@@ -987,15 +773,6 @@ namespace PlayerIOClient
                 _tables[table] = objects;
             }
             objects[key] = obj.Copy();
-        }
-
-        internal static void Delete(string table, string key)
-        {
-            Dictionary<string, DatabaseObject> objects;
-            if (_tables.TryGetValue(table, out objects))
-            {
-                objects.Remove(key);
-            }
         }
 
         internal static DatabaseObject[] ReadRange(string table, string index, object[] indexPath, object start, object stop, int limit)
@@ -1100,12 +877,12 @@ namespace PlayerIOClient
             return value is int || value is long || value is float || value is double || value is uint;
         }
 
-        internal static Room GetOrCreateRoom(string roomId, string roomType)
+        internal static Room GetOrCreateRoom(string roomId)
         {
             Room room;
             if (!_rooms.TryGetValue(roomId, out room))
             {
-                room = new Room(roomId, roomType);
+                room = new Room(roomId);
                 _rooms[roomId] = room;
             }
             return room;

@@ -38,11 +38,6 @@ namespace UnityEngine
             return new Vector3(a.x * d, a.y * d, a.z * d);
         }
 
-        public static Vector3 operator /(Vector3 a, float d)
-        {
-            return new Vector3(a.x / d, a.y / d, a.z / d);
-        }
-
         // As in Unity, == allows for float rounding (within 1e-5).
         public static bool operator ==(Vector3 a, Vector3 b)
         {
@@ -228,16 +223,6 @@ namespace UnityEngine
         public static Color white
         {
             get { return new Color(1, 1, 1, 1); }
-        }
-
-        public static bool operator ==(Color lhs, Color rhs)
-        {
-            return lhs.Equals(rhs);
-        }
-
-        public static bool operator !=(Color lhs, Color rhs)
-        {
-            return !lhs.Equals(rhs);
         }
 
         public bool Equals(Color other)

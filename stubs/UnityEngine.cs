@@ -118,15 +118,6 @@ namespace UnityEngine
             get { return _activeSelf && (_transform.parent is null || _transform.parent.gameObject.activeInHierarchy); }
         }
 
-        public void SetActive(bool value)
-        {
-            _activeSelf = value;
-            if (activeInHierarchy)
-            {
-                PlayerLoop.AwakeHierarchy(this);
-            }
-        }
-
         public T AddComponent<T>() where T : Component
         {
             return (T)AddComponent(typeof(T));
@@ -490,26 +481,6 @@ namespace UnityEngine
         /// PlayerLoop.DrawGizmos does while it draws.
         /// </summary>
         public static Camera current { get; set; }
-
-        /// <summary>
-        /// The scene's main camera. The stand-in has no tags: it is the first enabled camera on an
-        /// active object, in creation order.
-        /// </summary>
-        public static Camera main
-        {
-            get
-            {
-                foreach (GameObject gameObject in GameObject.s_live)
-                {
-                    Camera camera = gameObject.GetComponent<Camera>();
-                    if (camera != null && camera.isActiveAndEnabled)
-                    {
-                        return camera;
-                    }
-                }
-                return null;
-            }
-        }
 
         // Bit n set: the camera renders layer n. Everything by default.
         public int cullingMask { get; set; } = -1;

@@ -12,6 +12,12 @@ using Xunit;
 
 public class FoundationTests
 {
+    // Other tests move the server clock; these start from the real time.
+    public FoundationTests()
+    {
+        ServerAPI_Time.Offset = TimeSpan.Zero;
+    }
+
     static FixedFloat F(double v) => FixedFloat.FromDoubleValue(v);
     static FixedVector2 V(double x, double y) => new FixedVector2(F(x), F(y));
     static FixedRect Rect(double x0, double y0, double x1, double y1) => new FixedRect { min = V(x0, y0), max = V(x1, y1) };

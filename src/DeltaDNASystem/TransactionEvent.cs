@@ -8,11 +8,6 @@ namespace DeltaDNASystem
 	public class TransactionEvent
 	{
 		/// <summary>
-		/// Constructor
-		/// </summary>
-		public TransactionEvent() {}
-
-		/// <summary>
 		/// Sends the transaction event for a special offer IAP. It is sent before the purchase is
 		/// added to the player, so the purchased premium is counted in through the adjustment.
 		/// </summary>
