@@ -9,38 +9,21 @@ public class UIFunctionMapping
 {
     public delegate void Callback(int id);
 
-    private readonly List<string> _names = new List<string>();
-    private readonly Dictionary<string, KeyValuePair<int, Callback>> _entries = new Dictionary<string, KeyValuePair<int, Callback>>();
+    private readonly UIMappingTable<KeyValuePair<int, Callback>> _entries = new UIMappingTable<KeyValuePair<int, Callback>>("function");
 
     public IList<string> Names
     {
-        get { return _names.AsReadOnly(); }
+        get { return _entries.Names; }
     }
 
-    /// <summary>
-    /// A name added again (a subclass mapping a name of its base screen) replaces the earlier one.
-    /// </summary>
     public void Add(Type enumType, Callback function)
     {
-        string[] names = Enum.GetNames(enumType);
-        Array values = Enum.GetValues(enumType);
-        for (int i = 0; i < names.Length; i++)
-        {
-            if (!_entries.ContainsKey(names[i]))
-            {
-                _names.Add(names[i]);
-            }
-            _entries[names[i]] = new KeyValuePair<int, Callback>(Convert.ToInt32(values.GetValue(i)), function);
-        }
+        _entries.Add(enumType, (id, i) => new KeyValuePair<int, Callback>(id, function));
     }
 
     public void Call(string name)
     {
-        KeyValuePair<int, Callback> entry;
-        if (name == null || !_entries.TryGetValue(name, out entry))
-        {
-            throw new KeyNotFoundException("No function named '" + name + "'");
-        }
+        KeyValuePair<int, Callback> entry = _entries.Find(name);
         entry.Value(entry.Key);
     }
 }

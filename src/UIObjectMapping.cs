@@ -18,47 +18,26 @@ public class UIObjectMapping
         public InstanceCallback InstanceGetter;
     }
 
-    private readonly List<string> _names = new List<string>();
-    private readonly Dictionary<string, Entry> _entries = new Dictionary<string, Entry>();
+    private readonly UIMappingTable<Entry> _entries = new UIMappingTable<Entry>("object");
 
     public IList<string> Names
     {
-        get { return _names.AsReadOnly(); }
+        get { return _entries.Names; }
     }
 
     public bool Contains(string name)
     {
-        return _entries.ContainsKey(name);
+        return _entries.Contains(name);
     }
 
-    /// <summary>
-    /// A name added again (a subclass mapping a name of its base screen) replaces the earlier one.
-    /// </summary>
     public void Add(Type enumType, Callback getter, InstanceCallback instanceGetter)
     {
-        string[] names = Enum.GetNames(enumType);
-        Array values = Enum.GetValues(enumType);
-        for (int i = 0; i < names.Length; i++)
-        {
-            Entry entry = new Entry();
-            entry.Id = Convert.ToInt32(values.GetValue(i));
-            entry.Getter = getter;
-            entry.InstanceGetter = instanceGetter;
-            if (!_entries.ContainsKey(names[i]))
-            {
-                _names.Add(names[i]);
-            }
-            _entries[names[i]] = entry;
-        }
+        _entries.Add(enumType, (id, i) => new Entry { Id = id, Getter = getter, InstanceGetter = instanceGetter });
     }
 
     public UIObjectInterface Get(string name, object instance, int index)
     {
-        Entry entry;
-        if (name == null || !_entries.TryGetValue(name, out entry))
-        {
-            throw new KeyNotFoundException("No object named '" + name + "'");
-        }
+        Entry entry = _entries.Find(name);
         return (entry.InstanceGetter != null) ? entry.InstanceGetter(instance, entry.Id, index) : entry.Getter(entry.Id, index);
     }
 }

@@ -24,43 +24,34 @@ public class UIStringMapping
     }
 
     private readonly string _kind;
-    private readonly List<string> _names = new List<string>();
-    private readonly Dictionary<string, Entry> _entries = new Dictionary<string, Entry>();
+    private readonly UIMappingTable<Entry> _entries;
 
     public UIStringMapping(string kind)
     {
         _kind = kind;
+        _entries = new UIMappingTable<Entry>(kind);
     }
 
     public IList<string> Names
     {
-        get { return _names.AsReadOnly(); }
+        get { return _entries.Names; }
     }
 
     /// <summary>
     /// Adds every name of the enum. allowedValues holds one row per enum value, in enum order; a
-    /// missing row (or a null table) leaves that name unchecked. A name added again (a subclass
-    /// mapping a name of its base screen) replaces the earlier mapping.
+    /// missing row (or a null table) leaves that name unchecked.
     /// </summary>
     public void Add(Type enumType, Callback getter, InstanceCallback instanceGetter, SetStringCallback setter, InstanceSetStringCallback instanceSetter, string[][] allowedValues)
     {
-        string[] names = Enum.GetNames(enumType);
-        Array values = Enum.GetValues(enumType);
-        for (int i = 0; i < names.Length; i++)
+        _entries.Add(enumType, (id, i) => new Entry
         {
-            Entry entry = new Entry();
-            entry.Id = Convert.ToInt32(values.GetValue(i));
-            entry.AllowedValues = (allowedValues != null && i < allowedValues.Length) ? allowedValues[i] : null;
-            entry.Getter = getter;
-            entry.InstanceGetter = instanceGetter;
-            entry.Setter = setter;
-            entry.InstanceSetter = instanceSetter;
-            if (!_entries.ContainsKey(names[i]))
-            {
-                _names.Add(names[i]);
-            }
-            _entries[names[i]] = entry;
-        }
+            Id = id,
+            AllowedValues = (allowedValues != null && i < allowedValues.Length) ? allowedValues[i] : null,
+            Getter = getter,
+            InstanceGetter = instanceGetter,
+            Setter = setter,
+            InstanceSetter = instanceSetter,
+        });
     }
 
     /// <summary>
@@ -69,7 +60,7 @@ public class UIStringMapping
     /// </summary>
     public string Get(string name, object instance)
     {
-        Entry entry = Find(name);
+        Entry entry = _entries.Find(name);
         string value = (entry.InstanceGetter != null) ? entry.InstanceGetter(instance, entry.Id) : entry.Getter(entry.Id);
         if (entry.AllowedValues != null && !string.IsNullOrEmpty(value) && Array.IndexOf(entry.AllowedValues, value) < 0)
         {
@@ -80,7 +71,7 @@ public class UIStringMapping
 
     public void Set(string name, object instance, string value)
     {
-        Entry entry = Find(name);
+        Entry entry = _entries.Find(name);
         if (entry.InstanceSetter != null)
         {
             entry.InstanceSetter(instance, entry.Id, value);
@@ -93,15 +84,5 @@ public class UIStringMapping
         {
             throw new InvalidOperationException("The " + _kind + " '" + name + "' cannot be set");
         }
-    }
-
-    private Entry Find(string name)
-    {
-        Entry entry;
-        if (name == null || !_entries.TryGetValue(name, out entry))
-        {
-            throw new KeyNotFoundException("No " + _kind + " named '" + name + "'");
-        }
-        return entry;
     }
 }

@@ -21,51 +21,32 @@ public class UIValueMapping
         public InstanceSetCallback InstanceSetter;
     }
 
-    private readonly List<string> _names = new List<string>();
-    private readonly Dictionary<string, Entry> _entries = new Dictionary<string, Entry>();
+    private readonly UIMappingTable<Entry> _entries = new UIMappingTable<Entry>("value");
 
     public IList<string> Names
     {
-        get { return _names.AsReadOnly(); }
+        get { return _entries.Names; }
     }
 
     public bool Contains(string name)
     {
-        return _entries.ContainsKey(name);
+        return _entries.Contains(name);
     }
 
-    /// <summary>
-    /// A name added again (a subclass mapping a name of its base screen) replaces the earlier one.
-    /// </summary>
     public void Add(Type enumType, Callback getter, InstanceCallback instanceGetter, SetCallback setter, InstanceSetCallback instanceSetter)
     {
-        string[] names = Enum.GetNames(enumType);
-        Array values = Enum.GetValues(enumType);
-        for (int i = 0; i < names.Length; i++)
-        {
-            Entry entry = new Entry();
-            entry.Id = Convert.ToInt32(values.GetValue(i));
-            entry.Getter = getter;
-            entry.InstanceGetter = instanceGetter;
-            entry.Setter = setter;
-            entry.InstanceSetter = instanceSetter;
-            if (!_entries.ContainsKey(names[i]))
-            {
-                _names.Add(names[i]);
-            }
-            _entries[names[i]] = entry;
-        }
+        _entries.Add(enumType, (id, i) => new Entry { Id = id, Getter = getter, InstanceGetter = instanceGetter, Setter = setter, InstanceSetter = instanceSetter });
     }
 
     public float Get(string name, object instance)
     {
-        Entry entry = Find(name);
+        Entry entry = _entries.Find(name);
         return (entry.InstanceGetter != null) ? entry.InstanceGetter(instance, entry.Id) : entry.Getter(entry.Id);
     }
 
     public void Set(string name, object instance, float value)
     {
-        Entry entry = Find(name);
+        Entry entry = _entries.Find(name);
         if (entry.InstanceSetter != null)
         {
             entry.InstanceSetter(instance, entry.Id, value);
@@ -78,15 +59,5 @@ public class UIValueMapping
         {
             throw new InvalidOperationException("The value '" + name + "' cannot be set");
         }
-    }
-
-    private Entry Find(string name)
-    {
-        Entry entry;
-        if (name == null || !_entries.TryGetValue(name, out entry))
-        {
-            throw new KeyNotFoundException("No value named '" + name + "'");
-        }
-        return entry;
     }
 }
