@@ -18,6 +18,7 @@ public static class Program
     {
         BuildScene(args.Contains("--tools"));
         PlayerLoop.RunFrame();
+        BuildArenaList();
         Console.WriteLine("Ready. Commands: frames N, press <Key>[+<Key>], invoke <Object>.<Component>.<Method> [args], inspect <Object>,");
         Console.WriteLine("  label|value|state|sprite|count <path>, set <path> <text>, setvalue <path> <number>, call <path>, mappings [<Category>], visible <UIName>,");
         Console.WriteLine("  clock <seconds>, gamestate <State>, player <id> <name>, clan <leaderId|me> <name>, join <clanId> <playerId|me>,");
@@ -58,6 +59,10 @@ public static class Program
     {
         GameObject gameObject = new GameObject("Game");
         gameObject.AddComponent<Game>().ToolsMode = toolsMode;
+
+        GameObject eventSystem = new GameObject("EventSystem");
+        eventSystem.AddComponent<DrEventSystem>();
+        eventSystem.AddComponent<DrInputModule>();
 
         GameObject sceneCamera = new GameObject("SceneCamera");
         sceneCamera.AddComponent<Camera>().cullingMask = ~(1 << 8);
@@ -119,6 +124,28 @@ public static class Program
             GameObject streak = new GameObject("VictoryStreak");
             streak.transform.SetParent(card.transform);
             streak.AddComponent<ParticleSystem>();
+        }
+    }
+
+    /// <summary>
+    /// The arenas screen's scroll list, once the data tables are loaded: a view holding a content
+    /// object with one Arena_&lt;n&gt; per arena, 400 apart, each with its selectable ArenaImage.
+    /// </summary>
+    static void BuildArenaList()
+    {
+        GameObject view = new GameObject("ArenaView");
+        GameObject content = new GameObject("ArenaContent");
+        content.transform.SetParent(view.transform);
+        for (int i = 0; i < GameData<GameData_Arena>.Instance.NumArenas; ++i)
+        {
+            int level = GameData<GameData_Arena>.Instance.GetArenaByIndex(i).ArenaLevel;
+            GameObject arena = new GameObject("Arena_" + level);
+            arena.transform.SetParent(content.transform);
+            arena.transform.localPosition = new Vector3(400f * level, 0f, 0f);
+            GameObject image = new GameObject("ArenaImage");
+            image.transform.SetParent(arena.transform);
+            image.transform.localPosition = new Vector3(0f, 0f, 0f);
+            image.AddComponent<GUIControllerNode>().Content = content.transform;
         }
     }
 
@@ -278,10 +305,17 @@ public static class Program
                 break;
             }
             case "join":
-                Clan.GetClan(words[0]).Management.Join(words[1]);
+            {
+                Clan clan = Clan.GetClan(words[0]);
+                ClanActionRequest_Join request = clan.Management.Join(words[1]);
                 PlayerLoop.RunFrames(2);
-                Console.WriteLine(words[1] + " joined " + words[0]);
+                if (clan.Information.Name.Length == 0)
+                {
+                    throw new ArgumentException("no clan " + words[0]);
+                }
+                Console.WriteLine(request.Succeeded ? words[1] + " joined " + words[0] : "error: " + words[1] + " did not join " + words[0]);
                 break;
+            }
             case "replay":
             {
                 DateTime start = TimeManager.Now.AddMinutes(-5);
@@ -308,7 +342,12 @@ public static class Program
                 {
                     throw new InvalidOperationException("every crate slot is taken");
                 }
-                slots[slot] = new PendingCrate(GameData<GameData_Crates>.Instance.GetCrate(words[0]), words.Length > 1 ? int.Parse(words[1]) : 1);
+                CrateDefinition crate = GameData<GameData_Crates>.Instance.GetCrate(words[0]);
+                if (crate == null)
+                {
+                    throw new ArgumentException("no crate " + words[0]);
+                }
+                slots[slot] = new PendingCrate(crate, words.Length > 1 ? int.Parse(words[1]) : 1);
                 GUICrateManager.Instance.SyncCrates();
                 Console.WriteLine(words[0] + " crate in slot " + slot);
                 break;
@@ -320,7 +359,12 @@ public static class Program
                 {
                     throw new InvalidOperationException("no battle is running");
                 }
-                Entity entity = room.World.SpawnEntity(GameData<GameData_Cards>.Instance.GetCard(words[0]), int.Parse(words[1]), int.Parse(words[1]), 1, FixedVector2.Zero, FixedFloat.Zero);
+                EntityDefinition card = GameData<GameData_Cards>.Instance.GetCard(words[0]);
+                if (card == null)
+                {
+                    throw new ArgumentException("no card " + words[0]);
+                }
+                Entity entity = room.World.SpawnEntity(card, int.Parse(words[1]), int.Parse(words[1]), 1, FixedVector2.Zero, FixedFloat.Zero);
                 entity.GUIDisplay.gameObject.name = words.Length > 2 ? words[2] : words[0];
                 Console.WriteLine("spawned " + entity.GUIDisplay.gameObject.name);
                 break;

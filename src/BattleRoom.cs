@@ -82,11 +82,6 @@ public class BattleRoom
         get { return _localPlayerIndex; }
     }
 
-    public int EnemyPlayerSide
-    {
-        get { return 1 - _localPlayerIndex; }
-    }
-
     /// <summary>
     /// The opponent in a replay (from the player cache), or null when the opponent is an AI or not
     /// known.
@@ -108,14 +103,25 @@ public class BattleRoom
     }
 
     /// <summary>
-    /// Starts watching a replay: the simulation restarts from now, running at its time multiplier,
-    /// and the replay's commands join the command stream at their times from the start.
+    /// Starts watching a replay: the enemy side goes to the player info screens, the simulation
+    /// restarts from now, running at its time multiplier, and the replay's commands join the command
+    /// stream at their times from the start.
     /// </summary>
     public void BeginReplay(BattleReplayData replayData)
     {
         _replayData = replayData;
         _matchId = replayData.Id;
         _localPlayerIndex = (replayData.AwayPlayer.PlayerId == _playerId && replayData.HomePlayer.PlayerId != _playerId) ? 1 : 0;
+
+        BattleReplayPlayerData enemy = _localPlayerIndex == 0 ? replayData.AwayPlayer : replayData.HomePlayer;
+        if (enemy.IsAI)
+        {
+            GUIPlayerInfoManager.Instance.SetEnemyAI(GameData<GameData_LocalAI>.Instance.GetOpponent(enemy.AIId));
+        }
+        else
+        {
+            GUIPlayerInfoManager.Instance.SetEnemyPlayer(EnemyPlayer);
+        }
 
         DateTime startTime = TimeManager.Now;
         _simulation.SyncSimulationTime(startTime, true, true);

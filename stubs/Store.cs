@@ -2,8 +2,9 @@
 // purchase callback). No real store is reached and no one pays: the store answers unpaid, and a
 // purchase exists only when a test's own call, SimulatePurchaseForTest, says it was paid. The
 // game acknowledges a purchase with CompletePurchase once it has saved what the purchase gave;
-// the store records the acknowledgement of a purchase it knows and ignores any other. A special
-// offer (SpecialOffersIAP) is handed straight to the offer, whose Purchased grants it.
+// the store records the acknowledgement of a purchase it knows and ignores any other. A bundle or
+// special offer whose values no longer match its CRC is refused, as the purchase callback checks.
+// A special offer (SpecialOffersIAP) is handed straight to the offer, whose Purchased grants it.
 using System;
 using System.Collections.Generic;
 
@@ -91,10 +92,11 @@ public class Store
     /// TEST HOOK - the only way a purchase is paid. Records count of the bundle's product as paid
     /// under transactionId and hands it to the game as the store's purchase callback does: to the
     /// bundle screen (GUIBundleIAPManager.Instance.AddBundleItems), where collecting the reward
-    /// grants it. A transaction still waiting is handed over again, not paid twice; a completed one
+    /// grants it. A bundle whose values no longer match its CRC is refused (false, nothing granted or
+    /// waiting). A transaction still waiting is handed over again, not paid twice; a completed one
     /// is refused.
     /// </summary>
-    public void SimulatePurchaseForTest(BundleItemIAP bundle, string transactionId, int count)
+    public bool SimulatePurchaseForTest(BundleItemIAP bundle, string transactionId, int count)
     {
         if (null == bundle || string.IsNullOrEmpty(transactionId) || count <= 0)
         {
@@ -107,6 +109,11 @@ public class Store
             {
                 throw new InvalidOperationException("Transaction " + transactionId + " is already completed");
             }
+        }
+
+        if (!bundle.ValidateCRC())
+        {
+            return false;
         }
 
         if (null == GUIBundleIAPManager.Instance)
@@ -130,6 +137,7 @@ public class Store
         }
 
         GUIBundleIAPManager.Instance.AddBundleItems(bundle, purchase.TransactionId, purchase.StoreProductId, purchase.Receipt, purchase.ReceiptSigniture, purchase.Count);
+        return true;
     }
 
     /// <summary>

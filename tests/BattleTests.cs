@@ -93,16 +93,20 @@ public class BattleTests
     }
 
     [Fact]
-    public void WatchStartsTheReplayAndShareNeedsAClan()
+    public void WatchStartsTheReplayHandsOnItsEnemyAndShareNeedsAClan()
     {
         Boot();
         Assert.Equal("watched", Watch().ReplayData.Id);
         Assert.IsType<GameState_WatchReplay>(GameState.Current);
+        Assert.Same(PlayerCache.GetOrAddPlayer("rival"), GUIPlayerInfoManager.Instance.EnemyPlayer.PlayerObject);
         Call(Row + ".Share");
         ServerAPI_Clan.CreateClan(Me, "Iron Owls", "desc", new ClanCustomisation(), 0, true, false, "North");
         Frames(1);
         Call(Row + ".Share");
         Assert.Equal(new[] { "watch", "share" }, DDNA.Instance.RecordedEvents.Where(e => e.Name == "replay").Select(e => e.GetParam("UIType")));
+        Store("versusAI", true, Me, AI, 1, 0, -1);
+        Call(Row + ".Watch");
+        Assert.Equal("Sergeant Rusk", Label("PlayerInfoManager/EnemyPlayer.Name"));
     }
 
     [Fact]

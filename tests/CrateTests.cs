@@ -237,10 +237,14 @@ public class CrateTests
     public void TamperedBundleAndCrateFailTheirCRCCheck()
     {
         Boot();
+        int premium = P.Currency.Premium;
         BundleItemIAP bundle = Bundle(500, 1000, "Silver");
-        Assert.True(bundle.ValidateCRC());
-        bundle.RewardedCrate = "Giant";
-        Assert.False(bundle.ValidateCRC());
+        bundle.PremiumAmount = 100000;
+        string tx = Guid.NewGuid().ToString("N");
+        Assert.False(Store.Instance.SimulatePurchaseForTest(bundle, tx, 1));
+        Call("BundleIAPManager.CollectReward");
+        Assert.Equal(premium, P.Currency.Premium);
+        Assert.DoesNotContain(Store.Instance.PurchasesAwaitingCompletion, p => p.TransactionId == tx);
         Put(0, "Wooden");
         Def("Wooden").GetCrateArenaData(0).SuppliesMax = 5000;
         Call(Slot(0, "Open"));
