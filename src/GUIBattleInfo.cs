@@ -5,8 +5,6 @@ using UnityEngine;
 //============================================
 public class GUIBattleInfo : UIMappings
 {
-	public const string MappingCategory = "BattleInfo";
-
 	/// <summary>
 	/// Registers no mappings yet.
 	/// </summary>
@@ -17,6 +15,5 @@ public class GUIBattleInfo : UIMappings
 
 	public static void RegisterUIMappings()
 	{
-		new GUIBattleInfo().RegisterMappings(MappingCategory);
 	}
 }

@@ -1,7 +1,7 @@
 // Stand-in for the battle simulation world (the world, its entities and their parts). The real
 // simulation (movement, targeting, combat) is not rebuilt: this holds the entity data that the
 // game code reads, settable so a run can place and change units, and does the few world calls the
-// code makes (spawn, switch side, mark dead, look up by id).
+// code makes (spawn, switch side, look up by id).
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -32,8 +32,6 @@ public class World
         entity.Side = side;
         entity.Owner = new Owner { Player = owner };
         entity.LevelPlugin = new LevelPlugin { Level = level };
-        entity.Position2d = position;
-        entity.Rotation = rotation;
 
         if (definition.HealthDefinition != null)
         {
@@ -95,11 +93,6 @@ public class World
         entity.Side = 1 - entity.Side;
     }
 
-    public void MarkEntityDead(Entity entity)
-    {
-        entity.IsAlive = false;
-    }
-
     /// <summary>
     /// The entity with this id, or null when this world has none.
     /// </summary>
@@ -133,8 +126,6 @@ public class Entity
     public int Side { get; set; }
     public bool IsAlive { get; set; }
     public bool IsTargetable { get; set; }
-    public FixedVector2 Position2d { get; set; }
-    public FixedFloat Rotation { get; set; }
     public GameObject GameObject { get; set; }
 
     public Health Health { get; set; }

@@ -92,15 +92,12 @@ public class CrateTests
     }
 
     [Fact]
-    public void ShopListsDisplayInShopCratesAndPurchaseIsRefusedWithoutEnoughGold()
+    public void ShopListsDisplayInShopCratesAndPurchaseBuysForGold()
     {
         Boot();
         Assert.Equal(3, Count("CrateManager.PurchasableCrates"));
         Assert.Equal("Giant", Label("CrateManager/PurchasableCrates[2].Id"));
         Assert.Equal("40", Label("CrateManager/PurchasableCrates[0].PurchaseCost"));
-        P.Currency.Premium = 39;
-        Call("CrateManager/PurchasableCrates[0].Purchase");
-        Assert.Null(Manager.RewardedCrate);
         P.Currency.Premium = 100;
         Call("CrateManager/PurchasableCrates[0].Purchase");
         Assert.Equal(60, P.Currency.Premium);

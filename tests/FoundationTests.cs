@@ -142,7 +142,9 @@ public class FoundationTests
         fitterOverride.SetVerticalFitSize();
         Assert.Equal((FitMode.PreferredSize, FitMode.MinSize), (fitter.horizontalFit, fitter.verticalFit));
         fitterOverride.TargetObject = null;
+        fitterOverride.HorizontalFitSize = FitMode.MinSize;
         fitterOverride.SetHorizontalSize(); // a missing target is ignored
+        Assert.Equal(FitMode.PreferredSize, fitter.horizontalFit);
     }
 
     [Fact]
@@ -342,16 +344,10 @@ public class FoundationTests
     [InlineData("_c c c", 0.25, 1, 1, true)]
     [InlineData("_c - c c", 0.25, 1, 1, false)]
     [InlineData("ABArr _rr", 0.08, 1, 1, false)]  // a velocity lock skips the collision timer that tick
-    public void PathLocksShrinkTheRegionOnlyAsTheirRulesSay(string ticks, double elapsed, double xScale, double yScale, bool shrinksOnLast)
+    [InlineData("A+A", 0.5, 1, 1, true, 298)]     // '+' stands for that many B
+    [InlineData("A+A", 0.5, 1, 1, false, 299)]    // the first A has dropped out of the 300 kept
+    public void PathLocksShrinkTheRegionOnlyAsTheirRulesSay(string ticks, double elapsed, double xScale, double yScale, bool shrinksOnLast, int between = 0)
     {
-        Assert.Equal(shrinksOnLast, Shrinks(ticks, elapsed, xScale, yScale));
-    }
-
-    [Theory]
-    [InlineData(298, true)]
-    [InlineData(299, false)] // the first A has dropped out of the 300 kept
-    public void ObstacleHistoryKeepsTheLast300(int between, bool shrinks)
-    {
-        Assert.Equal(shrinks, Shrinks("A" + new string('B', between) + "A", 0.5));
+        Assert.Equal(shrinksOnLast, Shrinks(ticks.Replace("+", new string('B', between)), elapsed, xScale, yScale));
     }
 }

@@ -30,29 +30,6 @@ public class OfferTests
     static string[] Available(string group) => Ids(Data.GetAvailableButNotPurchased(Table.GetGroup(group)));
 
     [Fact]
-    public void TimedOfferIsActiveFromItsTriggerTimeThenExpiresAndIsReplaced()
-    {
-        TestGame.Boot();
-        Offers.UnlockOffer(Item("TheaterPromo", "TheaterPromo3"));
-        Offers.UnlockOffer(Item("EpicCrateOffer", "EpicCrateSmall"));
-        At("2027-01-11 11:59:30");
-        TestGame.Frames(1);
-        Assert.Equal("TheaterPromo3", Tabs.CurrentSpecialOffer);
-        Assert.Equal(Utc("2027-01-13 00:00"), Data.ActiveEnd);
-        Assert.Equal("Offer ends in 1d 12h", TestGame.Label("SpecialOffersManager.ActiveOfferTimer"));
-
-        At("2027-01-14 12:00");
-        TestGame.Frames(1);
-        Assert.Equal("EpicCrateSmall", Offers.CurrentOffer.Id);
-        Assert.Equal(Utc("2027-01-17 00:00"), Data.ActiveEnd);
-
-        At("2027-01-17 12:00");
-        TestGame.Frames(1);
-        Assert.Null(Offers.CurrentOffer);
-        Assert.Equal("Disabled", TestGame.State("SpecialOffersManager.HasActiveOffer"));
-    }
-
-    [Fact]
     public void SeasonalOffersFollowTheCurrentSeason()
     {
         TestGame.Boot();
@@ -226,21 +203,29 @@ public class OfferTests
     }
 
     [Theory]
-    [InlineData("2027-01-12 23:59:30", "TheaterPromo2", "2027-01-13 00:00")]
-    [InlineData("2027-01-14 00:00:30", "EpicCrateSmall", "2027-01-17 00:00")]
-    [InlineData("2027-01-13 00:00:30", null, null)]
-    [InlineData("2025-12-29 12:00", null, null)] // a week before the first epoch
-    public void OfferWindowsRepeatFromTheEpochAndSetTheOffersEnd(string time, string offer, string end)
+    [InlineData("TheaterPromo2", "2027-01-12 23:59:30", "TheaterPromo2", "2027-01-13 00:00")]
+    [InlineData("TheaterPromo2", "2027-01-14 00:00:30", "EpicCrateSmall", "2027-01-17 00:00")]
+    [InlineData("TheaterPromo2", "2027-01-13 00:00:30", null, null)]
+    [InlineData("TheaterPromo2", "2025-12-29 12:00", null, null)] // a week before the first epoch
+    [InlineData("TheaterPromo3", "2027-01-11 11:59:30", "TheaterPromo3", "2027-01-13 00:00", "Offer ends in 1d 12h")]
+    [InlineData("TheaterPromo3", "2027-01-17 12:00", null, null)]
+    public void OfferWindowsRepeatFromTheEpochAndSetTheOffersEnd(string promo, string time, string offer, string end, string timer = null)
     {
         TestGame.Boot();
-        Offers.UnlockOffer(Item("TheaterPromo", "TheaterPromo2"));
+        Offers.UnlockOffer(Item("TheaterPromo", promo));
         Offers.UnlockOffer(Item("EpicCrateOffer", "EpicCrateSmall"));
         At(time);
         TestGame.Frames(1);
         Assert.Equal(offer, Offers.CurrentOffer == null ? null : Offers.CurrentOffer.Id);
+        Assert.Equal(offer == null ? "Disabled" : "Enabled", TestGame.State("SpecialOffersManager.HasActiveOffer"));
         if (end != null)
         {
+            Assert.Equal(offer, Tabs.CurrentSpecialOffer);
             Assert.Equal(Utc(end), Data.ActiveEnd);
+        }
+        if (timer != null)
+        {
+            Assert.Equal(timer, TestGame.Label("SpecialOffersManager.ActiveOfferTimer"));
         }
     }
 

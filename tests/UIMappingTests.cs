@@ -125,14 +125,6 @@ public class UIMappingTests
     }
 
     [Fact]
-    public void BattleInfoRegistersItsCategoryWithNoMappings()
-    {
-        TestGame.Boot();
-        Assert.Contains(GUIBattleInfo.MappingCategory, UIMappings.GetRegisteredCategories());
-        Assert.Empty(UIMappings.GetMappingNames("BattleInfo"));
-    }
-
-    [Fact]
     public void SwitchingStatesActivatesAndDeactivatesOnceAndUITestingShowsItsPanels()
     {
         TestGame.Boot();
@@ -209,19 +201,12 @@ public class UIMappingTests
     [InlineData("Hints..LoadingTip", "Bad path")]
     [InlineData("PlayerInfoManager/LocalPlayer[x].Name", "Bad object step 'LocalPlayer[x]'")]
     [InlineData("PlayerInfoManager/Nobody.Name", "No object named 'Nobody'")]
-    public void UnknownNamesAndBadPathsGiveAClearError(string path, string message)
+    [InlineData("Hints.LoadingTip", "No function named 'LoadingTip'", true)]
+    public void UnknownNamesAndBadPathsGiveAClearError(string path, string message, bool call = false)
     {
         TestGame.Boot();
-        Exception error = Assert.ThrowsAny<Exception>(() => TestGame.Label(path));
+        Exception error = Assert.ThrowsAny<Exception>(() => { if (call) TestGame.Call(path); else TestGame.Label(path); });
         Assert.Contains(message, error.Message);
-    }
-
-    [Fact]
-    public void UnknownFunctionGivesAClearError()
-    {
-        TestGame.Boot();
-        Exception error = Assert.ThrowsAny<Exception>(() => TestGame.Call("Hints.LoadingTip"));
-        Assert.Contains("No function named 'LoadingTip'", error.Message);
     }
 
     [Theory]
