@@ -6,14 +6,19 @@ using UnityEngine;
 /// </summary>
 public class AppRatingManager
 {
+    private static AppRatingManager _appRatingInstance;
+
     private bool _reviewRequested;
 
     public AppRatingManager()
     {
-        AppRatingInstance = this;
+        _appRatingInstance = this;
     }
 
-    public static AppRatingManager AppRatingInstance { get; private set; }
+    public static AppRatingManager AppRatingInstance
+    {
+        get { return _appRatingInstance; }
+    }
 
     public bool CanRateApp
     {

@@ -4,5 +4,11 @@
 /// </summary>
 public class BattleEnvironmentManager : Singleton<BattleEnvironmentManager>
 {
-    public bool ViewingHome { get; set; }
+    private bool _viewingHome;
+
+    public bool ViewingHome
+    {
+        get { return _viewingHome; }
+        set { _viewingHome = value; }
+    }
 }

@@ -3,8 +3,14 @@
 /// </summary>
 public class BattleManager : Singleton<BattleManager>
 {
+    private BattleRoom _currentGame;
+
     /// <summary>
     /// The current battle room, or null outside a battle.
     /// </summary>
-    public BattleRoom CurrentGame { get; set; }
+    public BattleRoom CurrentGame
+    {
+        get { return _currentGame; }
+        set { _currentGame = value; }
+    }
 }

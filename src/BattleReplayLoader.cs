@@ -68,10 +68,15 @@ public class BattleReplayLoader
                     _replays.Add(new BattleReplayData(load.DatabaseObject));
                 }
             }
-            _replays.Sort((a, b) => b.StartTime.CompareTo(a.StartTime));
+            _replays.Sort(CompareNewestFirst);
             _replayLoads = null;
             return true;
         }
         return false;
+    }
+
+    private static int CompareNewestFirst(BattleReplayData a, BattleReplayData b)
+    {
+        return b.StartTime.CompareTo(a.StartTime);
     }
 }

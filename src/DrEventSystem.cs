@@ -6,18 +6,23 @@ using UnityEngine.EventSystems;
 /// </summary>
 public class DrEventSystem : EventSystem
 {
-    public static DrEventSystem Instance { get; private set; }
+    private static DrEventSystem _instance;
+
+    public static DrEventSystem Instance
+    {
+        get { return _instance; }
+    }
 
     private void Awake()
     {
-        Instance = this;
+        _instance = this;
     }
 
     private void OnDestroy()
     {
-        if (Instance == this)
+        if (_instance == this)
         {
-            Instance = null;
+            _instance = null;
         }
     }
 }

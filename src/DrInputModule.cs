@@ -7,29 +7,39 @@ using UnityEngine;
 /// </summary>
 public class DrInputModule : MonoBehaviour
 {
-    public static DrInputModule Instance { get; private set; }
+    private static DrInputModule _instance;
 
-    public bool UsingController { get; private set; }
+    private bool _usingController;
+
+    public static DrInputModule Instance
+    {
+        get { return _instance; }
+    }
+
+    public bool UsingController
+    {
+        get { return _usingController; }
+    }
 
     private void Awake()
     {
-        Instance = this;
-        UsingController = DrPlatform.IsCurrentPlatform(DrPlatform.DrPlatformType.PS4) || DrPlatform.IsCurrentPlatform(DrPlatform.DrPlatformType.XBOXONE);
+        _instance = this;
+        _usingController = DrPlatform.IsCurrentPlatform(DrPlatform.DrPlatformType.PS4) || DrPlatform.IsCurrentPlatform(DrPlatform.DrPlatformType.XBOXONE);
     }
 
     private void Update()
     {
         if (Input.GetKeyDown(KeyCode.UpArrow) || Input.GetKeyDown(KeyCode.DownArrow) || Input.GetKeyDown(KeyCode.LeftArrow) || Input.GetKeyDown(KeyCode.RightArrow))
         {
-            UsingController = true;
+            _usingController = true;
         }
     }
 
     private void OnDestroy()
     {
-        if (Instance == this)
+        if (_instance == this)
         {
-            Instance = null;
+            _instance = null;
         }
     }
 }

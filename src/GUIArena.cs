@@ -24,6 +24,9 @@ public class GUIArena : UIMappings
 
     public const string MappingCategory = "Arena";
 
+    private ArenaDefinition _arenaDefinition;
+    private GUICard[] _cards;
+
     public GUIArena()
     {
         AddLabels(typeof(Labels), GetLabel);
@@ -38,9 +41,17 @@ public class GUIArena : UIMappings
         arena.RegisterMappings(MappingCategory);
     }
 
-    public ArenaDefinition ArenaDefinition { get; set; }
+    public ArenaDefinition ArenaDefinition
+    {
+        get { return _arenaDefinition; }
+        set { _arenaDefinition = value; }
+    }
 
-    public GUICard[] Cards { get; set; }
+    public GUICard[] Cards
+    {
+        get { return _cards; }
+        set { _cards = value; }
+    }
 
     public string ArenaName
     {

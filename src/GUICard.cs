@@ -56,6 +56,8 @@ public class GUICard : UIMappings
     private static readonly int _sRankFormat = StringUID.GenerateUID("RankFormat");
     private static readonly int _sCountFormat = StringUID.GenerateUID("Card_CountFormat");
 
+    private Card _card;
+
     public GUICard()
     {
         AddLabels(typeof(Labels), GetLabel);
@@ -71,7 +73,11 @@ public class GUICard : UIMappings
         card.RegisterMappings(MappingCategory);
     }
 
-    public Card Card { get; set; }
+    public Card Card
+    {
+        get { return _card; }
+        set { _card = value; }
+    }
 
     /// <summary>
     /// A card the player has not collected (level 0) shows neither rank nor copies.

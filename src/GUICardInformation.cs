@@ -471,7 +471,12 @@ public class GUICardInformation : UIMappings
                         statHolder = _parent._card.Card.CardDefinition;
                         statDisplayType = cardstats.DisplayedStats[i].Type; 
                         // A copy, so the parent's own row keeps its spawn index.
-                        newStat = new CardStat { Type = newStat.Type, BarMaxValue = newStat.BarMaxValue, StatsFromSpawned = newStat.StatsFromSpawned, SpawnedDefinitionIndex = GetSpawnDefinitionIndex() };
+                        CardStat copy = new CardStat();
+                        copy.Type = newStat.Type;
+                        copy.BarMaxValue = newStat.BarMaxValue;
+                        copy.StatsFromSpawned = newStat.StatsFromSpawned;
+                        copy.SpawnedDefinitionIndex = GetSpawnDefinitionIndex();
+                        newStat = copy;
                     }
                     else {
                         newStat = cardstats.DisplayedStats[i];

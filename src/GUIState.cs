@@ -6,10 +6,16 @@ using UnityEngine;
 /// </summary>
 public class GUIState : MonoBehaviour
 {
+    private string _state = string.Empty;
+
     public static string EnabledState
     {
         get { return GUIMapping.Enabled; }
     }
 
-    public string State { get; set; } = string.Empty;
+    public string State
+    {
+        get { return _state; }
+        set { _state = value; }
+    }
 }

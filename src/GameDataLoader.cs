@@ -12,7 +12,7 @@ using System.Text.Json;
 /// </summary>
 public abstract class GameDataLoader
 {
-    private static readonly JsonDocumentOptions _jsonOptions = new JsonDocumentOptions { AllowTrailingCommas = true, CommentHandling = JsonCommentHandling.Skip };
+    private static readonly JsonDocumentOptions _jsonOptions = CreateJsonOptions();
 
     private JsonElement _entry;
     private int _numLevels = 1;
@@ -303,5 +303,13 @@ public abstract class GameDataLoader
     private Exception BadValue(string id, JsonElement value, string expected)
     {
         return new InvalidDataException("Data table " + TableId() + ": '" + id + "' is " + value.GetRawText() + ", expected " + expected);
+    }
+
+    private static JsonDocumentOptions CreateJsonOptions()
+    {
+        JsonDocumentOptions options = new JsonDocumentOptions();
+        options.AllowTrailingCommas = true;
+        options.CommentHandling = JsonCommentHandling.Skip;
+        return options;
     }
 }

@@ -54,8 +54,13 @@ public class GameDataManager : Singleton<GameDataManager>
                 tableTypes.Add(type);
             }
         }
-        tableTypes.Sort((a, b) => string.CompareOrdinal(a.Name, b.Name));
+        tableTypes.Sort(CompareByName);
         return tableTypes;
+    }
+
+    private static int CompareByName(Type a, Type b)
+    {
+        return string.CompareOrdinal(a.Name, b.Name);
     }
 
     private static Type GetGameDataBase(Type type)

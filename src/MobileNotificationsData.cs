@@ -5,20 +5,29 @@ using PlayerIOClient;
 /// </summary>
 public class MobileNotificationsData
 {
+    private bool _remindNotificationAppeared;
+    private bool _crateNotificationsAccepted;
+
     /// <summary>
     /// True once the popup has been answered.
     /// </summary>
-    public bool RemindNotificationAppeared { get; private set; }
+    public bool RemindNotificationAppeared
+    {
+        get { return _remindNotificationAppeared; }
+    }
 
-    public bool CrateNotificationsAccepted { get; private set; }
+    public bool CrateNotificationsAccepted
+    {
+        get { return _crateNotificationsAccepted; }
+    }
 
     /// <summary>
     /// Records the answer and saves the default player.
     /// </summary>
     public void AcceptCrateNotificationPopup(bool accept)
     {
-        RemindNotificationAppeared = true;
-        CrateNotificationsAccepted = accept;
+        _remindNotificationAppeared = true;
+        _crateNotificationsAccepted = accept;
 
         Player player = Singleton<PlayerManager>.Instance.DefaultPlayer;
         if (player != null)
@@ -29,8 +38,8 @@ public class MobileNotificationsData
 
     public void Load(DatabaseObject data)
     {
-        RemindNotificationAppeared = data.GetBool("RemindNotificationAppeared", false);
-        CrateNotificationsAccepted = data.GetBool("CrateNotificationsAccepted", false);
+        _remindNotificationAppeared = data.GetBool("RemindNotificationAppeared", false);
+        _crateNotificationsAccepted = data.GetBool("CrateNotificationsAccepted", false);
     }
 
     public void Save(DatabaseObject data)

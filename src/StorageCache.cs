@@ -8,23 +8,47 @@ using PlayerIOClient;
 /// </summary>
 public class StorageCache
 {
+    private string _table;
+    private string _key;
+    private ServerAPI_Storage.State _state;
+    private DatabaseObject _databaseObject;
+    private PlayerIOError _error;
+
     internal StorageCache(string table, string key)
     {
-        Table = table;
-        Key = key;
+        _table = table;
+        _key = key;
         State = ServerAPI_Storage.State.Loading;
     }
 
-    public string Table { get; private set; }
+    public string Table
+    {
+        get { return _table; }
+    }
 
-    public string Key { get; private set; }
+    public string Key
+    {
+        get { return _key; }
+    }
 
-    public ServerAPI_Storage.State State { get; internal set; }
+    public ServerAPI_Storage.State State
+    {
+        get { return _state; }
+        internal set { _state = value; }
+    }
 
-    public DatabaseObject DatabaseObject { get; internal set; }
+    public DatabaseObject DatabaseObject
+    {
+        get { return _databaseObject; }
+        internal set { _databaseObject = value; }
+    }
 
     /// <summary>
     /// The error of the last failed request, or null.
     /// </summary>
-    public PlayerIOError Error { get; internal set; }
+    public PlayerIOError Error
+    {
+        get { return _error; }
+        internal set { _error = value; }
+    }
 }

@@ -5,15 +5,31 @@ using PlayerIOClient;
 /// </summary>
 public class StorageCacheListResult
 {
+    private ServerAPI_Storage.State _state;
+    private StorageCache[] _results;
+    private PlayerIOError _error;
+
     internal StorageCacheListResult()
     {
         State = ServerAPI_Storage.State.Loading;
         Results = new StorageCache[0];
     }
 
-    public ServerAPI_Storage.State State { get; internal set; }
+    public ServerAPI_Storage.State State
+    {
+        get { return _state; }
+        internal set { _state = value; }
+    }
 
-    public StorageCache[] Results { get; internal set; }
+    public StorageCache[] Results
+    {
+        get { return _results; }
+        internal set { _results = value; }
+    }
 
-    public PlayerIOError Error { get; internal set; }
+    public PlayerIOError Error
+    {
+        get { return _error; }
+        internal set { _error = value; }
+    }
 }

@@ -11,12 +11,17 @@ public class StorageCacheTable
 
     private Dictionary<string, StorageCache> _entries = new Dictionary<string, StorageCache>();
 
+    private string _name;
+
     private StorageCacheTable(string name)
     {
-        Name = name;
+        _name = name;
     }
 
-    public string Name { get; private set; }
+    public string Name
+    {
+        get { return _name; }
+    }
 
     public static StorageCacheTable GetTable(string table)
     {

@@ -11,7 +11,7 @@ public class TextFilterSystem : Singleton<TextFilterSystem>
 
     public void RequestFilteredText(string text, Action<string> onFiltered)
     {
-        string filtered = Filter(text ?? string.Empty);
+        string filtered = Filter(text == null ? string.Empty : text);
         if (onFiltered != null)
         {
             onFiltered(filtered);
@@ -32,7 +32,7 @@ public class TextFilterSystem : Singleton<TextFilterSystem>
             }
 
             string part = text.Substring(start, end - start);
-            if (isWord && Array.Exists(_blockedWords, word => string.Equals(word, part, StringComparison.OrdinalIgnoreCase)))
+            if (isWord && IsBlocked(part))
             {
                 result.Append('*', part.Length);
             }
@@ -43,5 +43,17 @@ public class TextFilterSystem : Singleton<TextFilterSystem>
             start = end;
         }
         return result.ToString();
+    }
+
+    private static bool IsBlocked(string word)
+    {
+        foreach (string blockedWord in _blockedWords)
+        {
+            if (string.Equals(blockedWord, word, StringComparison.OrdinalIgnoreCase))
+            {
+                return true;
+            }
+        }
+        return false;
     }
 }

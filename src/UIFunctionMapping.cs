@@ -9,6 +9,17 @@ public class UIFunctionMapping
 {
     public delegate void Callback(int id);
 
+    // Makes the entry of each name of one Add call.
+    private class EntryMaker
+    {
+        public Callback Function;
+
+        public KeyValuePair<int, Callback> MakeEntry(int id, int index)
+        {
+            return new KeyValuePair<int, Callback>(id, Function);
+        }
+    }
+
     private readonly UIMappingTable<KeyValuePair<int, Callback>> _entries = new UIMappingTable<KeyValuePair<int, Callback>>("function");
 
     public IList<string> Names
@@ -18,7 +29,9 @@ public class UIFunctionMapping
 
     public void Add(Type enumType, Callback function)
     {
-        _entries.Add(enumType, (id, i) => new KeyValuePair<int, Callback>(id, function));
+        EntryMaker maker = new EntryMaker();
+        maker.Function = function;
+        _entries.Add(enumType, maker.MakeEntry);
     }
 
     public void Call(string name)

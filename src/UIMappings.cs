@@ -29,11 +29,16 @@ public class UIMappings : UIObjectInterface
     private UIStringMapping _sprites = new UIStringMapping("sprite");
     private UIFunctionMapping _functions = new UIFunctionMapping();
     private UIObjectMapping _objects = new UIObjectMapping();
+    private object _instanceObject;
 
     /// <summary>
     /// What the instance callbacks are given, e.g. the popup or display this screen shows.
     /// </summary>
-    public object InstanceObject { get; set; }
+    public object InstanceObject
+    {
+        get { return _instanceObject; }
+        set { _instanceObject = value; }
+    }
 
     /// <summary>
     /// One BooleanStates row per value of the enum T.
@@ -194,14 +199,18 @@ public class UIMappings : UIObjectInterface
     /// </summary>
     public static UIMappings Resolve(string path, out string mappingName)
     {
-        string[] parts = (path ?? string.Empty).Split('/', '.');
+        string[] parts = (path == null ? string.Empty : path).Split('/', '.');
         if (parts.Length < 2 || Array.IndexOf(parts, string.Empty) >= 0)
         {
             throw new ArgumentException("Bad path '" + path + "': expected Category[/Object[index]].Name");
         }
 
         UIMappings registered = GetRegistered(parts[0]);
-        UIMappings current = GetStaticInstance(registered.GetType()) ?? registered;
+        UIMappings current = GetStaticInstance(registered.GetType());
+        if (current == null)
+        {
+            current = registered;
+        }
 
         for (int i = 1; i < parts.Length - 1; i++)
         {

@@ -18,6 +18,22 @@ public class UIObjectMapping
         public InstanceCallback InstanceGetter;
     }
 
+    // Makes the entry of each name of one Add call.
+    private class EntryMaker
+    {
+        public Callback Getter;
+        public InstanceCallback InstanceGetter;
+
+        public Entry MakeEntry(int id, int index)
+        {
+            Entry entry = new Entry();
+            entry.Id = id;
+            entry.Getter = Getter;
+            entry.InstanceGetter = InstanceGetter;
+            return entry;
+        }
+    }
+
     private readonly UIMappingTable<Entry> _entries = new UIMappingTable<Entry>("object");
 
     public IList<string> Names
@@ -32,7 +48,10 @@ public class UIObjectMapping
 
     public void Add(Type enumType, Callback getter, InstanceCallback instanceGetter)
     {
-        _entries.Add(enumType, (id, i) => new Entry { Id = id, Getter = getter, InstanceGetter = instanceGetter });
+        EntryMaker maker = new EntryMaker();
+        maker.Getter = getter;
+        maker.InstanceGetter = instanceGetter;
+        _entries.Add(enumType, maker.MakeEntry);
     }
 
     public UIObjectInterface Get(string name, object instance, int index)

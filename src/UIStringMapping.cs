@@ -23,6 +23,28 @@ public class UIStringMapping
         public InstanceSetStringCallback InstanceSetter;
     }
 
+    // Makes the entry of each name of one Add call; index is the name's place in the enum.
+    private class EntryMaker
+    {
+        public string[][] AllowedValues;
+        public Callback Getter;
+        public InstanceCallback InstanceGetter;
+        public SetStringCallback Setter;
+        public InstanceSetStringCallback InstanceSetter;
+
+        public Entry MakeEntry(int id, int index)
+        {
+            Entry entry = new Entry();
+            entry.Id = id;
+            entry.AllowedValues = (AllowedValues != null && index < AllowedValues.Length) ? AllowedValues[index] : null;
+            entry.Getter = Getter;
+            entry.InstanceGetter = InstanceGetter;
+            entry.Setter = Setter;
+            entry.InstanceSetter = InstanceSetter;
+            return entry;
+        }
+    }
+
     private readonly string _kind;
     private readonly UIMappingTable<Entry> _entries;
 
@@ -43,15 +65,13 @@ public class UIStringMapping
     /// </summary>
     public void Add(Type enumType, Callback getter, InstanceCallback instanceGetter, SetStringCallback setter, InstanceSetStringCallback instanceSetter, string[][] allowedValues)
     {
-        _entries.Add(enumType, (id, i) => new Entry
-        {
-            Id = id,
-            AllowedValues = (allowedValues != null && i < allowedValues.Length) ? allowedValues[i] : null,
-            Getter = getter,
-            InstanceGetter = instanceGetter,
-            Setter = setter,
-            InstanceSetter = instanceSetter,
-        });
+        EntryMaker maker = new EntryMaker();
+        maker.AllowedValues = allowedValues;
+        maker.Getter = getter;
+        maker.InstanceGetter = instanceGetter;
+        maker.Setter = setter;
+        maker.InstanceSetter = instanceSetter;
+        _entries.Add(enumType, maker.MakeEntry);
     }
 
     /// <summary>

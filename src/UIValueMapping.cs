@@ -21,6 +21,26 @@ public class UIValueMapping
         public InstanceSetCallback InstanceSetter;
     }
 
+    // Makes the entry of each name of one Add call.
+    private class EntryMaker
+    {
+        public Callback Getter;
+        public InstanceCallback InstanceGetter;
+        public SetCallback Setter;
+        public InstanceSetCallback InstanceSetter;
+
+        public Entry MakeEntry(int id, int index)
+        {
+            Entry entry = new Entry();
+            entry.Id = id;
+            entry.Getter = Getter;
+            entry.InstanceGetter = InstanceGetter;
+            entry.Setter = Setter;
+            entry.InstanceSetter = InstanceSetter;
+            return entry;
+        }
+    }
+
     private readonly UIMappingTable<Entry> _entries = new UIMappingTable<Entry>("value");
 
     public IList<string> Names
@@ -35,7 +55,12 @@ public class UIValueMapping
 
     public void Add(Type enumType, Callback getter, InstanceCallback instanceGetter, SetCallback setter, InstanceSetCallback instanceSetter)
     {
-        _entries.Add(enumType, (id, i) => new Entry { Id = id, Getter = getter, InstanceGetter = instanceGetter, Setter = setter, InstanceSetter = instanceSetter });
+        EntryMaker maker = new EntryMaker();
+        maker.Getter = getter;
+        maker.InstanceGetter = instanceGetter;
+        maker.Setter = setter;
+        maker.InstanceSetter = instanceSetter;
+        _entries.Add(enumType, maker.MakeEntry);
     }
 
     public float Get(string name, object instance)

@@ -16,11 +16,16 @@ public class ValueTickerManager : Singleton<ValueTickerManager>
     }
 
     private Dictionary<RewardAnimationManager.RewardType, Ticker> _tickers = new Dictionary<RewardAnimationManager.RewardType, Ticker>();
+    private bool _levelUpTrigger;
 
     /// <summary>
     /// Set while an XP ticker runs across a level up.
     /// </summary>
-    public bool LevelUpTrigger { get; set; }
+    public bool LevelUpTrigger
+    {
+        get { return _levelUpTrigger; }
+        set { _levelUpTrigger = value; }
+    }
 
     public bool TickerExists(RewardAnimationManager.RewardType type)
     {
