@@ -5,16 +5,42 @@
 /// </summary>
 public class ArenaDefinition
 {
-    public string Id { get; set; }
+    private string _id;
+    private int _arenaLevel;
+    private bool _available;
+    private int _ratingRequired;
+    private int _nameId;
 
-    public int ArenaLevel { get; set; }
+    public string Id
+    {
+        get { return _id; }
+        set { _id = value; }
+    }
 
-    public bool Available { get; set; }
+    public int ArenaLevel
+    {
+        get { return _arenaLevel; }
+        set { _arenaLevel = value; }
+    }
 
-    public int RatingRequired { get; set; }
+    public bool Available
+    {
+        get { return _available; }
+        set { _available = value; }
+    }
+
+    public int RatingRequired
+    {
+        get { return _ratingRequired; }
+        set { _ratingRequired = value; }
+    }
 
     /// <summary>
     /// Key of the arena's name in the UI string table.
     /// </summary>
-    public int NameId { get; set; }
+    public int NameId
+    {
+        get { return _nameId; }
+        set { _nameId = value; }
+    }
 }

@@ -4,5 +4,11 @@
 /// </summary>
 public class ArenaUnlockDefinition
 {
-    public int Arena { get; set; }
+    private int _arena;
+
+    public int Arena
+    {
+        get { return _arena; }
+        set { _arena = value; }
+    }
 }

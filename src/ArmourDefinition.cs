@@ -3,5 +3,11 @@
 /// </summary>
 public class ArmourDefinition
 {
-    public FixedFloat Armour { get; set; }
+    private FixedFloat _armour;
+
+    public FixedFloat Armour
+    {
+        get { return _armour; }
+        set { _armour = value; }
+    }
 }

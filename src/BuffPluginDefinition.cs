@@ -4,7 +4,18 @@
 /// </summary>
 public class BuffPluginDefinition
 {
-    public FixedFloat Power { get; set; }
+    private FixedFloat _power;
+    private FixedFloat _regionScale;
 
-    public FixedFloat RegionScale { get; set; }
+    public FixedFloat Power
+    {
+        get { return _power; }
+        set { _power = value; }
+    }
+
+    public FixedFloat RegionScale
+    {
+        get { return _regionScale; }
+        set { _regionScale = value; }
+    }
 }

@@ -3,5 +3,11 @@
 /// </summary>
 public class CamoDefinition
 {
-    public FixedFloat CamoSpeed { get; set; }
+    private FixedFloat _camoSpeed;
+
+    public FixedFloat CamoSpeed
+    {
+        get { return _camoSpeed; }
+        set { _camoSpeed = value; }
+    }
 }

@@ -5,18 +5,33 @@
 /// </summary>
 public class Card
 {
+    private string _id;
+    private int _level;
+    private int _numberOfCards;
+
     public Card(string id, int numberOfCards)
     {
-        Id = id;
+        _id = id;
         NumberOfCards = numberOfCards;
         Level = (numberOfCards > 0) ? 1 : 0;
     }
 
-    public string Id { get; private set; }
+    public string Id
+    {
+        get { return _id; }
+    }
 
-    public int Level { get; set; }
+    public int Level
+    {
+        get { return _level; }
+        set { _level = value; }
+    }
 
-    public int NumberOfCards { get; set; }
+    public int NumberOfCards
+    {
+        get { return _numberOfCards; }
+        set { _numberOfCards = value; }
+    }
 
     /// <summary>
     /// The card's entry in the cards table (the same object for every Card of that id), or null

@@ -5,10 +5,15 @@ using System.Collections.Generic;
 /// </summary>
 public class CardStatDisplay
 {
-    public List<CardStat> DisplayedStats { get; set; }
+    private List<CardStat> _displayedStats;
+
+    public List<CardStat> DisplayedStats
+    {
+        get { return _displayedStats; }
+    }
 
     public CardStatDisplay()
     {
-        DisplayedStats = new List<CardStat>();
+        _displayedStats = new List<CardStat>();
     }
 }

@@ -3,5 +3,11 @@
 /// </summary>
 public class CommandPointGeneratorDefinition
 {
-    public FixedFloat CommandPointsPerSecond { get; set; }
+    private FixedFloat _commandPointsPerSecond;
+
+    public FixedFloat CommandPointsPerSecond
+    {
+        get { return _commandPointsPerSecond; }
+        set { _commandPointsPerSecond = value; }
+    }
 }

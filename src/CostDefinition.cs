@@ -3,5 +3,11 @@
 /// </summary>
 public class CostDefinition
 {
-    public int Cost { get; set; }
+    private int _cost;
+
+    public int Cost
+    {
+        get { return _cost; }
+        set { _cost = value; }
+    }
 }

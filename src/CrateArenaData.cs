@@ -5,27 +5,68 @@
 /// </summary>
 public class CrateArenaData
 {
-    public int SuppliesMin { get; set; }
+    private int _suppliesMin;
+    private int _suppliesMax;
+    private int _totalMinCards;
+    private int _totalMaxCards;
+    private int _displayRareMin;
+    private int _displayEpicMin;
+    private int _displayLegendaryMin;
+    private int _goldCost;
 
-    public int SuppliesMax { get; set; }
+    public int SuppliesMin
+    {
+        get { return _suppliesMin; }
+        set { _suppliesMin = value; }
+    }
 
-    public int TotalMinCards { get; set; }
+    public int SuppliesMax
+    {
+        get { return _suppliesMax; }
+        set { _suppliesMax = value; }
+    }
 
-    public int TotalMaxCards { get; set; }
+    public int TotalMinCards
+    {
+        get { return _totalMinCards; }
+        set { _totalMinCards = value; }
+    }
+
+    public int TotalMaxCards
+    {
+        get { return _totalMaxCards; }
+        set { _totalMaxCards = value; }
+    }
 
     /// <summary>
     /// Guaranteed rare cards; 0 or less hides the rare row.
     /// </summary>
-    public int DisplayRareMin { get; set; }
+    public int DisplayRareMin
+    {
+        get { return _displayRareMin; }
+        set { _displayRareMin = value; }
+    }
 
-    public int DisplayEpicMin { get; set; }
+    public int DisplayEpicMin
+    {
+        get { return _displayEpicMin; }
+        set { _displayEpicMin = value; }
+    }
 
-    public int DisplayLegendaryMin { get; set; }
+    public int DisplayLegendaryMin
+    {
+        get { return _displayLegendaryMin; }
+        set { _displayLegendaryMin = value; }
+    }
 
     /// <summary>
     /// Gold (premium currency) that buys the crate outright in this arena.
     /// </summary>
-    public int GoldCost { get; set; }
+    public int GoldCost
+    {
+        get { return _goldCost; }
+        set { _goldCost = value; }
+    }
 
     /// <summary>
     /// Adds every value to a CRC, so a changed value in memory changes the crate's CRC.

@@ -11,21 +11,51 @@ public class CrateDefinition
 {
     private List<CrateArenaData> _arenaData = new List<CrateArenaData>();
     private int _crc = 0;
+    private string _id;
+    private string _createArt;
+    private string _worldModel;
+    private long _openDuration;
+    private bool _displayInShop;
+    private int _unlockArena;
 
-    public string Id { get; set; }
+    public string Id
+    {
+        get { return _id; }
+        set { _id = value; }
+    }
 
-    public string CreateArt { get; set; }
+    public string CreateArt
+    {
+        get { return _createArt; }
+        set { _createArt = value; }
+    }
 
-    public string WorldModel { get; set; }
+    public string WorldModel
+    {
+        get { return _worldModel; }
+        set { _worldModel = value; }
+    }
 
-    public long OpenDuration { get; set; }
+    public long OpenDuration
+    {
+        get { return _openDuration; }
+        set { _openDuration = value; }
+    }
 
-    public bool DisplayInShop { get; set; }
+    public bool DisplayInShop
+    {
+        get { return _displayInShop; }
+        set { _displayInShop = value; }
+    }
 
     /// <summary>
     /// The arena a player must have reached before the crate's timed reward runs.
     /// </summary>
-    public int UnlockArena { get; set; }
+    public int UnlockArena
+    {
+        get { return _unlockArena; }
+        set { _unlockArena = value; }
+    }
 
     public void AddCrateArenaData(CrateArenaData arenaData)
     {

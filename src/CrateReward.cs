@@ -4,17 +4,26 @@
 /// </summary>
 public class CrateReward
 {
+    private Card _card;
+    private int _supplies;
+
     public CrateReward(Card card)
     {
-        Card = card;
+        _card = card;
     }
 
     public CrateReward(int supplies)
     {
-        Supplies = supplies;
+        _supplies = supplies;
     }
 
-    public Card Card { get; private set; }
+    public Card Card
+    {
+        get { return _card; }
+    }
 
-    public int Supplies { get; private set; }
+    public int Supplies
+    {
+        get { return _supplies; }
+    }
 }

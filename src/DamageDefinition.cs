@@ -14,17 +14,38 @@ public class DamageDefinition
         Wave,
     }
 
-    public FixedFloat Damage { get; set; }
+    private FixedFloat _damage;
+    private FixedFloat _impactScale;
+    private FixedFloat _armourPenatration;
+    private DamageImpactType _impactType;
+
+    public FixedFloat Damage
+    {
+        get { return _damage; }
+        set { _damage = value; }
+    }
 
     /// <summary>
     /// Radius of the impact, in world units.
     /// </summary>
-    public FixedFloat ImpactScale { get; set; }
+    public FixedFloat ImpactScale
+    {
+        get { return _impactScale; }
+        set { _impactScale = value; }
+    }
 
     /// <summary>
     /// Fraction of the target's armour that is ignored (0 ignores none).
     /// </summary>
-    public FixedFloat ArmourPenatration { get; set; }
+    public FixedFloat ArmourPenatration
+    {
+        get { return _armourPenatration; }
+        set { _armourPenatration = value; }
+    }
 
-    public DamageImpactType ImpactType { get; set; }
+    public DamageImpactType ImpactType
+    {
+        get { return _impactType; }
+        set { _impactType = value; }
+    }
 }

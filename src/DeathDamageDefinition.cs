@@ -5,8 +5,13 @@
 public class DeathDamageDefinition
 {
     private EntityDefinition _deathDamageEntityDefinition;
+    private string _deathDamageId;
 
-    public string DeathDamageId { get; set; }
+    public string DeathDamageId
+    {
+        get { return _deathDamageId; }
+        set { _deathDamageId = value; }
+    }
 
     public EntityDefinition DeathDamageEntityDefinition
     {

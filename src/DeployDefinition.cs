@@ -5,12 +5,28 @@
 /// </summary>
 public class DeployDefinition
 {
-    public int DeployCount { get; set; }
+    private int _deployCount;
+    private FixedFloat _deployTime;
+    private bool _canSwitchSide;
 
-    public FixedFloat DeployTime { get; set; }
+    public int DeployCount
+    {
+        get { return _deployCount; }
+        set { _deployCount = value; }
+    }
+
+    public FixedFloat DeployTime
+    {
+        get { return _deployTime; }
+        set { _deployTime = value; }
+    }
 
     /// <summary>
     /// Whether the deployed unit may be taken over by the other side.
     /// </summary>
-    public bool CanSwitchSide { get; set; }
+    public bool CanSwitchSide
+    {
+        get { return _canSwitchSide; }
+        set { _canSwitchSide = value; }
+    }
 }

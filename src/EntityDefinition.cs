@@ -5,71 +5,222 @@
 /// </summary>
 public class EntityDefinition
 {
-    public string Id { get; set; }
+    private string _id;
+    private int _analyticsId;
+    private int _descriptionId;
+    private CardType _cardType;
+    private ArenaUnlockDefinition _arenaUnlockDefinition;
+    private CostDefinition _costDefinition;
+    private DeployDefinition _deployDefinition;
+    private GUIDisplayDefinition _guiDisplayDefinition;
+    private LevelPluginDefinition _levelPluginDefinition;
+    private RarityDefinition _rarityDefinition;
+    private ReleaseDateDefinition _releaseDateDefinition;
+    private StatsDisplayDefinition _statsDisplayDefinition;
+    private HealthDefinition _healthDefinition;
+    private ArmourDefinition _armourDefinition;
+    private UnitShieldDefinition _unitShieldDefinition;
+    private MovementDefinition _movementDefinition;
+    private PanjandrumDefinition _panjandrumDefinition;
+    private TargetingDefinition _targetingDefinition;
+    private ShooterDefinition _shooterDefinition;
+    private DamageDefinition _damageDefinition;
+    private ShooterDefinition _secondaryShooterDefinition;
+    private DamageDefinition _secondaryDamageDefinition;
+    private SpawnerDefinition _spawnerDefinition;
+    private CamoDefinition _camoDefinition;
+    private BuffPluginDefinition _buffPluginDefinition;
+    private PayloadDefinition _payloadDefinition;
+    private DeathDamageDefinition _deathDamageDefinition;
+    private CommandPointGeneratorDefinition _commandPointGeneratorDefinition;
+    private LimitedAmmoDefinition _limitedAmmoDefinition;
+    private TowerDefinition _towerDefinition;
+
+    public string Id
+    {
+        get { return _id; }
+        set { _id = value; }
+    }
 
     /// <summary>
     /// Number the analytics events report the card by.
     /// </summary>
-    public int AnalyticsId { get; set; }
+    public int AnalyticsId
+    {
+        get { return _analyticsId; }
+        set { _analyticsId = value; }
+    }
 
     /// <summary>
     /// Key of the card's text in the CardDescriptions string table (the hash of its id).
     /// </summary>
-    public int DescriptionId { get; set; }
+    public int DescriptionId
+    {
+        get { return _descriptionId; }
+        set { _descriptionId = value; }
+    }
 
-    public CardType CardType { get; set; }
+    public CardType CardType
+    {
+        get { return _cardType; }
+        set { _cardType = value; }
+    }
 
-    public ArenaUnlockDefinition ArenaUnlockDefinition { get; set; }
+    public ArenaUnlockDefinition ArenaUnlockDefinition
+    {
+        get { return _arenaUnlockDefinition; }
+        set { _arenaUnlockDefinition = value; }
+    }
 
-    public CostDefinition CostDefinition { get; set; }
+    public CostDefinition CostDefinition
+    {
+        get { return _costDefinition; }
+        set { _costDefinition = value; }
+    }
 
-    public DeployDefinition DeployDefinition { get; set; }
+    public DeployDefinition DeployDefinition
+    {
+        get { return _deployDefinition; }
+        set { _deployDefinition = value; }
+    }
 
-    public GUIDisplayDefinition GUIDisplayDefinition { get; set; }
+    public GUIDisplayDefinition GUIDisplayDefinition
+    {
+        get { return _guiDisplayDefinition; }
+        set { _guiDisplayDefinition = value; }
+    }
 
-    public LevelPluginDefinition LevelPluginDefinition { get; set; }
+    public LevelPluginDefinition LevelPluginDefinition
+    {
+        get { return _levelPluginDefinition; }
+        set { _levelPluginDefinition = value; }
+    }
 
-    public RarityDefinition RarityDefinition { get; set; }
+    public RarityDefinition RarityDefinition
+    {
+        get { return _rarityDefinition; }
+        set { _rarityDefinition = value; }
+    }
 
-    public ReleaseDateDefinition ReleaseDateDefinition { get; set; }
+    public ReleaseDateDefinition ReleaseDateDefinition
+    {
+        get { return _releaseDateDefinition; }
+        set { _releaseDateDefinition = value; }
+    }
 
-    public StatsDisplayDefinition StatsDisplayDefinition { get; set; }
+    public StatsDisplayDefinition StatsDisplayDefinition
+    {
+        get { return _statsDisplayDefinition; }
+        set { _statsDisplayDefinition = value; }
+    }
 
-    public HealthDefinition HealthDefinition { get; set; }
+    public HealthDefinition HealthDefinition
+    {
+        get { return _healthDefinition; }
+        set { _healthDefinition = value; }
+    }
 
-    public ArmourDefinition ArmourDefinition { get; set; }
+    public ArmourDefinition ArmourDefinition
+    {
+        get { return _armourDefinition; }
+        set { _armourDefinition = value; }
+    }
 
-    public UnitShieldDefinition UnitShieldDefinition { get; set; }
+    public UnitShieldDefinition UnitShieldDefinition
+    {
+        get { return _unitShieldDefinition; }
+        set { _unitShieldDefinition = value; }
+    }
 
-    public MovementDefinition MovementDefinition { get; set; }
+    public MovementDefinition MovementDefinition
+    {
+        get { return _movementDefinition; }
+        set { _movementDefinition = value; }
+    }
 
-    public PanjandrumDefinition PanjandrumDefinition { get; set; }
+    public PanjandrumDefinition PanjandrumDefinition
+    {
+        get { return _panjandrumDefinition; }
+        set { _panjandrumDefinition = value; }
+    }
 
-    public TargetingDefinition TargetingDefinition { get; set; }
+    public TargetingDefinition TargetingDefinition
+    {
+        get { return _targetingDefinition; }
+        set { _targetingDefinition = value; }
+    }
 
-    public ShooterDefinition ShooterDefinition { get; set; }
+    public ShooterDefinition ShooterDefinition
+    {
+        get { return _shooterDefinition; }
+        set { _shooterDefinition = value; }
+    }
 
-    public DamageDefinition DamageDefinition { get; set; }
+    public DamageDefinition DamageDefinition
+    {
+        get { return _damageDefinition; }
+        set { _damageDefinition = value; }
+    }
 
-    public ShooterDefinition SecondaryShooterDefinition { get; set; }
+    public ShooterDefinition SecondaryShooterDefinition
+    {
+        get { return _secondaryShooterDefinition; }
+        set { _secondaryShooterDefinition = value; }
+    }
 
-    public DamageDefinition SecondaryDamageDefinition { get; set; }
+    public DamageDefinition SecondaryDamageDefinition
+    {
+        get { return _secondaryDamageDefinition; }
+        set { _secondaryDamageDefinition = value; }
+    }
 
-    public SpawnerDefinition SpawnerDefinition { get; set; }
+    public SpawnerDefinition SpawnerDefinition
+    {
+        get { return _spawnerDefinition; }
+        set { _spawnerDefinition = value; }
+    }
 
-    public CamoDefinition CamoDefinition { get; set; }
+    public CamoDefinition CamoDefinition
+    {
+        get { return _camoDefinition; }
+        set { _camoDefinition = value; }
+    }
 
-    public BuffPluginDefinition BuffPluginDefinition { get; set; }
+    public BuffPluginDefinition BuffPluginDefinition
+    {
+        get { return _buffPluginDefinition; }
+        set { _buffPluginDefinition = value; }
+    }
 
-    public PayloadDefinition PayloadDefinition { get; set; }
+    public PayloadDefinition PayloadDefinition
+    {
+        get { return _payloadDefinition; }
+        set { _payloadDefinition = value; }
+    }
 
-    public DeathDamageDefinition DeathDamageDefinition { get; set; }
+    public DeathDamageDefinition DeathDamageDefinition
+    {
+        get { return _deathDamageDefinition; }
+        set { _deathDamageDefinition = value; }
+    }
 
-    public CommandPointGeneratorDefinition CommandPointGeneratorDefinition { get; set; }
+    public CommandPointGeneratorDefinition CommandPointGeneratorDefinition
+    {
+        get { return _commandPointGeneratorDefinition; }
+        set { _commandPointGeneratorDefinition = value; }
+    }
 
-    public LimitedAmmoDefinition LimitedAmmoDefinition { get; set; }
+    public LimitedAmmoDefinition LimitedAmmoDefinition
+    {
+        get { return _limitedAmmoDefinition; }
+        set { _limitedAmmoDefinition = value; }
+    }
 
-    public TowerDefinition TowerDefinition { get; set; }
+    public TowerDefinition TowerDefinition
+    {
+        get { return _towerDefinition; }
+        set { _towerDefinition = value; }
+    }
 
     /// <summary>
     /// True until the card's release date has passed (server time).

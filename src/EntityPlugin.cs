@@ -4,7 +4,13 @@
 /// </summary>
 public class EntityPlugin<TDefinition> where TDefinition : class
 {
-    public TDefinition Definition { get; set; }
+    private TDefinition _definition;
+
+    public TDefinition Definition
+    {
+        get { return _definition; }
+        set { _definition = value; }
+    }
 
     public virtual void Serialise(EntityDataSerialiser serialiser)
     {

@@ -4,5 +4,11 @@
 /// </summary>
 public class GUIDisplayDefinition
 {
-    public int DeckScreenSortOrder { get; set; }
+    private int _deckScreenSortOrder;
+
+    public int DeckScreenSortOrder
+    {
+        get { return _deckScreenSortOrder; }
+        set { _deckScreenSortOrder = value; }
+    }
 }

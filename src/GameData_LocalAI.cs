@@ -27,7 +27,14 @@ public class GameData_LocalAI : GameData<GameData_LocalAI>
     /// </summary>
     public LocalAIDefinition GetOpponent(string id)
     {
-        return _opponents.Find(opponent => opponent.Id == id);
+        for (int i = 0; i < _opponents.Count; i++)
+        {
+            if (_opponents[i].Id == id)
+            {
+                return _opponents[i];
+            }
+        }
+        return null;
     }
 
     /// <summary>

@@ -28,7 +28,14 @@ public class GameData_Location : GameData<GameData_Location>
     /// </summary>
     public PlayerLocation GetPlayerLocation(string id)
     {
-        return _locations.Find(location => location.Id == id);
+        for (int i = 0; i < _locations.Count; i++)
+        {
+            if (_locations[i].Id == id)
+            {
+                return _locations[i];
+            }
+        }
+        return null;
     }
 
     /// <summary>
@@ -41,7 +48,15 @@ public class GameData_Location : GameData<GameData_Location>
         {
             return null;
         }
-        int index = _locations.FindIndex(location => location.Id == id);
+        int index = -1;
+        for (int i = 0; i < _locations.Count; i++)
+        {
+            if (_locations[i].Id == id)
+            {
+                index = i;
+                break;
+            }
+        }
         return _locations[(index + 1) % _locations.Count];
     }
 }

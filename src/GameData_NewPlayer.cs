@@ -4,13 +4,30 @@
 /// </summary>
 public class GameData_NewPlayer : GameData<GameData_NewPlayer>
 {
-    public int Premium { get; private set; }
+    private int _premium;
+    private int _supplies;
+    private int _rating;
+    private int _arena;
 
-    public int Supplies { get; private set; }
+    public int Premium
+    {
+        get { return _premium; }
+    }
 
-    public int Rating { get; private set; }
+    public int Supplies
+    {
+        get { return _supplies; }
+    }
 
-    public int Arena { get; private set; }
+    public int Rating
+    {
+        get { return _rating; }
+    }
+
+    public int Arena
+    {
+        get { return _arena; }
+    }
 
     public GameData_NewPlayer()
     {
@@ -24,17 +41,17 @@ public class GameData_NewPlayer : GameData<GameData_NewPlayer>
 
     public override void Clear()
     {
-        Premium = 0;
-        Supplies = 0;
-        Rating = 0;
-        Arena = 1;
+        _premium = 0;
+        _supplies = 0;
+        _rating = 0;
+        _arena = 1;
     }
 
     public override void LoadEntry()
     {
-        Premium = GetInt("Premium", 0);
-        Supplies = GetInt("Supplies", 0);
-        Rating = GetInt("Rating", 0);
-        Arena = GetInt("Arena", 1);
+        _premium = GetInt("Premium", 0);
+        _supplies = GetInt("Supplies", 0);
+        _rating = GetInt("Rating", 0);
+        _arena = GetInt("Arena", 1);
     }
 }

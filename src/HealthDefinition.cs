@@ -4,7 +4,18 @@
 /// </summary>
 public class HealthDefinition
 {
-    public FixedFloat BaseHealth { get; set; }
+    private FixedFloat _baseHealth;
+    private FixedFloat _healthDecayPercentage;
 
-    public FixedFloat HealthDecayPercentage { get; set; }
+    public FixedFloat BaseHealth
+    {
+        get { return _baseHealth; }
+        set { _baseHealth = value; }
+    }
+
+    public FixedFloat HealthDecayPercentage
+    {
+        get { return _healthDecayPercentage; }
+        set { _healthDecayPercentage = value; }
+    }
 }

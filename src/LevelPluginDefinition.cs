@@ -3,10 +3,16 @@
 /// </summary>
 public class LevelPluginDefinition
 {
+    private FixedFloat _statIncreasePerLevel;
+
     /// <summary>
     /// Fraction of the base value added for every level above the first.
     /// </summary>
-    public FixedFloat StatIncreasePerLevel { get; set; }
+    public FixedFloat StatIncreasePerLevel
+    {
+        get { return _statIncreasePerLevel; }
+        set { _statIncreasePerLevel = value; }
+    }
 
     /// <summary>
     /// The factor applied to a base stat at a card level. Rarer cards count as further levels up

@@ -4,16 +4,22 @@
 public class LocalAIDefinition
 {
     private readonly int _nameId;
+    private string _id;
+    private int _displayRating;
+    private int _playerLevel;
 
     public LocalAIDefinition(string id, string nameKey, int displayRating, int playerLevel)
     {
-        Id = id;
+        _id = id;
         _nameId = StringUID.GenerateUID(nameKey);
-        DisplayRating = displayRating;
-        PlayerLevel = playerLevel;
+        _displayRating = displayRating;
+        _playerLevel = playerLevel;
     }
 
-    public string Id { get; private set; }
+    public string Id
+    {
+        get { return _id; }
+    }
 
     /// <summary>
     /// The opponent's name from the UI strings.
@@ -23,7 +29,13 @@ public class LocalAIDefinition
         get { return GUIString.GetString(_nameId); }
     }
 
-    public int DisplayRating { get; private set; }
+    public int DisplayRating
+    {
+        get { return _displayRating; }
+    }
 
-    public int PlayerLevel { get; private set; }
+    public int PlayerLevel
+    {
+        get { return _playerLevel; }
+    }
 }

@@ -3,7 +3,18 @@
 /// </summary>
 public class MovementDefinition
 {
-    public FixedFloat Speed { get; set; }
+    private FixedFloat _speed;
+    private FixedFloat _maxRotation;
 
-    public FixedFloat MaxRotation { get; set; }
+    public FixedFloat Speed
+    {
+        get { return _speed; }
+        set { _speed = value; }
+    }
+
+    public FixedFloat MaxRotation
+    {
+        get { return _maxRotation; }
+        set { _maxRotation = value; }
+    }
 }

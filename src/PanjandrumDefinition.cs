@@ -4,11 +4,27 @@
 /// </summary>
 public class PanjandrumDefinition
 {
-    public FixedFloat Acceleration { get; set; }
+    private FixedFloat _acceleration;
+    private FixedFloat _minSpeed;
+    private FixedFloat _maxSpeed;
 
-    public FixedFloat MinSpeed { get; set; }
+    public FixedFloat Acceleration
+    {
+        get { return _acceleration; }
+        set { _acceleration = value; }
+    }
 
-    public FixedFloat MaxSpeed { get; set; }
+    public FixedFloat MinSpeed
+    {
+        get { return _minSpeed; }
+        set { _minSpeed = value; }
+    }
+
+    public FixedFloat MaxSpeed
+    {
+        get { return _maxSpeed; }
+        set { _maxSpeed = value; }
+    }
 
     /// <summary>
     /// The share of the full damage done at the given speed: speed / MaxSpeed, with the speed held

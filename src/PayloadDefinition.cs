@@ -4,5 +4,11 @@
 /// </summary>
 public class PayloadDefinition
 {
-    public FixedVector2[] PayloadTargets { get; set; }
+    private FixedVector2[] _payloadTargets;
+
+    public FixedVector2[] PayloadTargets
+    {
+        get { return _payloadTargets; }
+        set { _payloadTargets = value; }
+    }
 }

@@ -4,7 +4,18 @@
 /// </summary>
 public class PremiumIAP
 {
-    public int PremiumAmount { get; set; }
+    private int _premiumAmount;
+    private string _displayModel;
 
-    public string DisplayModel { get; set; }
+    public int PremiumAmount
+    {
+        get { return _premiumAmount; }
+        set { _premiumAmount = value; }
+    }
+
+    public string DisplayModel
+    {
+        get { return _displayModel; }
+        set { _displayModel = value; }
+    }
 }

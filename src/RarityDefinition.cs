@@ -26,20 +26,33 @@ public class RarityDefinition
         { RarityType.Legendary, new RarityDefinition(RarityType.Legendary, 8, new int[] { 2, 4, 10, 20 }) },
     };
 
-    public RarityType Rarity { get; private set; }
+    private RarityType _rarity;
+    private int _levelOffset;
+    private RarityUpgradeDefinition _rarityUpgradeDefinition;
+
+    public RarityType Rarity
+    {
+        get { return _rarity; }
+    }
 
     /// <summary>
     /// Levels a card of this rarity counts above a common card of the same level.
     /// </summary>
-    public int LevelOffset { get; private set; }
+    public int LevelOffset
+    {
+        get { return _levelOffset; }
+    }
 
-    public RarityUpgradeDefinition RarityUpgradeDefinition { get; private set; }
+    public RarityUpgradeDefinition RarityUpgradeDefinition
+    {
+        get { return _rarityUpgradeDefinition; }
+    }
 
     private RarityDefinition(RarityType rarity, int levelOffset, int[] upgradeLevels)
     {
-        Rarity = rarity;
-        LevelOffset = levelOffset;
-        RarityUpgradeDefinition = new RarityUpgradeDefinition(upgradeLevels);
+        _rarity = rarity;
+        _levelOffset = levelOffset;
+        _rarityUpgradeDefinition = new RarityUpgradeDefinition(upgradeLevels);
     }
 
     public static RarityDefinition Get(RarityType rarity)

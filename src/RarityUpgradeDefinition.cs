@@ -5,10 +5,15 @@
 /// </summary>
 public class RarityUpgradeDefinition
 {
-    public int[] UpgradeLevels { get; private set; }
+    private int[] _upgradeLevels;
+
+    public int[] UpgradeLevels
+    {
+        get { return _upgradeLevels; }
+    }
 
     public RarityUpgradeDefinition(int[] upgradeLevels)
     {
-        UpgradeLevels = upgradeLevels;
+        _upgradeLevels = upgradeLevels;
     }
 }

@@ -10,6 +10,9 @@ public class ReinforcementsReward
     private const int _requiredStars = 10;
 
     private string _crateId;
+    private int _collectedCount;
+    private int _lastBattleResult;
+    private int _numberPending;
 
     public ReinforcementsReward(string crateId)
     {
@@ -21,17 +24,27 @@ public class ReinforcementsReward
         get { return _requiredStars; }
     }
 
-    public int CollectedCount { get; private set; }
+    public int CollectedCount
+    {
+        get { return _collectedCount; }
+    }
 
-    public int LastBattleResult { get; set; }
+    public int LastBattleResult
+    {
+        get { return _lastBattleResult; }
+        set { _lastBattleResult = value; }
+    }
 
-    public int NumberPending { get; private set; }
+    public int NumberPending
+    {
+        get { return _numberPending; }
+    }
 
     public void Load(DatabaseObject data)
     {
-        CollectedCount = data.GetInt("CollectedCount", 0);
+        _collectedCount = data.GetInt("CollectedCount", 0);
         LastBattleResult = data.GetInt("LastBattleResult", 0);
-        NumberPending = data.GetInt("NumberPending", 0);
+        _numberPending = data.GetInt("NumberPending", 0);
     }
 
     public void Save(DatabaseObject data)
@@ -53,7 +66,7 @@ public class ReinforcementsReward
             return;
         }
 
-        NumberPending--;
+        _numberPending--;
         Singleton<CrateManager>.Instance.GenerateReward(crate, player.PlayerRating.Arena, false);
     }
 }

@@ -5,5 +5,11 @@ using System;
 /// </summary>
 public class ReleaseDateDefinition
 {
-    public DateTime ReleaseDate { get; set; }
+    private DateTime _releaseDate;
+
+    public DateTime ReleaseDate
+    {
+        get { return _releaseDate; }
+        set { _releaseDate = value; }
+    }
 }

@@ -5,16 +5,42 @@
 /// </summary>
 public class ShooterDefinition
 {
+    private string _projectile;
+    private FixedFloat _projectileSpeed;
+    private FixedFloat _range;
+    private FixedFloat _timeBetweenAttacks;
+    private FixedFloat _turretRotationSpeed;
+
     /// <summary>
     /// Name of the projectile; ProjectileManager tells its type from it.
     /// </summary>
-    public string Projectile { get; set; }
+    public string Projectile
+    {
+        get { return _projectile; }
+        set { _projectile = value; }
+    }
 
-    public FixedFloat ProjectileSpeed { get; set; }
+    public FixedFloat ProjectileSpeed
+    {
+        get { return _projectileSpeed; }
+        set { _projectileSpeed = value; }
+    }
 
-    public FixedFloat Range { get; set; }
+    public FixedFloat Range
+    {
+        get { return _range; }
+        set { _range = value; }
+    }
 
-    public FixedFloat TimeBetweenAttacks { get; set; }
+    public FixedFloat TimeBetweenAttacks
+    {
+        get { return _timeBetweenAttacks; }
+        set { _timeBetweenAttacks = value; }
+    }
 
-    public FixedFloat TurretRotationSpeed { get; set; }
+    public FixedFloat TurretRotationSpeed
+    {
+        get { return _turretRotationSpeed; }
+        set { _turretRotationSpeed = value; }
+    }
 }

@@ -7,21 +7,51 @@
 public class SpawnerDefinition
 {
     private EntityDefinition[] _spawnDefinitions;
+    private string[] _spawnIds;
+    private int[] _spawnCounts;
+    private int[] _spawnLevels;
+    private int[] _spawnDeathCounts;
+    private FixedFloat[] _spawnTimeOverloads;
+    private FixedFloat _spawnTime;
 
-    public string[] SpawnIds { get; set; }
+    public string[] SpawnIds
+    {
+        get { return _spawnIds; }
+        set { _spawnIds = value; }
+    }
 
-    public int[] SpawnCounts { get; set; }
+    public int[] SpawnCounts
+    {
+        get { return _spawnCounts; }
+        set { _spawnCounts = value; }
+    }
 
-    public int[] SpawnLevels { get; set; }
+    public int[] SpawnLevels
+    {
+        get { return _spawnLevels; }
+        set { _spawnLevels = value; }
+    }
 
-    public int[] SpawnDeathCounts { get; set; }
+    public int[] SpawnDeathCounts
+    {
+        get { return _spawnDeathCounts; }
+        set { _spawnDeathCounts = value; }
+    }
 
-    public FixedFloat[] SpawnTimeOverloads { get; set; }
+    public FixedFloat[] SpawnTimeOverloads
+    {
+        get { return _spawnTimeOverloads; }
+        set { _spawnTimeOverloads = value; }
+    }
 
     /// <summary>
     /// Seconds between two spawns of a spawner that keeps producing units.
     /// </summary>
-    public FixedFloat SpawnTime { get; set; }
+    public FixedFloat SpawnTime
+    {
+        get { return _spawnTime; }
+        set { _spawnTime = value; }
+    }
 
     /// <summary>
     /// The definitions of SpawnIds, looked up in the cards table on first use (the spawned units

@@ -3,5 +3,11 @@
 /// </summary>
 public class StatsDisplayDefinition
 {
-    public CardStatDisplay StatsDisplay { get; set; }
+    private CardStatDisplay _statsDisplay;
+
+    public CardStatDisplay StatsDisplay
+    {
+        get { return _statsDisplay; }
+        set { _statsDisplay = value; }
+    }
 }

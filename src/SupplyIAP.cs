@@ -4,7 +4,18 @@
 /// </summary>
 public class SupplyIAP
 {
-    public int SuppliesAmount { get; set; }
+    private int _suppliesAmount;
+    private string _displayModel;
 
-    public string DisplayModel { get; set; }
+    public int SuppliesAmount
+    {
+        get { return _suppliesAmount; }
+        set { _suppliesAmount = value; }
+    }
+
+    public string DisplayModel
+    {
+        get { return _displayModel; }
+        set { _displayModel = value; }
+    }
 }

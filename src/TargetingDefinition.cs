@@ -9,7 +9,18 @@ public class TargetingDefinition
         Buildings,
     }
 
-    public TargetType PreferedTarget { get; set; }
+    private TargetType _preferedTarget;
+    private FixedFloat _agroRange;
 
-    public FixedFloat AgroRange { get; set; }
+    public TargetType PreferedTarget
+    {
+        get { return _preferedTarget; }
+        set { _preferedTarget = value; }
+    }
+
+    public FixedFloat AgroRange
+    {
+        get { return _agroRange; }
+        set { _agroRange = value; }
+    }
 }

@@ -3,5 +3,11 @@
 /// </summary>
 public class TowerDefinition
 {
-    public bool CrownTower { get; set; }
+    private bool _crownTower;
+
+    public bool CrownTower
+    {
+        get { return _crownTower; }
+        set { _crownTower = value; }
+    }
 }

@@ -6,10 +6,20 @@
 public class UnitShieldDefinition
 {
     private EntityDefinition _shieldDefinition;
+    private string _shieldId;
+    private FixedFloat _shielededMaxRotation;
 
-    public string ShieldId { get; set; }
+    public string ShieldId
+    {
+        get { return _shieldId; }
+        set { _shieldId = value; }
+    }
 
-    public FixedFloat ShielededMaxRotation { get; set; }
+    public FixedFloat ShielededMaxRotation
+    {
+        get { return _shielededMaxRotation; }
+        set { _shielededMaxRotation = value; }
+    }
 
     public EntityDefinition ShieldDefinition
     {
