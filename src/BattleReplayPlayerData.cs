@@ -19,11 +19,11 @@ public class BattleReplayPlayerData
     public BattleReplayPlayerData(string playerId, string aiId, int rating, int ratingAdjustment, int score, Card[] usedDeck)
     {
         _playerId = playerId;
-        _aiId = aiId ?? string.Empty;
+        _aiId = aiId == null ? string.Empty : aiId;
         _rating = rating;
         _ratingAdjustment = ratingAdjustment;
         _score = score;
-        _usedDeck = usedDeck ?? new Card[0];
+        _usedDeck = usedDeck == null ? new Card[0] : usedDeck;
     }
 
     public BattleReplayPlayerData(DatabaseObject data)

@@ -213,25 +213,54 @@ public class Clan
     private bool _changed;
     private DateTime _lastPresenceUpdate = new DateTime(0);
     private List<ClanActionRequest_Base> _pendingActions = new List<ClanActionRequest_Base>();
+    private ClanInformation _information;
+    private ClanMembers _members;
+    private ClanRating _rating;
+    private ClanHistory _history;
+    private ClanRoom _room;
+    private ClanManagement _management;
 
     private Clan(string id, StorageCache cache)
     {
         _id = id;
         _cache = cache;
-        Information = new ClanInformation(this);
-        Members = new ClanMembers(this);
-        Rating = new ClanRating(this);
-        History = new ClanHistory(this);
-        Room = new ClanRoom(this);
-        Management = new ClanManagement(this);
+        _information = new ClanInformation(this);
+        _members = new ClanMembers(this);
+        _rating = new ClanRating(this);
+        _history = new ClanHistory(this);
+        _room = new ClanRoom(this);
+        _management = new ClanManagement(this);
     }
 
-    public ClanInformation Information { get; private set; }
-    public ClanMembers Members { get; private set; }
-    public ClanRating Rating { get; private set; }
-    public ClanHistory History { get; private set; }
-    public ClanRoom Room { get; private set; }
-    public ClanManagement Management { get; private set; }
+    public ClanInformation Information
+    {
+        get { return _information; }
+    }
+
+    public ClanMembers Members
+    {
+        get { return _members; }
+    }
+
+    public ClanRating Rating
+    {
+        get { return _rating; }
+    }
+
+    public ClanHistory History
+    {
+        get { return _history; }
+    }
+
+    public ClanRoom Room
+    {
+        get { return _room; }
+    }
+
+    public ClanManagement Management
+    {
+        get { return _management; }
+    }
 
     public ClanCustomisation Customisation
     {
@@ -415,7 +444,7 @@ public class Clan
     {
         PendingMembership write = new PendingMembership();
         write.Record = ServerAPI_Storage.CreateOrLoadData(MembershipTableName, playerId);
-        write.ClanId = clanId ?? string.Empty;
+        write.ClanId = clanId == null ? string.Empty : clanId;
         _membershipWrites.Add(write);
         FlushMembershipWrites();
     }

@@ -8,15 +8,23 @@ using PlayerIOClient;
 public abstract class ClanActionRequest_Base
 {
     protected readonly Clan _clan;
+    private bool _finished;
+    private bool _succeeded;
 
     protected ClanActionRequest_Base(Clan clan)
     {
         _clan = clan;
     }
 
-    public bool Finished { get; private set; }
+    public bool Finished
+    {
+        get { return _finished; }
+    }
 
-    public bool Succeeded { get; private set; }
+    public bool Succeeded
+    {
+        get { return _succeeded; }
+    }
 
     public void Execute()
     {
@@ -29,7 +37,7 @@ public abstract class ClanActionRequest_Base
             }
             else
             {
-                Finished = false;
+                _finished = false;
                 _clan.AddPendingAction(this);
             }
             return;
@@ -53,7 +61,7 @@ public abstract class ClanActionRequest_Base
 
     private void Finish(bool succeeded)
     {
-        Succeeded = succeeded;
-        Finished = true;
+        _succeeded = succeeded;
+        _finished = true;
     }
 }

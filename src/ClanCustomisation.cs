@@ -8,16 +8,21 @@ public class ClanCustomisation
 {
     public const float DefaultColour = 0.6f;
 
+    private float _colour;
+
     public ClanCustomisation()
     {
-        Colour = DefaultColour;
+        _colour = DefaultColour;
     }
 
-    public float Colour { get; set; }
+    public float Colour
+    {
+        get { return _colour; }
+    }
 
     public void Load(DatabaseObject data)
     {
-        Colour = data.GetFloat("Colour", DefaultColour);
+        _colour = data.GetFloat("Colour", DefaultColour);
     }
 
     public void Save(DatabaseObject data)

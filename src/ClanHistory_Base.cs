@@ -19,24 +19,41 @@ public class ClanHistory_Base
     public const string TextKey = "Text";
     public const string TimeKey = "Time";
 
+    private HistoryEntryType _type;
+    private string _playerId;
+    private string _text;
+    private DateTime _time;
+
     public ClanHistory_Base(HistoryEntryType type, string playerId, string text, DateTime time)
     {
-        Type = type;
-        PlayerId = playerId;
-        Text = text;
-        Time = time;
+        _type = type;
+        _playerId = playerId;
+        _text = text;
+        _time = time;
     }
 
-    public HistoryEntryType Type { get; private set; }
+    public HistoryEntryType Type
+    {
+        get { return _type; }
+    }
 
-    public string PlayerId { get; private set; }
+    public string PlayerId
+    {
+        get { return _playerId; }
+    }
 
     /// <summary>
     /// The message of a friendly battle request, the replay id of a shared replay.
     /// </summary>
-    public string Text { get; private set; }
+    public string Text
+    {
+        get { return _text; }
+    }
 
-    public DateTime Time { get; private set; }
+    public DateTime Time
+    {
+        get { return _time; }
+    }
 
     /// <summary>
     /// The entry stored in an object, or null when its type is unknown.
@@ -56,8 +73,8 @@ public class ClanHistory_Base
     {
         DatabaseObject entry = new DatabaseObject();
         entry.Set(TypeKey, Type.ToString());
-        entry.Set(PlayerIdKey, PlayerId ?? string.Empty);
-        entry.Set(TextKey, Text ?? string.Empty);
+        entry.Set(PlayerIdKey, PlayerId == null ? string.Empty : PlayerId);
+        entry.Set(TextKey, Text == null ? string.Empty : Text);
         entry.Set(TimeKey, Time);
         return entry;
     }

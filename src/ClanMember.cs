@@ -14,16 +14,26 @@ public class ClanMember
         Member,
     }
 
+    private string _playerId;
+    private Rank _memberRank;
+
     public ClanMember(string playerId, Rank memberRank)
     {
-        PlayerId = playerId;
-        MemberRank = memberRank;
+        _playerId = playerId;
+        _memberRank = memberRank;
     }
 
-    public string PlayerId { get; private set; }
+    public string PlayerId
+    {
+        get { return _playerId; }
+    }
 
     /// <summary>
     /// Follows the stored rank: the clan updates it when it reads its members again.
     /// </summary>
-    public Rank MemberRank { get; internal set; }
+    public Rank MemberRank
+    {
+        get { return _memberRank; }
+        internal set { _memberRank = value; }
+    }
 }

@@ -62,7 +62,7 @@ public static class ClanMember_Parser
     public static DatabaseArray GetEntries(DatabaseObject clanData)
     {
         DatabaseArray members = clanData.Contains(MembersKey) ? clanData.GetArray(MembersKey) : null;
-        return members ?? new DatabaseArray();
+        return members == null ? new DatabaseArray() : members;
     }
 
     public static DatabaseObject FindEntry(DatabaseObject clanData, string playerId)

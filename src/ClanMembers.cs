@@ -36,7 +36,7 @@ public class ClanMembers
     public ClanMember GetLeader()
     {
         _clan.EnsureParsed();
-        return _members.Find(member => member.MemberRank == ClanMember.Rank.Leader);
+        return _members.Find(IsLeader);
     }
 
     /// <summary>
@@ -45,7 +45,7 @@ public class ClanMembers
     public ClanMember GetMember(string playerId)
     {
         _clan.EnsureParsed();
-        return _members.Find(member => member.PlayerId == playerId);
+        return FindMember(playerId);
     }
 
     /// <summary>
@@ -64,7 +64,7 @@ public class ClanMembers
                 if (entry != null)
                 {
                     ClanMember parsed = ClanMember_Parser.Parse(entry);
-                    ClanMember known = _members.Find(member => member.PlayerId == parsed.PlayerId);
+                    ClanMember known = FindMember(parsed.PlayerId);
                     if (known != null)
                     {
                         known.MemberRank = parsed.MemberRank;
@@ -78,5 +78,25 @@ public class ClanMembers
             }
         }
         _members = members;
+    }
+
+    private static bool IsLeader(ClanMember member)
+    {
+        return member.MemberRank == ClanMember.Rank.Leader;
+    }
+
+    /// <summary>
+    /// The first of the members last read with the player id, or null.
+    /// </summary>
+    private ClanMember FindMember(string playerId)
+    {
+        foreach (ClanMember member in _members)
+        {
+            if (member.PlayerId == playerId)
+            {
+                return member;
+            }
+        }
+        return null;
     }
 }

@@ -5,18 +5,14 @@ using System.Collections.Generic;
 /// </summary>
 public class ClanSearch : Singleton<ClanSearch>
 {
-    private List<Clan> _results = new List<Clan>();
-
     /// <summary>
     /// Forgets the results, e.g. after one of them was disbanded.
     /// </summary>
     public void Reset()
     {
-        _results = new List<Clan>();
     }
 
     internal void SetResults(List<Clan> results)
     {
-        _results = new List<Clan>(results);
     }
 }

@@ -1,6 +1,6 @@
 /// <summary>
 /// A request to the clan server. It is moved on by Clan.UpdateClans (once per frame) until
-/// Finished; Succeeded says whether it got what it asked for.
+/// Finished.
 /// </summary>
 public abstract class ClanServerRequest_Base
 {
@@ -12,14 +12,17 @@ public abstract class ClanServerRequest_Base
     public const string DirectoryIdsKey = "Ids";
     public const string DirectoryNextIdKey = "NextId";
 
+    private bool _finished;
+
     protected ClanServerRequest_Base()
     {
         Clan.AddServerRequest(this);
     }
 
-    public bool Finished { get; private set; }
-
-    public bool Succeeded { get; private set; }
+    public bool Finished
+    {
+        get { return _finished; }
+    }
 
     /// <summary>
     /// True once finished.
@@ -31,8 +34,7 @@ public abstract class ClanServerRequest_Base
             bool? result = Step();
             if (result.HasValue)
             {
-                Succeeded = result.Value;
-                Finished = true;
+                _finished = true;
             }
         }
         return Finished;

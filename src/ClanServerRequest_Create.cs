@@ -19,23 +19,27 @@ public class ClanServerRequest_Create : ClanServerRequest_Base
     private StorageCache _directory;
     private StorageCache _clanData;
     private string _clanId;
+    private Clan _clan;
 
     public ClanServerRequest_Create(string leader, string clanName, string clanDescription, ClanCustomisation clanCustomisationData, int requiredRating, bool open, bool inviteOnly, string locationId)
     {
         _leader = leader;
-        _clanName = clanName ?? string.Empty;
-        _clanDescription = clanDescription ?? string.Empty;
-        _customisation = clanCustomisationData ?? new ClanCustomisation();
+        _clanName = clanName == null ? string.Empty : clanName;
+        _clanDescription = clanDescription == null ? string.Empty : clanDescription;
+        _customisation = clanCustomisationData == null ? new ClanCustomisation() : clanCustomisationData;
         _requiredRating = requiredRating < 0 ? 0 : requiredRating;
         _open = open;
         _inviteOnly = inviteOnly;
-        _locationId = locationId ?? string.Empty;
+        _locationId = locationId == null ? string.Empty : locationId;
     }
 
     /// <summary>
     /// The new clan once the request has succeeded.
     /// </summary>
-    public Clan Clan { get; private set; }
+    public Clan Clan
+    {
+        get { return _clan; }
+    }
 
     protected override bool? Step()
     {
@@ -64,7 +68,11 @@ public class ClanServerRequest_Create : ClanServerRequest_Base
             DatabaseObject directory = _directory.DatabaseObject;
             int number = directory.GetInt(DirectoryNextIdKey, 1);
             _clanId = "clan" + number;
-            DatabaseArray ids = directory.GetArray(DirectoryIdsKey) ?? new DatabaseArray();
+            DatabaseArray ids = directory.GetArray(DirectoryIdsKey);
+            if (ids == null)
+            {
+                ids = new DatabaseArray();
+            }
             ids.Add(_clanId);
             directory.Set(DirectoryIdsKey, ids);
             directory.Set(DirectoryNextIdKey, number + 1);
@@ -99,7 +107,7 @@ public class ClanServerRequest_Create : ClanServerRequest_Base
         data.Set(ClanMember_Parser.MembersKey, members);
         ServerAPI_Storage.CommitChanges(_clanData);
 
-        Clan = Clan.Register(_clanId, _clanData);
+        _clan = Clan.Register(_clanId, _clanData);
         Clan.SetMembership(_leader, _clanId);
         Clan.SetPlayerClan(_leader, Clan);
         return true;

@@ -3,12 +3,17 @@
 /// </summary>
 public class ClanServerRequest_Load : ClanServerRequest_Base
 {
+    private Clan _clan;
+
     public ClanServerRequest_Load(string clanId)
     {
-        Clan = Clan.GetClan(clanId);
+        _clan = Clan.GetClan(clanId);
     }
 
-    public Clan Clan { get; private set; }
+    public Clan Clan
+    {
+        get { return _clan; }
+    }
 
     protected override bool? Step()
     {

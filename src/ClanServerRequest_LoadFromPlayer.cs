@@ -9,13 +9,17 @@ public class ClanServerRequest_LoadFromPlayer : ClanServerRequest_Base
     private readonly string _playerId;
     private StorageCache _membership;
     private Clan _clan;
+    private Clan _playerClan;
 
     public ClanServerRequest_LoadFromPlayer(string playerId)
     {
         _playerId = playerId;
     }
 
-    public Clan Clan { get; private set; }
+    public Clan Clan
+    {
+        get { return _playerClan; }
+    }
 
     protected override bool? Step()
     {
@@ -54,7 +58,7 @@ public class ClanServerRequest_LoadFromPlayer : ClanServerRequest_Base
         }
 
         _clan.EnsureParsed();
-        Clan = (_clan.Information.Ready && _clan.Members.GetMember(_playerId) != null) ? _clan : null;
+        _playerClan = (_clan.Information.Ready && _clan.Members.GetMember(_playerId) != null) ? _clan : null;
         Clan.SetPlayerClan(_playerId, Clan);
         return true;
     }

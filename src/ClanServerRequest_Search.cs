@@ -10,14 +10,18 @@ public abstract class ClanServerRequest_Search : ClanServerRequest_Base
     private readonly int _maxNumResults;
     private StorageCache _directory;
     private List<Clan> _candidates;
+    private List<Clan> _results;
 
     protected ClanServerRequest_Search(int maxNumResults)
     {
         _maxNumResults = maxNumResults;
-        Results = new List<Clan>();
+        _results = new List<Clan>();
     }
 
-    public List<Clan> Results { get; private set; }
+    public List<Clan> Results
+    {
+        get { return _results; }
+    }
 
     protected abstract bool Matches(Clan clan);
 

@@ -9,7 +9,7 @@ public class ClanServerRequest_SearchByName : ClanServerRequest_Search
 
     public ClanServerRequest_SearchByName(string clanName, int maxNumResults) : base(maxNumResults)
     {
-        _clanName = clanName ?? string.Empty;
+        _clanName = clanName == null ? string.Empty : clanName;
     }
 
     protected override bool Matches(Clan clan)

@@ -3,12 +3,25 @@
 /// </summary>
 public class MatchMakingResult
 {
-    public double TimeInQueueMilliseconds { get; set; }
+    private double _timeInQueueMilliseconds;
+    private int _resultOpponentRating;
+    private string _resultOpponent;
 
-    public int ResultOpponentRating { get; set; }
+    public double TimeInQueueMilliseconds
+    {
+        get { return _timeInQueueMilliseconds; }
+    }
+
+    public int ResultOpponentRating
+    {
+        get { return _resultOpponentRating; }
+    }
 
     /// <summary>
     /// The opponent's player id.
     /// </summary>
-    public string ResultOpponent { get; set; }
+    public string ResultOpponent
+    {
+        get { return _resultOpponent; }
+    }
 }

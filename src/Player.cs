@@ -43,7 +43,23 @@ public class Player
     private bool _saveRequested;
     private bool _saveInFlight;
 
+    private string _id;
+    private PlayerInfo _playerInfo;
+    private PlayerStats _playerStats;
+    private PlayerCurrency _currency;
+    private PlayerRating _playerRating;
+    private PlayerPurchases _purchases;
+    private PlayerOptionsData _optionsData;
+    private MobileNotificationsData _mobileNotificationsData;
+    private PlayerData _crateData;
+    private PlayerClanData _playerClanData;
+    private SpecialOffersPlayerData _specialOffersData;
+    private PlayerTabAttractorsData _tabAttractorsData;
+    private List<Card> _ownedCards;
+    private Deck _currentDeck;
+
     private Clan _clan;
+    private ClanMember _clanMemberInfo;
 
     public Player()
     {
@@ -53,7 +69,11 @@ public class Player
     public event Action OnSaveBegin;
     public event Action OnSaveFinished;
 
-    public string Id { get; set; }
+    public string Id
+    {
+        get { return _id; }
+        set { _id = value; }
+    }
 
     public DataState State
     {
@@ -68,33 +88,72 @@ public class Player
         get { return _state == DataState.Loaded || _state == DataState.Saving; }
     }
 
-    public PlayerInfo PlayerInfo { get; private set; }
+    public PlayerInfo PlayerInfo
+    {
+        get { return _playerInfo; }
+    }
 
-    public PlayerStats PlayerStats { get; private set; }
+    public PlayerStats PlayerStats
+    {
+        get { return _playerStats; }
+    }
 
-    public PlayerCurrency Currency { get; private set; }
+    public PlayerCurrency Currency
+    {
+        get { return _currency; }
+    }
 
-    public PlayerRating PlayerRating { get; private set; }
+    public PlayerRating PlayerRating
+    {
+        get { return _playerRating; }
+    }
 
-    public PlayerPurchases Purchases { get; private set; }
+    public PlayerPurchases Purchases
+    {
+        get { return _purchases; }
+    }
 
-    public PlayerOptionsData OptionsData { get; private set; }
+    public PlayerOptionsData OptionsData
+    {
+        get { return _optionsData; }
+    }
 
-    public MobileNotificationsData MobileNotificationsData { get; private set; }
+    public MobileNotificationsData MobileNotificationsData
+    {
+        get { return _mobileNotificationsData; }
+    }
 
-    public PlayerData CrateData { get; private set; }
+    public PlayerData CrateData
+    {
+        get { return _crateData; }
+    }
 
-    public PlayerClanData PlayerClanData { get; private set; }
+    public PlayerClanData PlayerClanData
+    {
+        get { return _playerClanData; }
+    }
 
-    public SpecialOffersPlayerData SpecialOffersData { get; private set; }
+    public SpecialOffersPlayerData SpecialOffersData
+    {
+        get { return _specialOffersData; }
+    }
 
-    public PlayerTabAttractorsData TabAttractorsData { get; private set; }
+    public PlayerTabAttractorsData TabAttractorsData
+    {
+        get { return _tabAttractorsData; }
+    }
 
     #region Cards
 
-    public List<Card> OwnedCards { get; private set; }
+    public List<Card> OwnedCards
+    {
+        get { return _ownedCards; }
+    }
 
-    public Deck CurrentDeck { get; private set; }
+    public Deck CurrentDeck
+    {
+        get { return _currentDeck; }
+    }
 
     public int NumOwnedCards
     {
@@ -155,7 +214,7 @@ public class Player
     /// </summary>
     private void SetStartingCards()
     {
-        OwnedCards = new List<Card>();
+        _ownedCards = new List<Card>();
         GameData_Cards cards = GameData<GameData_Cards>.Instance;
         for (int i = 0; i < cards.NumCards; i++)
         {
@@ -166,7 +225,7 @@ public class Player
             }
         }
 
-        CurrentDeck = new Deck();
+        _currentDeck = new Deck();
         CurrentDeck.SetupDeck(OwnedCards.GetRange(0, Math.Min(DeckSize, OwnedCards.Count)).ToArray());
     }
 
@@ -183,14 +242,18 @@ public class Player
     /// The player's entry in their clan's members; null when not in a clan. Set by whoever loads
     /// the clan.
     /// </summary>
-    public ClanMember ClanMemberInfo { get; set; }
+    public ClanMember ClanMemberInfo
+    {
+        get { return _clanMemberInfo; }
+        set { _clanMemberInfo = value; }
+    }
 
     public void SetClan(Clan clan)
     {
         _clan = clan;
         if (clan == null)
         {
-            ClanMemberInfo = null;
+            _clanMemberInfo = null;
         }
     }
 
@@ -383,7 +446,7 @@ public class Player
     {
         ResetParts();
 
-        string shortId = (Id ?? string.Empty).Length > 6 ? Id.Substring(0, 6) : Id;
+        string shortId = (Id == null ? string.Empty : Id).Length > 6 ? Id.Substring(0, 6) : Id;
         PlayerInfo.Alias = "Player" + shortId;
         PlayerInfo.UseDefaultAlias = true;
 
@@ -401,19 +464,19 @@ public class Player
 
     private void ResetParts()
     {
-        PlayerInfo = new PlayerInfo();
-        PlayerStats = new PlayerStats();
-        Currency = new PlayerCurrency();
-        PlayerRating = new PlayerRating();
-        Purchases = new PlayerPurchases();
-        OptionsData = new PlayerOptionsData();
-        MobileNotificationsData = new MobileNotificationsData();
-        CrateData = new PlayerData();
-        PlayerClanData = new PlayerClanData();
-        SpecialOffersData = new SpecialOffersPlayerData();
-        TabAttractorsData = new PlayerTabAttractorsData();
-        OwnedCards = new List<Card>();
-        CurrentDeck = new Deck();
+        _playerInfo = new PlayerInfo();
+        _playerStats = new PlayerStats();
+        _currency = new PlayerCurrency();
+        _playerRating = new PlayerRating();
+        _purchases = new PlayerPurchases();
+        _optionsData = new PlayerOptionsData();
+        _mobileNotificationsData = new MobileNotificationsData();
+        _crateData = new PlayerData();
+        _playerClanData = new PlayerClanData();
+        _specialOffersData = new SpecialOffersPlayerData();
+        _tabAttractorsData = new PlayerTabAttractorsData();
+        _ownedCards = new List<Card>();
+        _currentDeck = new Deck();
     }
 
     /// <summary>
@@ -451,7 +514,7 @@ public class Player
                 }
             }
         }
-        if ((part = data.GetObject("Deck")) != null) CurrentDeck = new Deck(OwnedCards, part);
+        if ((part = data.GetObject("Deck")) != null) _currentDeck = new Deck(OwnedCards, part);
 
         // Last, as loading the attractor flags refreshes the tab attractors from the player.
         if ((part = data.GetObject("TabAttractors")) != null) TabAttractorsData.Load(part);
@@ -543,7 +606,7 @@ public class Player
             {
                 // The data stays in memory and goes out with the next save.
                 _state = DataState.Loaded;
-                PlayerIOError error = _profile.Error ?? seasonObject.Error;
+                PlayerIOError error = _profile.Error == null ? seasonObject.Error : _profile.Error;
                 Singleton<NetworkErrorHandling>.Instance.DisplayConnectionIssue(NetworkErrorHandling.ConnectionIssue.PlayerDataFailedToSave, error == null ? "Save failed" : error.Message);
                 return;
             }

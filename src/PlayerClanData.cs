@@ -6,12 +6,18 @@ using PlayerIOClient;
 /// </summary>
 public class PlayerClanData
 {
+    private string _lastClanId;
+
     public PlayerClanData()
     {
-        LastClanId = string.Empty;
+        _lastClanId = string.Empty;
     }
 
-    public string LastClanId { get; set; }
+    public string LastClanId
+    {
+        get { return _lastClanId; }
+        set { _lastClanId = value; }
+    }
 
     public void Load(DatabaseObject data)
     {
@@ -20,6 +26,6 @@ public class PlayerClanData
 
     public void Save(DatabaseObject data)
     {
-        data.Set("LastClanId", LastClanId ?? string.Empty);
+        data.Set("LastClanId", LastClanId == null ? string.Empty : LastClanId);
     }
 }

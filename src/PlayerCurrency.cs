@@ -5,9 +5,20 @@ using PlayerIOClient;
 /// </summary>
 public class PlayerCurrency
 {
-    public int Premium { get; set; }
+    private int _premium;
+    private int _supplies;
 
-    public int Supplies { get; set; }
+    public int Premium
+    {
+        get { return _premium; }
+        set { _premium = value; }
+    }
+
+    public int Supplies
+    {
+        get { return _supplies; }
+        set { _supplies = value; }
+    }
 
     public void Load(DatabaseObject data)
     {

@@ -4,14 +4,18 @@
 public class PlayerLocation
 {
     private readonly int _nameId;
+    private string _id;
 
     public PlayerLocation(string id, string nameKey)
     {
-        Id = id;
+        _id = id;
         _nameId = StringUID.GenerateUID(nameKey);
     }
 
-    public string Id { get; private set; }
+    public string Id
+    {
+        get { return _id; }
+    }
 
     /// <summary>
     /// The location's name from the UI strings.

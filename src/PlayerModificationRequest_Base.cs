@@ -9,17 +9,26 @@ public class PlayerModificationRequest_Base
 
     private static int _nextRequestId = 1;
 
+    private int _requestId;
+    private string _result;
+
     public PlayerModificationRequest_Base()
     {
-        RequestId = _nextRequestId++;
+        _requestId = _nextRequestId++;
     }
 
-    public int RequestId { get; private set; }
+    public int RequestId
+    {
+        get { return _requestId; }
+    }
 
     /// <summary>
     /// The server's answer, null until it arrives.
     /// </summary>
-    public string Result { get; private set; }
+    public string Result
+    {
+        get { return _result; }
+    }
 
     public bool Succeeded
     {
@@ -28,7 +37,7 @@ public class PlayerModificationRequest_Base
 
     public void OnResponse(string result)
     {
-        Result = result ?? ErrorResult;
+        _result = result == null ? ErrorResult : result;
     }
 
     /// <summary>

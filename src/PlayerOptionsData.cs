@@ -5,10 +5,16 @@ using PlayerIOClient;
 /// </summary>
 public class PlayerOptionsData
 {
+    private int _preferredCardFilter;
+
     /// <summary>
     /// A GUICardFilter.FilterType value: how the spare cards are sorted.
     /// </summary>
-    public int PreferredCardFilter { get; set; }
+    public int PreferredCardFilter
+    {
+        get { return _preferredCardFilter; }
+        set { _preferredCardFilter = value; }
+    }
 
     public void Load(DatabaseObject data)
     {

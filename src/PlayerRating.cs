@@ -9,28 +9,51 @@ public class PlayerRating
 {
     private StorageCache _seasonObject;
     private long _season;
+    private int _ratingValue;
+    private int _arena;
+    private bool _pendingArenaPromotion;
+    private bool _forceTrainingArena;
+    private string _locationId;
 
     public PlayerRating()
     {
-        Arena = 1;
-        LocationId = string.Empty;
+        _arena = 1;
+        _locationId = string.Empty;
     }
 
-    public int RatingValue { get; private set; }
+    public int RatingValue
+    {
+        get { return _ratingValue; }
+    }
 
-    public int Arena { get; set; }
+    public int Arena
+    {
+        get { return _arena; }
+        set { _arena = value; }
+    }
 
     /// <summary>
     /// Set when the player has reached a new arena that they have not been shown yet.
     /// </summary>
-    public bool PendingArenaPromotion { get; set; }
+    public bool PendingArenaPromotion
+    {
+        get { return _pendingArenaPromotion; }
+        set { _pendingArenaPromotion = value; }
+    }
 
     /// <summary>
     /// Set by the tools to keep the player in a chosen training arena.
     /// </summary>
-    public bool ForceTrainingArena { get; set; }
+    public bool ForceTrainingArena
+    {
+        get { return _forceTrainingArena; }
+        set { _forceTrainingArena = value; }
+    }
 
-    public string LocationId { get; private set; }
+    public string LocationId
+    {
+        get { return _locationId; }
+    }
 
     /// <summary>
     /// The current season's rating entry, null before the rating has loaded.
@@ -45,7 +68,7 @@ public class PlayerRating
         Arena = data.GetInt("Arena", 1);
         PendingArenaPromotion = data.GetBool("PendingArenaPromotion", false);
         ForceTrainingArena = data.GetBool("ForceTrainingArena", false);
-        LocationId = data.GetString("LocationId", string.Empty);
+        _locationId = data.GetString("LocationId", string.Empty);
     }
 
     public void Save(DatabaseObject data)
@@ -53,7 +76,7 @@ public class PlayerRating
         data.Set("Arena", Arena);
         data.Set("PendingArenaPromotion", PendingArenaPromotion);
         data.Set("ForceTrainingArena", ForceTrainingArena);
-        data.Set("LocationId", LocationId ?? string.Empty);
+        data.Set("LocationId", LocationId == null ? string.Empty : LocationId);
     }
 
     /// <summary>
@@ -63,7 +86,7 @@ public class PlayerRating
     {
         _seasonObject = seasonObject;
         _season = season;
-        RatingValue = (seasonObject != null && seasonObject.DatabaseObject != null) ? seasonObject.DatabaseObject.GetInt("Rating", 0) : 0;
+        _ratingValue = (seasonObject != null && seasonObject.DatabaseObject != null) ? seasonObject.DatabaseObject.GetInt("Rating", 0) : 0;
     }
 
     /// <summary>

@@ -3,5 +3,11 @@
 /// </summary>
 public class PlayerSearchTool : Singleton<PlayerSearchTool>
 {
-    public Player LastViewedPlayer { get; set; }
+    private Player _lastViewedPlayer;
+
+    public Player LastViewedPlayer
+    {
+        get { return _lastViewedPlayer; }
+        set { _lastViewedPlayer = value; }
+    }
 }

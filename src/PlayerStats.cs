@@ -11,22 +11,46 @@ public class PlayerStats
     private DateTime _lastPlayed = DateTime.MinValue;
     private DateTime _sessionMark = DateTime.MinValue;
     private bool _inSession;
+    private DateTime _creationTime;
+    private DateTime _saveTime;
+    private int _premiumPurchased;
+    private bool _hasSharedReplay;
+    private int _totalUniqueDaysPlayed;
 
     /// <summary>
     /// When the player was created.
     /// </summary>
-    public DateTime CreationTime { get; set; }
+    public DateTime CreationTime
+    {
+        get { return _creationTime; }
+        set { _creationTime = value; }
+    }
 
     /// <summary>
     /// When the player was last saved, i.e. last active.
     /// </summary>
-    public DateTime SaveTime { get; set; }
+    public DateTime SaveTime
+    {
+        get { return _saveTime; }
+        set { _saveTime = value; }
+    }
 
-    public int PremiumPurchased { get; set; }
+    public int PremiumPurchased
+    {
+        get { return _premiumPurchased; }
+        set { _premiumPurchased = value; }
+    }
 
-    public bool HasSharedReplay { get; set; }
+    public bool HasSharedReplay
+    {
+        get { return _hasSharedReplay; }
+        set { _hasSharedReplay = value; }
+    }
 
-    public int TotalUniqueDaysPlayed { get; private set; }
+    public int TotalUniqueDaysPlayed
+    {
+        get { return _totalUniqueDaysPlayed; }
+    }
 
     /// <summary>
     /// Whole minutes played, including the running session.
@@ -71,7 +95,7 @@ public class PlayerStats
     {
         if (_lastPlayed.Date != now.Date)
         {
-            TotalUniqueDaysPlayed++;
+            _totalUniqueDaysPlayed++;
         }
         _lastPlayed = now;
     }
@@ -82,7 +106,7 @@ public class PlayerStats
         SaveTime = data.GetDateTime("SaveTime", DateTime.MinValue);
         PremiumPurchased = data.GetInt("PremiumPurchased", 0);
         HasSharedReplay = data.GetBool("HasSharedReplay", false);
-        TotalUniqueDaysPlayed = data.GetInt("TotalUniqueDaysPlayed", 0);
+        _totalUniqueDaysPlayed = data.GetInt("TotalUniqueDaysPlayed", 0);
         _playedSeconds = data.GetDouble("PlayedSeconds", 0.0);
         _lastPlayed = data.GetDateTime("LastPlayed", DateTime.MinValue);
     }

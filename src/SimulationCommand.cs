@@ -6,7 +6,10 @@ using System;
 /// </summary>
 public interface SimulationCommand
 {
-    DateTime ExecutionTime { get; }
+    DateTime ExecutionTime
+    {
+        get;
+    }
 
     void Execute();
 }

@@ -12,33 +12,64 @@ public class SpecialOffersPlayerData
 {
     private HashSet<string> _unlockedItems = new HashSet<string>();
     private Dictionary<string, int> _dynamicPurchases = new Dictionary<string, int>();
+    private SpecialOffersItem _activeItem;
+    private DateTime _activeEnd;
+    private string _activePromotionalSeason;
+    private List<SpecialOffersItem> _seasonalItems;
+    private List<SpecialOffersItem> _cardItems;
+    private SpecialOffersItem _lastUnlockedItem;
 
     public SpecialOffersPlayerData()
     {
-        ActiveEnd = DateTime.MinValue;
-        ActivePromotionalSeason = string.Empty;
+        _activeEnd = DateTime.MinValue;
+        _activePromotionalSeason = string.Empty;
     }
 
     #region Accessors
 
-    public SpecialOffersItem ActiveItem { get; set; }
-    public DateTime ActiveEnd { get; set; }
+    public SpecialOffersItem ActiveItem
+    {
+        get { return _activeItem; }
+        set { _activeItem = value; }
+    }
+
+    public DateTime ActiveEnd
+    {
+        get { return _activeEnd; }
+        set { _activeEnd = value; }
+    }
 
     /// <summary>
     /// Season the SeasonalItems were found for.
     /// </summary>
-    public string ActivePromotionalSeason { get; set; }
+    public string ActivePromotionalSeason
+    {
+        get { return _activePromotionalSeason; }
+        set { _activePromotionalSeason = value; }
+    }
 
     /// <summary>
     /// Null until the offers of a season are found.
     /// </summary>
-    public List<SpecialOffersItem> SeasonalItems { get; set; }
-    public List<SpecialOffersItem> CardItems { get; set; }
+    public List<SpecialOffersItem> SeasonalItems
+    {
+        get { return _seasonalItems; }
+        set { _seasonalItems = value; }
+    }
+
+    public List<SpecialOffersItem> CardItems
+    {
+        get { return _cardItems; }
+        set { _cardItems = value; }
+    }
 
     /// <summary>
     /// The item most recently unlocked, or null.
     /// </summary>
-    public SpecialOffersItem LastUnlockedItem { get; private set; }
+    public SpecialOffersItem LastUnlockedItem
+    {
+        get { return _lastUnlockedItem; }
+    }
 
     #endregion
 
@@ -48,7 +79,7 @@ public class SpecialOffersPlayerData
     {
         if (item != null && _unlockedItems.Add(ItemKey(item)))
         {
-            LastUnlockedItem = item;
+            _lastUnlockedItem = item;
         }
     }
 
@@ -95,7 +126,7 @@ public class SpecialOffersPlayerData
     public void DebugLockAll(bool lockAll)
     {
         _unlockedItems.Clear();
-        LastUnlockedItem = null;
+        _lastUnlockedItem = null;
 
         if (!lockAll)
         {
@@ -125,7 +156,7 @@ public class SpecialOffersPlayerData
             data.Remove("ActiveItem");
         }
         data.Set("ActiveEnd", ActiveEnd);
-        data.Set("ActivePromotionalSeason", ActivePromotionalSeason ?? string.Empty);
+        data.Set("ActivePromotionalSeason", ActivePromotionalSeason == null ? string.Empty : ActivePromotionalSeason);
 
         SaveItems(data, "SeasonalItems", SeasonalItems);
         SaveItems(data, "CardItems", CardItems);
@@ -176,7 +207,7 @@ public class SpecialOffersPlayerData
             }
         }
 
-        LastUnlockedItem = data.Contains("LastUnlockedItem") ? FindItem(data.GetString("LastUnlockedItem")) : null;
+        _lastUnlockedItem = data.Contains("LastUnlockedItem") ? FindItem(data.GetString("LastUnlockedItem")) : null;
 
         _dynamicPurchases.Clear();
         DatabaseObject purchases = data.GetObject("DynamicPurchases");

@@ -8,6 +8,7 @@ public abstract class ToolProcess_ClanModification
 {
     protected readonly Clan _clan;
     protected readonly ClanManagement _clanManagement;
+    private bool _finished;
 
     protected ToolProcess_ClanModification(string clanId)
     {
@@ -15,7 +16,10 @@ public abstract class ToolProcess_ClanModification
         _clanManagement = _clan == null ? null : _clan.Management;
     }
 
-    public bool Finished { get; private set; }
+    public bool Finished
+    {
+        get { return _finished; }
+    }
 
     public abstract string GetUIDescription();
 
@@ -45,7 +49,7 @@ public abstract class ToolProcess_ClanModification
         {
             Debug.Log(GetUIDescription() + ": no such clan");
         }
-        Finished = true;
+        _finished = true;
         return true;
     }
 }

@@ -10,13 +10,17 @@ public abstract class ToolProcess_PlayerModification
     private readonly string _playerId;
     private Player _player;
     private ClanServerRequest_LoadFromPlayer _clanRequest;
+    private bool _finished;
 
     protected ToolProcess_PlayerModification(string playerId)
     {
         _playerId = playerId;
     }
 
-    public bool Finished { get; private set; }
+    public bool Finished
+    {
+        get { return _finished; }
+    }
 
     public abstract string GetUIDescription();
 
@@ -38,14 +42,14 @@ public abstract class ToolProcess_PlayerModification
             if (_player == null)
             {
                 Debug.Log(GetUIDescription() + ": no player id given");
-                Finished = true;
+                _finished = true;
                 return true;
             }
         }
         if (_player.State == Player.DataState.Error)
         {
             Debug.Log(GetUIDescription() + ": player " + _playerId + " did not load");
-            Finished = true;
+            _finished = true;
             return true;
         }
         if (_player.State != Player.DataState.Loaded)
@@ -70,7 +74,7 @@ public abstract class ToolProcess_PlayerModification
         ModifyPlayer(_player);
         _player.RequestSave();
         Debug.Log(GetUIDescription() + ": done for " + _playerId);
-        Finished = true;
+        _finished = true;
         return true;
     }
 }

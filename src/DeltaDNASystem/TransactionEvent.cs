@@ -21,7 +21,7 @@ namespace DeltaDNASystem
 			gameEvent.AddParam("premiumReceived", iap.PremiumAmount);
 			gameEvent.AddParam("suppliesReceived", iap.SuppliesAmount);
 			// No crate is sent as an empty string.
-			gameEvent.AddParam("crateReceived", iap.RewardedCrate ?? string.Empty);
+			gameEvent.AddParam("crateReceived", iap.RewardedCrate == null ? string.Empty : iap.RewardedCrate);
 
 			EventCache.TriggerOrCacheEvent(gameEvent);
 		}
