@@ -1,5 +1,3 @@
-using PlayerIOClient;
-
 /// <summary>
 /// The changes players make to a clan. Each sends its request at once; the clan's stored object
 /// changes as soon as the clan is loaded, and the client's view of the members follows at the
@@ -27,17 +25,17 @@ public class ClanManagement
     public void SetRequiredRating(int rating)
     {
         int required = rating < 0 ? 0 : rating;
-        Send(new ClanActionRequest_SetProperty(_clan, new IntProperty("RatingRequired", required).Write));
+        Send(new ClanActionRequest_SetProperty(_clan, "RatingRequired", required));
     }
 
     public void SetOpen(bool open)
     {
-        Send(new ClanActionRequest_SetProperty(_clan, new BoolProperty("Open", open).Write));
+        Send(new ClanActionRequest_SetProperty(_clan, "Open", open));
     }
 
     public void SetInviteOnly(bool inviteOnly)
     {
-        Send(new ClanActionRequest_SetProperty(_clan, new BoolProperty("InviteOnly", inviteOnly).Write));
+        Send(new ClanActionRequest_SetProperty(_clan, "InviteOnly", inviteOnly));
     }
 
     /// <summary>
@@ -47,7 +45,7 @@ public class ClanManagement
     {
         if (GameData<GameData_Location>.Instance.GetPlayerLocation(locationId) != null)
         {
-            Send(new ClanActionRequest_SetProperty(_clan, new StringProperty("LocationId", locationId).Write));
+            Send(new ClanActionRequest_SetProperty(_clan, "LocationId", locationId));
         }
     }
 
@@ -138,65 +136,5 @@ public class ClanManagement
     {
         request.Execute();
         return request;
-    }
-
-    /// <summary>
-    /// A stored property of the clan and the number a ClanActionRequest_SetProperty writes to it.
-    /// </summary>
-    private class IntProperty
-    {
-        private readonly string _key;
-        private readonly int _value;
-
-        public IntProperty(string key, int value)
-        {
-            _key = key;
-            _value = value;
-        }
-
-        public void Write(DatabaseObject data)
-        {
-            data.Set(_key, _value);
-        }
-    }
-
-    /// <summary>
-    /// A stored property of the clan and the flag a ClanActionRequest_SetProperty writes to it.
-    /// </summary>
-    private class BoolProperty
-    {
-        private readonly string _key;
-        private readonly bool _value;
-
-        public BoolProperty(string key, bool value)
-        {
-            _key = key;
-            _value = value;
-        }
-
-        public void Write(DatabaseObject data)
-        {
-            data.Set(_key, _value);
-        }
-    }
-
-    /// <summary>
-    /// A stored property of the clan and the text a ClanActionRequest_SetProperty writes to it.
-    /// </summary>
-    private class StringProperty
-    {
-        private readonly string _key;
-        private readonly string _value;
-
-        public StringProperty(string key, string value)
-        {
-            _key = key;
-            _value = value;
-        }
-
-        public void Write(DatabaseObject data)
-        {
-            data.Set(_key, _value);
-        }
     }
 }

@@ -1,18 +1,13 @@
-using System.Collections.Generic;
-
 /// <summary>
-/// The clans the last clan search found.
+/// The tools' clan search. It keeps no results of its own: each search request holds what it
+/// found.
 /// </summary>
 public class ClanSearch : Singleton<ClanSearch>
 {
     /// <summary>
-    /// Forgets the results, e.g. after one of them was disbanded.
+    /// Called when a clan is disbanded from the tools; there is nothing kept to forget.
     /// </summary>
     public void Reset()
-    {
-    }
-
-    internal void SetResults(List<Clan> results)
     {
     }
 }

@@ -3,7 +3,7 @@ using PlayerIOClient;
 
 /// <summary>
 /// Looks through the clans of the clan directory and keeps, in directory order, at most
-/// maxNumResults existing clans that match; the results also become ClanSearch's.
+/// maxNumResults existing clans that match.
 /// </summary>
 public abstract class ClanServerRequest_Search : ClanServerRequest_Base
 {
@@ -69,7 +69,6 @@ public abstract class ClanServerRequest_Search : ClanServerRequest_Base
                 Results.Add(clan);
             }
         }
-        Singleton<ClanSearch>.Instance.SetResults(Results);
         return true;
     }
 }

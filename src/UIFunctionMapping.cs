@@ -9,18 +9,21 @@ public class UIFunctionMapping
 {
     public delegate void Callback(int id);
 
-    // Makes the entry of each name of one Add call.
-    private class EntryMaker
+    private class Entry
     {
+        public int Id;
         public Callback Function;
 
-        public KeyValuePair<int, Callback> MakeEntry(int id, int index)
+        // A copy of this callback for one name of an Add call.
+        public Entry MakeEntry(int id, int index)
         {
-            return new KeyValuePair<int, Callback>(id, Function);
+            Entry entry = (Entry)MemberwiseClone();
+            entry.Id = id;
+            return entry;
         }
     }
 
-    private readonly UIMappingTable<KeyValuePair<int, Callback>> _entries = new UIMappingTable<KeyValuePair<int, Callback>>("function");
+    private readonly UIMappingTable<Entry> _entries = new UIMappingTable<Entry>("function");
 
     public IList<string> Names
     {
@@ -29,14 +32,14 @@ public class UIFunctionMapping
 
     public void Add(Type enumType, Callback function)
     {
-        EntryMaker maker = new EntryMaker();
-        maker.Function = function;
-        _entries.Add(enumType, maker.MakeEntry);
+        Entry template = new Entry();
+        template.Function = function;
+        _entries.Add(enumType, template.MakeEntry);
     }
 
     public void Call(string name)
     {
-        KeyValuePair<int, Callback> entry = _entries.Find(name);
-        entry.Value(entry.Key);
+        Entry entry = _entries.Find(name);
+        entry.Function(entry.Id);
     }
 }

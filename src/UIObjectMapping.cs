@@ -16,20 +16,12 @@ public class UIObjectMapping
         public int Id;
         public Callback Getter;
         public InstanceCallback InstanceGetter;
-    }
 
-    // Makes the entry of each name of one Add call.
-    private class EntryMaker
-    {
-        public Callback Getter;
-        public InstanceCallback InstanceGetter;
-
+        // A copy of these callbacks for one name of an Add call.
         public Entry MakeEntry(int id, int index)
         {
-            Entry entry = new Entry();
+            Entry entry = (Entry)MemberwiseClone();
             entry.Id = id;
-            entry.Getter = Getter;
-            entry.InstanceGetter = InstanceGetter;
             return entry;
         }
     }
@@ -48,10 +40,10 @@ public class UIObjectMapping
 
     public void Add(Type enumType, Callback getter, InstanceCallback instanceGetter)
     {
-        EntryMaker maker = new EntryMaker();
-        maker.Getter = getter;
-        maker.InstanceGetter = instanceGetter;
-        _entries.Add(enumType, maker.MakeEntry);
+        Entry template = new Entry();
+        template.Getter = getter;
+        template.InstanceGetter = instanceGetter;
+        _entries.Add(enumType, template.MakeEntry);
     }
 
     public UIObjectInterface Get(string name, object instance, int index)

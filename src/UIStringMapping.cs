@@ -21,26 +21,15 @@ public class UIStringMapping
         public InstanceCallback InstanceGetter;
         public SetStringCallback Setter;
         public InstanceSetStringCallback InstanceSetter;
-    }
+        public string[][] AllowedValueRows;
 
-    // Makes the entry of each name of one Add call; index is the name's place in the enum.
-    private class EntryMaker
-    {
-        public string[][] AllowedValues;
-        public Callback Getter;
-        public InstanceCallback InstanceGetter;
-        public SetStringCallback Setter;
-        public InstanceSetStringCallback InstanceSetter;
-
+        // A copy of these callbacks for one name of an Add call, with the name's row of allowed
+        // values; index is the name's place in the enum.
         public Entry MakeEntry(int id, int index)
         {
-            Entry entry = new Entry();
+            Entry entry = (Entry)MemberwiseClone();
             entry.Id = id;
-            entry.AllowedValues = (AllowedValues != null && index < AllowedValues.Length) ? AllowedValues[index] : null;
-            entry.Getter = Getter;
-            entry.InstanceGetter = InstanceGetter;
-            entry.Setter = Setter;
-            entry.InstanceSetter = InstanceSetter;
+            entry.AllowedValues = (AllowedValueRows != null && index < AllowedValueRows.Length) ? AllowedValueRows[index] : null;
             return entry;
         }
     }
@@ -65,13 +54,13 @@ public class UIStringMapping
     /// </summary>
     public void Add(Type enumType, Callback getter, InstanceCallback instanceGetter, SetStringCallback setter, InstanceSetStringCallback instanceSetter, string[][] allowedValues)
     {
-        EntryMaker maker = new EntryMaker();
-        maker.AllowedValues = allowedValues;
-        maker.Getter = getter;
-        maker.InstanceGetter = instanceGetter;
-        maker.Setter = setter;
-        maker.InstanceSetter = instanceSetter;
-        _entries.Add(enumType, maker.MakeEntry);
+        Entry template = new Entry();
+        template.AllowedValueRows = allowedValues;
+        template.Getter = getter;
+        template.InstanceGetter = instanceGetter;
+        template.Setter = setter;
+        template.InstanceSetter = instanceSetter;
+        _entries.Add(enumType, template.MakeEntry);
     }
 
     /// <summary>

@@ -19,24 +19,12 @@ public class UIValueMapping
         public InstanceCallback InstanceGetter;
         public SetCallback Setter;
         public InstanceSetCallback InstanceSetter;
-    }
 
-    // Makes the entry of each name of one Add call.
-    private class EntryMaker
-    {
-        public Callback Getter;
-        public InstanceCallback InstanceGetter;
-        public SetCallback Setter;
-        public InstanceSetCallback InstanceSetter;
-
+        // A copy of these callbacks for one name of an Add call.
         public Entry MakeEntry(int id, int index)
         {
-            Entry entry = new Entry();
+            Entry entry = (Entry)MemberwiseClone();
             entry.Id = id;
-            entry.Getter = Getter;
-            entry.InstanceGetter = InstanceGetter;
-            entry.Setter = Setter;
-            entry.InstanceSetter = InstanceSetter;
             return entry;
         }
     }
@@ -55,12 +43,12 @@ public class UIValueMapping
 
     public void Add(Type enumType, Callback getter, InstanceCallback instanceGetter, SetCallback setter, InstanceSetCallback instanceSetter)
     {
-        EntryMaker maker = new EntryMaker();
-        maker.Getter = getter;
-        maker.InstanceGetter = instanceGetter;
-        maker.Setter = setter;
-        maker.InstanceSetter = instanceSetter;
-        _entries.Add(enumType, maker.MakeEntry);
+        Entry template = new Entry();
+        template.Getter = getter;
+        template.InstanceGetter = instanceGetter;
+        template.Setter = setter;
+        template.InstanceSetter = instanceSetter;
+        _entries.Add(enumType, template.MakeEntry);
     }
 
     public float Get(string name, object instance)
