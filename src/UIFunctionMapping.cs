@@ -9,18 +9,9 @@ public class UIFunctionMapping
 {
     public delegate void Callback(int id);
 
-    private class Entry
+    private class Entry : UIMappingEntry
     {
-        public int Id;
         public Callback Function;
-
-        // A copy of this callback for one name of an Add call.
-        public Entry MakeEntry(int id, int index)
-        {
-            Entry entry = (Entry)MemberwiseClone();
-            entry.Id = id;
-            return entry;
-        }
     }
 
     private readonly UIMappingTable<Entry> _entries = new UIMappingTable<Entry>("function");
@@ -34,7 +25,7 @@ public class UIFunctionMapping
     {
         Entry template = new Entry();
         template.Function = function;
-        _entries.Add(enumType, template.MakeEntry);
+        _entries.Add(enumType, template);
     }
 
     public void Call(string name)

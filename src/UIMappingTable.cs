@@ -6,7 +6,7 @@ using System.Collections.Generic;
 /// the order they were added, each with its entry. A name added again (a subclass mapping a name
 /// of its base screen) replaces the earlier entry.
 /// </summary>
-public class UIMappingTable<TEntry>
+public class UIMappingTable<TEntry> where TEntry : UIMappingEntry
 {
     private readonly string _kind;
     private readonly List<string> _names = new List<string>();
@@ -28,9 +28,9 @@ public class UIMappingTable<TEntry>
     }
 
     /// <summary>
-    /// Adds every name of the enum; makeEntry gets the name's enum value and its place in the enum.
+    /// Adds every name of the enum, each with its copy of the template.
     /// </summary>
-    public void Add(Type enumType, Func<int, int, TEntry> makeEntry)
+    public void Add(Type enumType, TEntry template)
     {
         string[] names = Enum.GetNames(enumType);
         Array values = Enum.GetValues(enumType);
@@ -40,7 +40,7 @@ public class UIMappingTable<TEntry>
             {
                 _names.Add(names[i]);
             }
-            _entries[names[i]] = makeEntry(Convert.ToInt32(values.GetValue(i)), i);
+            _entries[names[i]] = (TEntry)template.CopyFor(Convert.ToInt32(values.GetValue(i)), i);
         }
     }
 

@@ -11,19 +11,10 @@ public class UIObjectMapping
     public delegate UIObjectInterface Callback(int list, int index);
     public delegate UIObjectInterface InstanceCallback(object instance, int list, int index);
 
-    private class Entry
+    private class Entry : UIMappingEntry
     {
-        public int Id;
         public Callback Getter;
         public InstanceCallback InstanceGetter;
-
-        // A copy of these callbacks for one name of an Add call.
-        public Entry MakeEntry(int id, int index)
-        {
-            Entry entry = (Entry)MemberwiseClone();
-            entry.Id = id;
-            return entry;
-        }
     }
 
     private readonly UIMappingTable<Entry> _entries = new UIMappingTable<Entry>("object");
@@ -43,7 +34,7 @@ public class UIObjectMapping
         Entry template = new Entry();
         template.Getter = getter;
         template.InstanceGetter = instanceGetter;
-        _entries.Add(enumType, template.MakeEntry);
+        _entries.Add(enumType, template);
     }
 
     public UIObjectInterface Get(string name, object instance, int index)

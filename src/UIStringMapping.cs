@@ -13,9 +13,8 @@ public class UIStringMapping
     public delegate void SetStringCallback(int id, string value);
     public delegate void InstanceSetStringCallback(object instance, int id, string value);
 
-    private class Entry
+    private class Entry : UIMappingEntry
     {
-        public int Id;
         public string[] AllowedValues;
         public Callback Getter;
         public InstanceCallback InstanceGetter;
@@ -23,12 +22,10 @@ public class UIStringMapping
         public InstanceSetStringCallback InstanceSetter;
         public string[][] AllowedValueRows;
 
-        // A copy of these callbacks for one name of an Add call, with the name's row of allowed
-        // values; index is the name's place in the enum.
-        public Entry MakeEntry(int id, int index)
+        // The copy gets the name's row of allowed values.
+        public override UIMappingEntry CopyFor(int id, int index)
         {
-            Entry entry = (Entry)MemberwiseClone();
-            entry.Id = id;
+            Entry entry = (Entry)base.CopyFor(id, index);
             entry.AllowedValues = (AllowedValueRows != null && index < AllowedValueRows.Length) ? AllowedValueRows[index] : null;
             return entry;
         }
@@ -60,7 +57,7 @@ public class UIStringMapping
         template.InstanceGetter = instanceGetter;
         template.Setter = setter;
         template.InstanceSetter = instanceSetter;
-        _entries.Add(enumType, template.MakeEntry);
+        _entries.Add(enumType, template);
     }
 
     /// <summary>

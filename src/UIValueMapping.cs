@@ -12,21 +12,12 @@ public class UIValueMapping
     public delegate void SetCallback(int id, float value);
     public delegate void InstanceSetCallback(object instance, int id, float value);
 
-    private class Entry
+    private class Entry : UIMappingEntry
     {
-        public int Id;
         public Callback Getter;
         public InstanceCallback InstanceGetter;
         public SetCallback Setter;
         public InstanceSetCallback InstanceSetter;
-
-        // A copy of these callbacks for one name of an Add call.
-        public Entry MakeEntry(int id, int index)
-        {
-            Entry entry = (Entry)MemberwiseClone();
-            entry.Id = id;
-            return entry;
-        }
     }
 
     private readonly UIMappingTable<Entry> _entries = new UIMappingTable<Entry>("value");
@@ -48,7 +39,7 @@ public class UIValueMapping
         template.InstanceGetter = instanceGetter;
         template.Setter = setter;
         template.InstanceSetter = instanceSetter;
-        _entries.Add(enumType, template.MakeEntry);
+        _entries.Add(enumType, template);
     }
 
     public float Get(string name, object instance)
