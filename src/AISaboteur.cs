@@ -140,6 +140,7 @@ public class AISaboteur : AIControllerBase
 		if (gunFirePositionEntity != null)
 		{
 			Singleton<BattleManager>.Instance.CurrentGame.World.MarkEntityDead(gunFirePositionEntity);
+			gunFirePositionEntity = null;
 		}
 	}
 

@@ -144,7 +144,7 @@ public class AIZeppelin : AIControllerBase
 			{
 				result = true;
 				_entity.Shooter.PlayFireSound();
-				_entity.Shooter.FireAtPosition(FixedVector3.FromVector2(_entity.Targeting.TargetingOffsetPoint));
+				_entity.Shooter.FireAtPosition(FixedVector3.FromVector2(target == _entity.Targeting.Target ? _entity.Targeting.TargetingOffsetPoint : target.Position2d));
 				// Modifier shortens the cooldown proportionally: modifier 0.25 with a 4-second
 				// base gives 3 seconds.
 				_timeTillNextShot = _entity.Shooter.Definition.TimeBetweenAttacks - _entity.Shooter.Modifier * _entity.Shooter.Definition.TimeBetweenAttacks;

@@ -49,6 +49,7 @@ public class ClanPermissions
         // each other.
         if (Singleton<PlayerManager>.Instance.DefaultPlayer.Clan == playerToModify.Clan &&
             Singleton<PlayerManager>.Instance.DefaultPlayer.Clan != null &&
+            Singleton<PlayerManager>.Instance.DefaultPlayer.ClanMemberInfo != null && playerToModify.ClanMemberInfo != null &&
             Singleton<PlayerManager>.Instance.DefaultPlayer.ClanMemberInfo.MemberRank <= ClanMember_Parser.ClanMemberTypes.Elder &&
             Singleton<PlayerManager>.Instance.DefaultPlayer.ClanMemberInfo.MemberRank < playerToModify.ClanMemberInfo.MemberRank)
         {

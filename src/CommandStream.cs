@@ -87,7 +87,7 @@ public class CommandStream : SimulationCommandStream
     {
         for (int i = 0; i < _executedCommands.Count; ++i)
         {
-            if (_executedCommands[i].ExecutionTime <= time)
+            if (_executedCommands[i].ExecutionTime > time)
             {
                 _pendingCommands.Add( _executedCommands[i] );
                 _executedCommands.RemoveAt( i );

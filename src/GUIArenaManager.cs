@@ -129,10 +129,9 @@ public class GUIArenaManager : UIMappings
         switch ( (UpdateStates)state )
         {
             case UpdateStates.ArenaPromote:
-                // TutorialComplete is read without a null check on TutorialManager.Instance, and
-                // PlayerRating is read without one either.
                 if ( ( PlayerManager.Instance != null ) && ( PlayerManager.Instance.DefaultPlayer != null ) 
-                    && TutorialManager.Instance.TutorialComplete && PlayerManager.Instance.DefaultPlayer.PlayerRating.PendingArenaPromotion )
+                    && ( TutorialManager.Instance != null ) && TutorialManager.Instance.TutorialComplete
+                    && ( PlayerManager.Instance.DefaultPlayer.PlayerRating != null ) && PlayerManager.Instance.DefaultPlayer.PlayerRating.PendingArenaPromotion )
                 {
                     result = "Enabled";
                 }

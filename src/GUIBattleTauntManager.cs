@@ -140,13 +140,15 @@ public class GUIBattleTauntManager : UIMappings
         }        
 	}
 	/// <summary>
-	/// The getter indexes directly, so an index of -1 or an empty list throws rather than returning
-	/// null. The setter leaves -1 when the value is not one of the entries.
+	/// The getter returns null for an index of -1 or past the entries. The setter leaves -1 when
+	/// the value is not one of the entries.
 	/// </summary>
 	public GUIBattleTaunt SelectedTaunt
 	{
 		get
 		{
+			if (_selectedTauntIndex < 0 || _selectedTauntIndex >= _tauntEntries.Count)
+				return null;
 			return _tauntEntries[_selectedTauntIndex];
 		}
 		set

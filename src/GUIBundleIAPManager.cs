@@ -193,21 +193,17 @@ using System.Linq;
                 {
                     // Get the crate def from our fulfilled crate IAPs and select it for the reveal.
                     AudioManager.Instance.SetMusic(AudioManager.MusicState.OpenCrate, true, AudioManager.FadeType.EarlyFade, 0.40f, 0.80f);
-                    // GetCrateId may return null when no purchase carries a crate; the crate
-                    // definition looked up here is then dereferenced by Id in the loop below
-                    // whenever some transaction has a crate.
                     _guiCrate.CrateDefinition = GameData<GameData_Crates>.Instance.GetCrate(GetCrateId());
                     GUICrateManager.Instance.SelectedCrate = _guiCrate;
                     foreach (var pair in _purchasedItems)
                     {
                         int count = pair.Value.Count;
-                        // Crate transactions settle only when their crate matches the one shown in
-                        // the reveal, and then with a count of 1 whatever their stored count;
-                        // other crate transactions get 0 and are skipped. Non-crate transactions
-                        // settle with their full count.
+                        // Crate transactions settle with a count of 1 whatever their stored count,
+                        // whether or not their crate is the one shown in the reveal. Non-crate
+                        // transactions settle with their full count.
                         if (!string.IsNullOrEmpty(pair.Value.BundleItemIAP.RewardedCrate))
                         {
-                            count = pair.Value.BundleItemIAP.RewardedCrate == _guiCrate.CrateDefinition.Id ? 1 : 0; // only process 1 of each crate.
+                            count = 1; // only process 1 of each crate.
                         }
                         if (count > 0 && !_clearOnNextAdd)
                         {

@@ -547,12 +547,11 @@ public class GUICardInformation : UIMappings
         stat = null;
         bool retVal = false;
 
-        // Only a child that differs from its parent is aliased. The parent must have a
-        // StatsDisplayDefinition with StatsDisplay, or this dereference throws. The first match
-        // wins.
+        // Only a child that differs from its parent is aliased; a parent without a StatsDisplay
+        // aliases nothing. The first match wins.
         if (_parent != null && _parent._card.Card.Id != _card.Card.Id) {
             CardStatDisplay parentCardStats = _parent._card.Card.CardDefinition.StatsDisplayDefinition.StatsDisplay;
-            for (int i = 0; i < parentCardStats.DisplayedStats.Count; i++) {
+            for (int i = 0; parentCardStats != null && i < parentCardStats.DisplayedStats.Count; i++) {
                 if (parentCardStats.DisplayedStats[i].ChildStatOverride == statToBuild.Type) {
                     stat = parentCardStats.DisplayedStats[i];
                     retVal = true;

@@ -51,9 +51,8 @@ public class GUICardInformationViewer : UIMappings
         switch ((Lists)list)
         {
             case Lists.SelectedCard:
-                // Before SelectCard has run, _selectedCardInformation is null and this line
-                // throws.
-                obj = _selectedCardInformation.GUICard;
+                // Before SelectCard has run there is no selected card.
+                obj = _selectedCardInformation == null ? null : _selectedCardInformation.GUICard;
                 break;
             case Lists.SelectedCardInformation:
                 obj = _selectedCardInformation;

@@ -277,7 +277,6 @@ public class GUIPlayerDeck : UIMappings
 	public void SyncCards(Player _player)
 	{
 		// We don't want to update our coming soon cards list
-		int originalComingSoonCardsCount = _comingSoonCards.Count;
 
 		Deck deck = _player.CurrentDeck;
 		EntityDefinition selectedCard = null;
@@ -397,7 +396,7 @@ public class GUIPlayerDeck : UIMappings
 		GUIClanDonations.Instance.BuildCardList();
 
 		// Now we re-set the use card and selected card
-		if (originalComingSoonCardsCount > _comingSoonCards.Count && useCard != null)
+		if (useCard != null)
 		{
 			GUICard card = GetGUICard(useCard);
 			if (card != null)

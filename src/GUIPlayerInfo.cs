@@ -170,7 +170,7 @@ public class GUIPlayerInfo : UIMappings
 			break;
 
 		case Functions.ViewClan:
-			if (_player.Clan != null)
+			if (_player != null && _player.Clan != null)
 			{
 				Singleton<ClanView>.Instance.ViewClan(_player.Clan);
 			}
@@ -646,6 +646,10 @@ public class GUIPlayerInfo : UIMappings
 		if (player != null)
 		{
 			_clan.ClanObject = player.Clan;
+		}
+		else
+		{
+			_clan.ClanObject = null;
 		}
 		_playerCurrency.SetPlayer( player );
 		// Passes the field, which equals player here.

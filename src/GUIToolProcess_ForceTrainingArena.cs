@@ -91,6 +91,11 @@ public class GUIToolProcess_ForceTrainingArena : UIMappings
                     // Clamps again right before sending, because _arena can still be 0 from its
                     // default if the Arena label was never set.
                     Validate();
+                    // Nothing toggled: send the flag the button shows, the viewed player's own.
+                    if (!_updatedButton)
+                    {
+                        _forceArena = GUIPlayerInfoManager.Instance.ViewedPlayer.PlayerObject.PlayerRating.ForceTrainingArena;
+                    }
                     Singleton<ToolManager>.Instance.ForceTrainingArena(playerId, _forceArena, _arena);
                     break;
                 }
@@ -144,6 +149,7 @@ public class GUIToolProcess_ForceTrainingArena : UIMappings
                 {
                     _forceArena = false;
                 }
+                _updatedButton = true;
                 break;
 
             case Labels.Arena:

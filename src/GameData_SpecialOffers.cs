@@ -293,8 +293,9 @@ public class GameData_SpecialOffers : GameData<GameData_SpecialOffers>
 				// A zero RepeatPeriod would divide by zero here; timed groups default to 14 days.
 				long numPeriods = (diff.Ticks / group.RepeatPeriod.Ticks);
 				DateTime groupStart = group.Epoch + TimeSpan.FromTicks(group.RepeatPeriod.Ticks * numPeriods);
-				// When several windows are open, the most recently started one wins.
-				if(groupStart > latestGroupEpoch && TimeManager.Now < (groupStart + group.ActivePeriod))
+				// When several windows are open, the most recently started one wins; a group whose
+				// epoch is still to come has no open window.
+				if(groupStart > latestGroupEpoch && TimeManager.Now >= groupStart && TimeManager.Now < (groupStart + group.ActivePeriod))
 				{
 					latestGroup = group;
 					latestGroupEpoch = groupStart;
@@ -306,7 +307,7 @@ public class GameData_SpecialOffers : GameData<GameData_SpecialOffers>
 		startTime = latestGroupEpoch;
 		
 		// Before its first epoch the integer division rounds toward zero, so groupStart becomes
-		// the epoch itself, which is still in the future; this check rejects it.
+		// the epoch itself, which is still in the future; the loop above passes over it.
 		if(latestGroup != null && TimeManager.Now >= startTime)
 		{
 			//Find all of the items that are available but haven't been purchased

@@ -133,7 +133,8 @@ public class MatchMakingActivePartition {
 	{
 		_disconnected = true;
 
-		if (_connected)
+		// A room still joining is closed as well as a connected one.
+		if (_roomWatingIn != null)
 		{
 			_roomWatingIn.MessageHandlers -= OnMessage;
 			_roomWatingIn.Disconnect();
@@ -153,9 +154,12 @@ public class MatchMakingActivePartition {
 	public void
 	Reconnect				()
 	{
-		// Clears the flag only; a new search starts on its own only if one is already pending or a
-		// room drops later.
+		// Disconnect dropped the search and the room, so a new search starts here.
 		_disconnected = false;
+		if (_roomSearch == null && _roomWatingIn == null)
+		{
+			SearchForRooms();
+		}
 	}
 
 	private void										
@@ -263,12 +267,12 @@ public class MatchMakingActivePartition {
 		}
 		else
 		{
-			// Random.Range(int,int) excludes its upper bound, so the pick lies in 0..weightTotal-2
-			// and the last unit of weight is never drawn.
-			int randomChoice = UnityEngine.Random.Range(0, weightTotal - 1);
-			// Subtract weights in index order until the draw goes negative. Indices missing from
-			// roomWeighting subtract nothing, so they are never chosen.
-			for (int wIndex = 0; wIndex < totalRoomCount; wIndex++)
+			// Random.Range(int,int) excludes its upper bound, so the pick lies in 0..weightTotal-1.
+			int randomChoice = UnityEngine.Random.Range(0, weightTotal);
+			// Subtract weights in index order, up to the highest listed room, until the draw goes
+			// negative. Indices missing from roomWeighting subtract nothing, so they are never
+			// chosen.
+			for (int wIndex = 0; wIndex < UnityEngine.Mathf.Max(totalRoomCount, highestRoomIndex + 1); wIndex++)
 			{
 				int weight;
 				if (roomWeighting.TryGetValue(wIndex, out weight))

@@ -111,9 +111,11 @@ public class SpecialOffersManager : Singleton<SpecialOffersManager>
             }
 
             PlayerData.ActiveItem = item;
-            // Reactivating the same item restarts its period from now. A null item passes the
-            // check above but fails here when the group is read.
-            PlayerData.ActiveEnd = TimeManager.Now + PlayerData.ActiveItem.Group.ActivePeriod;
+            // Reactivating the same item restarts its period from now; a null item has no period.
+            if (item != null)
+            {
+                PlayerData.ActiveEnd = TimeManager.Now + PlayerData.ActiveItem.Group.ActivePeriod;
+            }
 
             GUISpecialOffersManager.Instance.RefreshItems();
         }

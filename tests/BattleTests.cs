@@ -107,6 +107,7 @@ public class BattleTests
         Store("versusAI", true, Me, AI, 1, 0, -1);
         Call(Row + ".Watch");
         Assert.Equal("Sergeant Rusk", Label("PlayerInfoManager/EnemyPlayer.Name"));
+        Call("PlayerInfoManager/EnemyPlayer.ViewClan");
     }
 
     [Fact]
@@ -192,6 +193,9 @@ public class BattleTests
         Later(0.1);
         Assert.Equal("Enabled", tower.GUIDisplay.Mappings.GetState("Taunting"));
         Assert.Equal("That one is mine!", GUIBattleTauntManager.Instance.GetPlayerTaunt(0).GetLabel("MessageText"));
+        GUIBattleTauntManager.Instance.SelectedTaunt = GUIBattleTauntManager.Instance.GetPlayerTaunt(1);
+        Assert.Equal("Disabled", State(taunts + "[3].Selected"));
+        Call(taunts + "[0].Send");
     }
 
     [Theory]
@@ -268,7 +272,7 @@ public class BattleTests
         Array.ForEach(new CommandBase[] { late, second, first, early, first }, stream.AddCommand);
         Assert.Equal(new SimulationCommand[] { early, first, second, late }, Drain(stream));
         stream.RewindCommandsTo(t.AddSeconds(1));
-        Assert.Equal(new SimulationCommand[] { early, first, second }, Drain(stream));
+        Assert.Equal(new SimulationCommand[] { late }, Drain(stream));
 
         SpawnCommand spawn = SpawnCommand.SetupNew(new Card("Jeep", 1), 0, FixedVector2.Zero, t);
         stream.AddCommand(spawn);

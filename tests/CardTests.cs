@@ -76,18 +76,19 @@ public class CardTests
     public void UseCardSwapsIntoAFullDeckAndResetDeckRestoresTheStartingDeck()
     {
         // Two cards fill the deck to eight; the third waits as the use card.
-        OpenDeckScreen("Sniper", "Flamethrower", "Panjandrum");
+        OpenDeckScreen("Sniper", "Flamethrower", "ShieldTrooper", "Panjandrum");
         for (int i = 0; i < 3; i++)
         {
             TestGame.Call("PlayerDeck/AvailableCards[0].Use");
         }
         Assert.Equal("Enabled", S("PlayerDeck.UseCardSelected"));
+        GUIPlayerDeck.Instance.SyncCards();
         Assert.Equal("Panjandrum", L("PlayerDeck/UseCard.Id"));
 
         TestGame.Call("PlayerDeck/Deck[1].Use");
         Assert.Equal("Disabled", S("PlayerDeck.UseCardSelected"));
         Assert.Equal("Panjandrum", L("PlayerDeck/Deck[1].Id"));
-        Assert.Equal(new[] { "Jeep" }, Ids(Spare));
+        Assert.Equal(new[] { "Jeep", "ShieldTrooper" }, Ids(Spare));
 
         TestGame.Call("PlayerDeck.ResetDeck");
         Assert.Equal(StartingDeck, TestGame.Player.CurrentDeck.GetCards().Select(c => c.Id));
@@ -167,6 +168,7 @@ public class CardTests
     public void SelectingASpawnerBuildsItsStatRowsAndChildCards()
     {
         OpenDeckScreen();
+        Assert.Throws<KeyNotFoundException>(() => L("CardInformationViewer/SelectedCard.Id"));
         TestGame.Player.AddCards("Barracks", 2);
         TestGame.Call("PlayerDeck/Deck[4].Select");
 
@@ -187,6 +189,11 @@ public class CardTests
         Assert.Equal("140", L(Info + "/SalientUnitStats[0].Value"));
         TestGame.Call(Info + ".SetInfoAsSalient");
         Assert.Equal("Barracks", L(Info + "/SalientCard.Id"));
+
+        // A stats display definition without its StatsDisplay still builds the child cards.
+        GameData<GameData_Cards>.Instance.GetCard("Barracks").StatsDisplayDefinition.StatsDisplay = null;
+        TestGame.Call("PlayerDeck/Deck[4].Select");
+        Assert.Equal(new[] { "Barracks", "Rifleman" }, Ids(Info + ".ChildCard"));
     }
 
     [Fact]

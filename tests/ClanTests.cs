@@ -139,13 +139,18 @@ public class ClanTests
         Assert.Equal("", player.PlayerClanData.LastClanId);
     }
 
-    [Fact]
-    public void ToolsForceTrainingArenaSetsTheViewedPlayersArena()
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)] // already forced: the button shows it on, and Execute keeps it
+    public void ToolsForceTrainingArenaSetsTheViewedPlayersArena(bool toggle)
     {
         Boot(true, true);
+        _p2.PlayerRating.ForceTrainingArena = !toggle;
+        _p2.RequestSave();
+        TestGame.Frames(2);
         GUIPlayerInfoManager.Instance.SetViewedPlayer(_p2);
-        Assert.Equal("False", S("ToolProcess_ForceTrainingArena.ForceArena"));
-        TestGame.Call("ToolProcess_ForceTrainingArena.ToggleForceArena");
+        Assert.Equal(toggle ? "False" : "True", S("ToolProcess_ForceTrainingArena.ForceArena"));
+        if (toggle) TestGame.Call("ToolProcess_ForceTrainingArena.ToggleForceArena");
         Set("ToolProcess_ForceTrainingArena.Arena", "2");
         TestGame.Call("ToolProcess_ForceTrainingArena.Execute");
         TestGame.Frames(4);
@@ -235,9 +240,11 @@ public class ClanTests
     [InlineData(false, "Member", "Elder", "Disabled|Disabled|Disabled|False|False|False")]
     [InlineData(true, "Member", "Elder", "Enabled|Enabled|Enabled|False|False|False")]
     [InlineData(true, "Member", "Leader", "Disabled|Disabled|Disabled|False|False|False")]
+    [InlineData(false, "NotLoaded", "Elder", "Disabled|Disabled|Disabled|False|False|False")]
     public void RankRulesDecidePromoteDemoteKickAndTheClanPermissions(bool tools, string localRank, string p2Rank, string expected)
     {
-        BootWithRanks(localRank, p2Rank, tools);
+        BootWithRanks(localRank == "NotLoaded" ? "Member" : localRank, p2Rank, tools);
+        if (localRank == "NotLoaded") TestGame.Player.ClanMemberInfo = null;
         GUIPlayerInfoManager.Instance.SetViewedPlayer(_p2);
         Assert.Equal(expected, S(Viewed + "CanPromote", Viewed + "CanDemote", Viewed + "CanKick") + "|" +
             ClanPermissions.CanModifyMembers() + "|" + ClanPermissions.CanModifyProperties() + "|" + ClanPermissions.IsLeader());

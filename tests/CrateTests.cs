@@ -213,6 +213,12 @@ public class CrateTests
         Assert.Equal(premium + 500, Saved("Currency").GetInt("Premium"));
         Call("BundleIAPManager.CollectReward");
         Assert.Equal(premium + 500, P.Currency.Premium);
+        string silver = Guid.NewGuid().ToString("N"), wooden = Guid.NewGuid().ToString("N");
+        Store.Instance.SimulatePurchaseForTest(Bundle(0, 0, "Silver"), silver, 1);
+        Store.Instance.SimulatePurchaseForTest(Bundle(0, 0, "Wooden"), wooden, 1);
+        Call("BundleIAPManager.CollectReward");
+        Frames(3);
+        Assert.Equal(2, Store.Instance.CompletedPurchases.Count(p => p.TransactionId == silver || p.TransactionId == wooden));
     }
 
     [Theory]

@@ -209,6 +209,7 @@ public class OfferTests
     [InlineData("TheaterPromo2", "2025-12-29 12:00", null, null)] // a week before the first epoch
     [InlineData("TheaterPromo3", "2027-01-11 11:59:30", "TheaterPromo3", "2027-01-13 00:00", "Offer ends in 1d 12h")]
     [InlineData("TheaterPromo3", "2027-01-17 12:00", null, null)]
+    [InlineData("TheaterPromo2", "2026-01-02 12:00", "EpicCrateSmall", "2026-01-04 00:00")] // the theater epoch still to come
     public void OfferWindowsRepeatFromTheEpochAndSetTheOffersEnd(string promo, string time, string offer, string end, string timer = null)
     {
         TestGame.Boot();
@@ -227,6 +228,8 @@ public class OfferTests
         {
             Assert.Equal(timer, TestGame.Label("SpecialOffersManager.ActiveOfferTimer"));
         }
+        Offers.ActivateOffer(null);
+        Assert.Equal("Disabled", TestGame.State("SpecialOffersManager.HasActiveOffer"));
     }
 
     [Theory]

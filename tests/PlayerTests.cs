@@ -124,6 +124,9 @@ public class PlayerTests
         Assert.Equal("1.0.0.0", levelUp.GetParam("clientVersion"));
         Assert.Equal(1, levelUp.GetParam("userLevel"));
         Assert.False(levelUp.HasParam("eventTimestamp"));
+        ServerAPI_Time.Offset = TimeSpan.FromHours(2);
+        LevelUpEvent.Send();
+        Assert.Equal(2, events.Last().GetParam("sessionHours"));
 
         // A player that fails to load is not ready: its error event has no player values.
         LocalServer.FailingTables.Add(Player.PlayerTable);

@@ -43,7 +43,7 @@ namespace DeltaDNASystem
 				// Player stats are included only once the default player exists and is ready.
 				if (player != null && player.Ready)
 				{
-					gameEvent.AddParam("sessionHours", player.PlayerStats.TotalMinutes);
+					gameEvent.AddParam("sessionHours", player.PlayerStats.TotalMinutes / 60);
 					gameEvent.AddParam("uniqueDays", player.PlayerStats.TotalUniqueDaysPlayed);
 					gameEvent.AddParam("retentionDays", PlayerMetrics.CalculateRetentionDays());
 					gameEvent.AddParam("userSupplyBalance", player.Currency.Supplies);
