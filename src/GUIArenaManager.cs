@@ -130,7 +130,7 @@ public class GUIArenaManager : UIMappings
         {
             case UpdateStates.ArenaPromote:
                 if ( ( PlayerManager.Instance != null ) && ( PlayerManager.Instance.DefaultPlayer != null ) 
-                    && ( TutorialManager.Instance != null ) && TutorialManager.Instance.TutorialComplete
+                    && TutorialManager.Instance.TutorialComplete
                     && ( PlayerManager.Instance.DefaultPlayer.PlayerRating != null ) && PlayerManager.Instance.DefaultPlayer.PlayerRating.PendingArenaPromotion )
                 {
                     result = "Enabled";

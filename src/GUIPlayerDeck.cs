@@ -276,8 +276,6 @@ public class GUIPlayerDeck : UIMappings
 	/// </summary>
 	public void SyncCards(Player _player)
 	{
-		// We don't want to update our coming soon cards list
-
 		Deck deck = _player.CurrentDeck;
 		EntityDefinition selectedCard = null;
 		EntityDefinition useCard = null;
