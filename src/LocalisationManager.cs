@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Text.Json;
+using UnityEngine;
 
 /// <summary>
 /// Holds the string tables of data/Strings.json ({ "Table": { "Key": "text" } }), each reached by
@@ -10,9 +11,9 @@ using System.Text.Json;
 public class LocalisationManager : Singleton<LocalisationManager>
 {
     private Dictionary<int, LocalisationTable> _tables;
-    private SystemLanguageStub _currentLanguage = SystemLanguageStub.English;
+    private SystemLanguage _currentLanguage = SystemLanguage.English;
 
-    public SystemLanguageStub CurrentLanguage
+    public SystemLanguage CurrentLanguage
     {
         get { return _currentLanguage; }
     }

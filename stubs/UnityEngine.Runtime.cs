@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine): the engine services Debug (writes to the console),
-// Time, Input (keys the host sets for a frame), Gizmos (records the lines drawn), QualitySettings
-// and SystemInfo.
+// Time, Input (keys the host sets for a frame), Gizmos (records the lines drawn), QualitySettings,
+// SystemInfo and SystemLanguage.
 using System;
 using System.Collections.Generic;
 
@@ -72,6 +72,14 @@ namespace UnityEngine
         UpArrow = 273, DownArrow, RightArrow, LeftArrow,
         F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
         RightShift = 303, LeftShift, RightControl, LeftControl, RightAlt, LeftAlt,
+    }
+
+    /// <summary>
+    /// The languages the strings can be shown in. Only English strings are shipped.
+    /// </summary>
+    public enum SystemLanguage
+    {
+        English,
     }
 
     /// <summary>
