@@ -108,7 +108,7 @@ public class BlockedPathFixer
 				{
 					if(set)
 					{
-						if((object)_obstaclesHistory[i] == (object)lastObstacle)
+						if(_obstaclesHistory[i] == lastObstacle)
 						{
 							same = true;
 							break;
@@ -116,7 +116,7 @@ public class BlockedPathFixer
 					}
 					else
 					{
-						if((object)_obstaclesHistory[i] != (object)lastObstacle)
+						if(_obstaclesHistory[i] != lastObstacle)
 						{
 							set = true;
 						}

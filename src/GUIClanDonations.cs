@@ -53,7 +53,7 @@ public class GUIClanDonations : UIMappings
                 _cards.Add(guiCard);
             }
         }
-        _cards.Sort(new Comparison<GUICard>(GUICardFilter.CompareArenaUnlock));
+        _cards.Sort(GUICardFilter.CompareArenaUnlock);
     }
 
     private float GetListCount(int list)

@@ -126,8 +126,8 @@ public class GUIDisplayMappings : UIMappings
 			mappingObject.AddStates(typeof(DisplayStates), GetBooleanStateTable<DisplayStates>(), GetDisplayState);
 			mappingObject.AddStates(typeof(TeamStates), AllowedTeamStates, GetTeamState);
 			
-			mappingObject.AddLabels(typeof(DisplayStrings), GetDisplayString, (UIStringMapping.InstanceSetStringCallback)null);
-			mappingObject.AddValues(typeof(DisplayValues), GetDisplayValue, (UIValueMapping.InstanceSetCallback)null);
+			mappingObject.AddLabels(typeof(DisplayStrings), GetDisplayString, null);
+			mappingObject.AddValues(typeof(DisplayValues), GetDisplayValue, null);
 		
 			mappingObject.AddObjects(typeof(Lists), GetListObject);
 			

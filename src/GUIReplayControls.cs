@@ -22,8 +22,7 @@ public partial class GUIReplayControls : UIMappings
 	}
     string GetState(int state)
     {
-        var str = string.Empty;
-        return str;
+        return string.Empty;
     }
 
     string GetReplaySpeedState(int state)

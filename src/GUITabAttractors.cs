@@ -116,14 +116,12 @@ public class GUITabAttractors : UIMappings
 			case Labels.AllianceAttractorsNumber:
 			{
 				// Shows the raw list count, so zero notices shows "0" rather than an empty label.
-				int numAttractors = Singleton<TabAttractorsSystem>.Instance.GetAttractorsListForTab(TabAttractorsSystem.Tab.Alliance).Count;
-				result = numAttractors.ToString();
+				result = Singleton<TabAttractorsSystem>.Instance.GetAttractorsListForTab(TabAttractorsSystem.Tab.Alliance).Count.ToString();
 				break;
 			}
 			case Labels.StoreAttractorsNumber:
 			{
-				int numAttractors = Singleton<TabAttractorsSystem>.Instance.GetAttractorsListForTab(TabAttractorsSystem.Tab.Store).Count;
-				result = numAttractors.ToString();
+				result = Singleton<TabAttractorsSystem>.Instance.GetAttractorsListForTab(TabAttractorsSystem.Tab.Store).Count.ToString();
 				break;
 			}
 			case Labels.UnitsAttractorsNumber:

@@ -87,7 +87,7 @@ public class GUITauntMappings : UIMappings
 			// must return one of the strings in that table.
 			mappingObject.AddStates(typeof(DisplayStates), GetBooleanStateTable<DisplayStates>(), GetDisplayState);
 			mappingObject.AddStates(typeof(TeamStates), AllowedTeamStates, GetTeamState);
-			mappingObject.AddValues(typeof(DisplayValues), GetDisplayValue, (UIValueMapping.InstanceSetCallback)null);
+			mappingObject.AddValues(typeof(DisplayValues), GetDisplayValue, null);
 		
 			mappingObject.AddObjects(typeof(Lists), GetListObject);
 			

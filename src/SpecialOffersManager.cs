@@ -101,7 +101,7 @@ public class SpecialOffersManager : Singleton<SpecialOffersManager>
         {
             // Reference comparison: attractor flags are reset and saved only when a different item
             // becomes active.
-            if ((object)PlayerData.ActiveItem != (object)item)
+            if (PlayerData.ActiveItem != item)
             {
                 var player = Singleton<PlayerManager>.Instance.DefaultPlayer;
 
@@ -193,9 +193,7 @@ public class SpecialOffersManager : Singleton<SpecialOffersManager>
             SpecialOffersGroup group = GameData<GameData_SpecialOffers>.Instance.GetGroup("EpicCrateOffer");
             if (group != null)
             {
-                SpecialOffersItem[] items = group.Items;
-
-                foreach (SpecialOffersItem item in items)
+                foreach (SpecialOffersItem item in group.Items)
                 {
                     UnlockOffer(item);
                 }

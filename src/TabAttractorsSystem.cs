@@ -56,8 +56,7 @@ public class TabAttractorsSystem : Singleton<TabAttractorsSystem> {
         // Assumes Tab values run 0, 1, 2 without gaps; an explicit value in the enum would break
         // this cast.
         for(int i = 0; i < System.Enum.GetNames(typeof(Tab)).Length; i++) {
-            List<TabAttractor_Base> attractorList = new List<TabAttractor_Base>();
-            _attractors.Add((Tab) i, attractorList);
+            _attractors.Add((Tab) i, new List<TabAttractor_Base>());
         }
     }
 
