@@ -103,16 +103,16 @@ public class AISaboteur : AIControllerBase
 	/// </summary>
 	private void CalculateGunFirePosition()
 	{
-		FixedVector2 a = _entity.Position2d - FixedVector2.FromVector3(bombPosition);
-		a.Normalize();
+		FixedVector2 awayFromBomb = _entity.Position2d - FixedVector2.FromVector3(bombPosition);
+		awayFromBomb.Normalize();
 		FixedVector2 position;
 		if (_entity.Targeting.Target != null)
 		{
-			position = _entity.Position2d + a * (_entity.Shooter.Definition.Range - _entity.Targeting.DistanceFromTarget);
+			position = _entity.Position2d + awayFromBomb * (_entity.Shooter.Definition.Range - _entity.Targeting.DistanceFromTarget);
 		}
 		else
 		{
-			position = _entity.Position2d + a * _entity.Shooter.Definition.Range;
+			position = _entity.Position2d + awayFromBomb * _entity.Shooter.Definition.Range;
 		}
 		// Keeps the retreat point inside navigable space.
 		position = Singleton<ArenaLogicManager>.Instance.ArenaLogic.Navigation.ClampTo(position);

@@ -96,10 +96,10 @@ public class AIZeppelin : AIControllerBase
 			}
 			else
 			{
-				FixedFloat fixedFloat = (_entity.Targeting.Target.Position2d - _entity.Targeting.TargetingOffsetPoint).magnitude;
+				FixedFloat distanceToTarget = (_entity.Targeting.Target.Position2d - _entity.Targeting.TargetingOffsetPoint).magnitude;
 				// Keeps closing in until the offset point is within the fixed distance 1000 of the
 				// target.
-				if (_entity.Targeting.Target != null && fixedFloat >= FixedFloat.FromFixedValue(1000L))
+				if (_entity.Targeting.Target != null && distanceToTarget >= FixedFloat.FromFixedValue(1000L))
 				{
 					UpdateMoveTowardsTarget(elapsedTime);
 				}

@@ -154,7 +154,7 @@ public class CardStat
 	/// </summary>
 	public FixedFloat GetStatBaseValue(EntityDefinition definition)
 	{
-		FixedFloat zero = FixedFloat.Zero;
+		FixedFloat baseValue = FixedFloat.Zero;
 		EntityDefinition entityDefinition = definition;
 		if (definition.DeployDefinition != null && (definition.DeployDefinition.DeployCount == 0 || StatsFromSpawned) && definition.SpawnerDefinition != null && SpawnedDefinitionIndex >= 0 && SpawnedDefinitionIndex < definition.SpawnerDefinition.SpawnDefinitions.Length)
 		{
@@ -166,49 +166,49 @@ public class CardStat
 		case CardStatType.AreaDamage:
 			if (entityDefinition.DamageDefinition != null)
 			{
-				zero = entityDefinition.DamageDefinition.Damage;
+				baseValue = entityDefinition.DamageDefinition.Damage;
 			}
 			break;
 		case CardStatType.DPS:
-			zero = entityDefinition.BaseDPS;
+			baseValue = entityDefinition.BaseDPS;
 			break;
 		case CardStatType.DeployTime:
 			// No null check. This assumes DeployDefinition is present for cards showing
 			// DeployTime.
-			zero = entityDefinition.DeployDefinition.DeployTime;
+			baseValue = entityDefinition.DeployDefinition.DeployTime;
 			break;
 		case CardStatType.DeployCount:
 			// Mirrors the spawned-unit rule above. Without a spawner, the card's own count is
-			// shown instead. An index beyond SpawnCounts leaves zero.
+			// shown instead. An index beyond SpawnCounts leaves baseValue.
 			if (definition.DeployDefinition.DeployCount == 0 || StatsFromSpawned)
 			{
 				if (definition.SpawnerDefinition != null)
 				{
 					if (definition.SpawnerDefinition.SpawnCounts != null && SpawnedDefinitionIndex >= 0 && SpawnedDefinitionIndex < definition.SpawnerDefinition.SpawnCounts.Length)
 					{
-						zero = FixedFloat.FromIntValue(definition.SpawnerDefinition.SpawnCounts[SpawnedDefinitionIndex]);
+						baseValue = FixedFloat.FromIntValue(definition.SpawnerDefinition.SpawnCounts[SpawnedDefinitionIndex]);
 					}
 				}
 				else
 				{
-					zero = FixedFloat.FromIntValue(definition.DeployDefinition.DeployCount);
+					baseValue = FixedFloat.FromIntValue(definition.DeployDefinition.DeployCount);
 				}
 			}
 			else
 			{
-				zero = FixedFloat.FromIntValue(definition.DeployDefinition.DeployCount);
+				baseValue = FixedFloat.FromIntValue(definition.DeployDefinition.DeployCount);
 			}
 			break;
 		case CardStatType.OverloadTotalDeployTime:
 			if (definition.SpawnerDefinition != null && definition.SpawnerDefinition.SpawnTimeOverloads != null && definition.SpawnerDefinition.SpawnTimeOverloads.Length > 0)
 			{
 				// Shows the largest overload time, not a sum. For overloads of 2, 5 and 3 it shows
-				// 5. Negative entries never beat the starting zero.
+				// 5. Negative entries never beat the starting baseValue.
 				for (int i = 0; i < definition.SpawnerDefinition.SpawnTimeOverloads.Length; i++)
 				{
-					if (definition.SpawnerDefinition.SpawnTimeOverloads[i] > zero)
+					if (definition.SpawnerDefinition.SpawnTimeOverloads[i] > baseValue)
 					{
-						zero = definition.SpawnerDefinition.SpawnTimeOverloads[i];
+						baseValue = definition.SpawnerDefinition.SpawnTimeOverloads[i];
 					}
 				}
 			}
@@ -216,86 +216,86 @@ public class CardStat
 		case CardStatType.Health:
 			if (entityDefinition.HealthDefinition != null)
 			{
-				zero = entityDefinition.HealthDefinition.BaseHealth;
+				baseValue = entityDefinition.HealthDefinition.BaseHealth;
 			}
 			break;
 		case CardStatType.ShieldHealth:
 			if (entityDefinition.UnitShieldDefinition != null && entityDefinition.UnitShieldDefinition.ShieldDefinition != null && entityDefinition.UnitShieldDefinition.ShieldDefinition.HealthDefinition != null)
 			{
-				zero = entityDefinition.UnitShieldDefinition.ShieldDefinition.HealthDefinition.BaseHealth;
+				baseValue = entityDefinition.UnitShieldDefinition.ShieldDefinition.HealthDefinition.BaseHealth;
 			}
 			break;
 		case CardStatType.MovementSpeed:
 			if (entityDefinition.MovementDefinition != null)
 			{
-				zero = entityDefinition.MovementDefinition.Speed;
+				baseValue = entityDefinition.MovementDefinition.Speed;
 			}
 			break;
 		case CardStatType.PanjandrumAcceleration:
 			if (entityDefinition.PanjandrumDefinition != null)
 			{
-				zero = entityDefinition.PanjandrumDefinition.Acceleration;
+				baseValue = entityDefinition.PanjandrumDefinition.Acceleration;
 			}
 			break;
 		case CardStatType.PanjandrumMinDamage:
 			if (entityDefinition.PanjandrumDefinition != null && entityDefinition.DamageDefinition != null)
 			{
-				zero = entityDefinition.DamageDefinition.Damage * entityDefinition.PanjandrumDefinition.CalculateDamageScale(entityDefinition.PanjandrumDefinition.MinSpeed);
+				baseValue = entityDefinition.DamageDefinition.Damage * entityDefinition.PanjandrumDefinition.CalculateDamageScale(entityDefinition.PanjandrumDefinition.MinSpeed);
 			}
 			break;
 		case CardStatType.PanjandrumMaxDamage:
 			if (entityDefinition.PanjandrumDefinition != null && entityDefinition.DamageDefinition != null)
 			{
-				zero = entityDefinition.DamageDefinition.Damage * entityDefinition.PanjandrumDefinition.CalculateDamageScale(entityDefinition.PanjandrumDefinition.MaxSpeed);
+				baseValue = entityDefinition.DamageDefinition.Damage * entityDefinition.PanjandrumDefinition.CalculateDamageScale(entityDefinition.PanjandrumDefinition.MaxSpeed);
 			}
 			break;
 		case CardStatType.PanjandrumMinSpeed:
 			if (entityDefinition.PanjandrumDefinition != null)
 			{
-				zero = entityDefinition.PanjandrumDefinition.MinSpeed;
+				baseValue = entityDefinition.PanjandrumDefinition.MinSpeed;
 			}
 			break;
 		case CardStatType.PanjandrumMaxSpeed:
 			if (entityDefinition.PanjandrumDefinition != null)
 			{
-				zero = entityDefinition.PanjandrumDefinition.MaxSpeed;
+				baseValue = entityDefinition.PanjandrumDefinition.MaxSpeed;
 			}
 			break;
 		case CardStatType.PanjandrumStunDamage:
 			if (entityDefinition.PanjandrumDefinition != null && entityDefinition.SecondaryDamageDefinition != null)
 			{
-				zero = entityDefinition.SecondaryDamageDefinition.Damage;
+				baseValue = entityDefinition.SecondaryDamageDefinition.Damage;
 			}
 			break;
 		case CardStatType.RotationSpeed:
 			if (entityDefinition.MovementDefinition != null)
 			{
 				// Rotation rates are stored in radians and shown in degrees.
-				zero = entityDefinition.MovementDefinition.MaxRotation * FixedFloat.Rad2Deg;
+				baseValue = entityDefinition.MovementDefinition.MaxRotation * FixedFloat.Rad2Deg;
 			}
 			break;
 		case CardStatType.ShieldRotationSpeed:
 			if (entityDefinition.UnitShieldDefinition != null)
 			{
-				zero = entityDefinition.UnitShieldDefinition.ShielededMaxRotation * FixedFloat.Rad2Deg;
+				baseValue = entityDefinition.UnitShieldDefinition.ShieldedMaxRotation * FixedFloat.Rad2Deg;
 			}
 			break;
 		case CardStatType.TurretSpeed:
 			if (entityDefinition.ShooterDefinition != null)
 			{
-				zero = entityDefinition.ShooterDefinition.TurretRotationSpeed * FixedFloat.Rad2Deg;
+				baseValue = entityDefinition.ShooterDefinition.TurretRotationSpeed * FixedFloat.Rad2Deg;
 			}
 			break;
 		case CardStatType.Range:
 			if (entityDefinition.ShooterDefinition != null)
 			{
-				zero = entityDefinition.ShooterDefinition.Range;
+				baseValue = entityDefinition.ShooterDefinition.Range;
 			}
 			break;
 		case CardStatType.HitSpeed:
 			if (entityDefinition.ShooterDefinition != null)
 			{
-				zero = entityDefinition.ShooterDefinition.TimeBetweenAttacks;
+				baseValue = entityDefinition.ShooterDefinition.TimeBetweenAttacks;
 			}
 			break;
 		case CardStatType.SpawnLevel:
@@ -303,13 +303,13 @@ public class CardStat
 			// long, or indexing throws.
 			if (definition.SpawnerDefinition != null && SpawnedDefinitionIndex >= 0 && SpawnedDefinitionIndex < definition.SpawnerDefinition.SpawnDefinitions.Length)
 			{
-				zero = FixedFloat.FromIntValue(definition.SpawnerDefinition.SpawnLevels[SpawnedDefinitionIndex]);
+				baseValue = FixedFloat.FromIntValue(definition.SpawnerDefinition.SpawnLevels[SpawnedDefinitionIndex]);
 			}
 			break;
 		case CardStatType.SpawnTime:
 			if (entityDefinition.SpawnerDefinition != null)
 			{
-				zero = entityDefinition.SpawnerDefinition.SpawnTime;
+				baseValue = entityDefinition.SpawnerDefinition.SpawnTime;
 			}
 			break;
 		case CardStatType.SpawnCount:
@@ -317,43 +317,43 @@ public class CardStat
 			// entityDefinition's SpawnCounts. The two arrays must line up.
 			if (entityDefinition.SpawnerDefinition != null && SpawnedDefinitionIndex >= 0 && SpawnedDefinitionIndex < definition.SpawnerDefinition.SpawnDefinitions.Length)
 			{
-				zero = FixedFloat.FromIntValue(entityDefinition.SpawnerDefinition.SpawnCounts[SpawnedDefinitionIndex]);
+				baseValue = FixedFloat.FromIntValue(entityDefinition.SpawnerDefinition.SpawnCounts[SpawnedDefinitionIndex]);
 			}
 			break;
 		case CardStatType.CommandPointGeneration:
 			if (entityDefinition.CommandPointGeneratorDefinition != null)
 			{
 				// Shows seconds per command point, the inverse of the rate. For example, 0.5
-				// points per second shows 2. A rate of zero is not guarded.
-				zero = FixedFloat.One / entityDefinition.CommandPointGeneratorDefinition.CommandPointsPerSecond;
+				// points per second shows 2. A rate of baseValue is not guarded.
+				baseValue = FixedFloat.One / entityDefinition.CommandPointGeneratorDefinition.CommandPointsPerSecond;
 			}
 			break;
 		case CardStatType.Lifetime:
 		{
 			// Lifetime is BaseHealth divided by the health lost per second. For example, with 200
 			// health and a 0.1 decay, that is 200 / 20, giving 10. HealthDefinition must exist and
-			// the decay must be non-zero.
+			// the decay must be non-baseValue.
 			FixedFloat value = entityDefinition.HealthDefinition.HealthDecayPercentage * entityDefinition.HealthDefinition.BaseHealth;
-			zero = entityDefinition.HealthDefinition.BaseHealth / value;
+			baseValue = entityDefinition.HealthDefinition.BaseHealth / value;
 			break;
 		}
 		case CardStatType.Radius:
 			if (entityDefinition.DamageDefinition != null)
 			{
-				zero = entityDefinition.DamageDefinition.ImpactScale;
+				baseValue = entityDefinition.DamageDefinition.ImpactScale;
 			}
 			break;
 		case CardStatType.BuffRange:
 			if (entityDefinition.BuffPluginDefinition != null)
 			{
-				zero = entityDefinition.BuffPluginDefinition.RegionScale;
+				baseValue = entityDefinition.BuffPluginDefinition.RegionScale;
 			}
 			break;
 		case CardStatType.BuffValue:
 			if (entityDefinition.BuffPluginDefinition != null)
 			{
 				// Power is held as a fraction and shown as a percentage, so 0.25 shows 25.
-				zero = entityDefinition.BuffPluginDefinition.Power * FixedFloat.FromIntValue(100);
+				baseValue = entityDefinition.BuffPluginDefinition.Power * FixedFloat.FromIntValue(100);
 			}
 			break;
 		case CardStatType.PayloadCount:
@@ -363,37 +363,37 @@ public class CardStat
 				// DamageDefinition must be present when a PayloadDefinition is.
 				if (entityDefinition.DamageDefinition.ImpactType == DamageDefinition.DamageImpactType.Wave)
 				{
-					zero = FixedFloat.FromIntValue(1);
+					baseValue = FixedFloat.One;
 				}
 				else
 				{
-					zero = FixedFloat.FromIntValue(entityDefinition.PayloadDefinition.PayloadTargets.Length);
+					baseValue = FixedFloat.FromIntValue(entityDefinition.PayloadDefinition.PayloadTargets.Length);
 				}
 			}
 			break;
 		case CardStatType.AgroRange:
 			if (entityDefinition.TargetingDefinition != null)
 			{
-				zero = entityDefinition.TargetingDefinition.AgroRange;
+				baseValue = entityDefinition.TargetingDefinition.AgroRange;
 			}
 			break;
 		case CardStatType.StealthSpeed:
 			if (entityDefinition.CamoDefinition != null)
 			{
-				zero = entityDefinition.CamoDefinition.CamoSpeed;
+				baseValue = entityDefinition.CamoDefinition.CamoSpeed;
 			}
 			break;
 		case CardStatType.DeathEffectDamage:
 			if (entityDefinition.DeathDamageDefinition != null)
 			{
 				// Assumes the death-damage entity always carries a DamageDefinition.
-				zero = entityDefinition.DeathDamageDefinition.DeathDamageEntityDefinition.DamageDefinition.Damage;
+				baseValue = entityDefinition.DeathDamageDefinition.DeathDamageEntityDefinition.DamageDefinition.Damage;
 			}
 			break;
 		case CardStatType.DeathEffectRadius:
 			if (entityDefinition.DeathDamageDefinition != null)
 			{
-				zero = entityDefinition.DeathDamageDefinition.DeathDamageEntityDefinition.DamageDefinition.ImpactScale;
+				baseValue = entityDefinition.DeathDamageDefinition.DeathDamageEntityDefinition.DamageDefinition.ImpactScale;
 			}
 			break;
 		case CardStatType.DeathSpawnCount:
@@ -401,55 +401,55 @@ public class CardStat
 			{
 				// Only the first death spawn count is shown, so SpawnDeathCounts must not be
 				// empty.
-				zero = FixedFloat.FromIntValue(entityDefinition.SpawnerDefinition.SpawnDeathCounts[0]);
+				baseValue = FixedFloat.FromIntValue(entityDefinition.SpawnerDefinition.SpawnDeathCounts[0]);
 			}
 			break;
 		case CardStatType.DebuffRange:
 			if (entityDefinition.BuffPluginDefinition != null)
 			{
-				zero = entityDefinition.BuffPluginDefinition.RegionScale;
+				baseValue = entityDefinition.BuffPluginDefinition.RegionScale;
 			}
 			break;
 		case CardStatType.DebuffValue:
 			if (entityDefinition.BuffPluginDefinition != null)
 			{
-				zero = entityDefinition.BuffPluginDefinition.Power * FixedFloat.FromIntValue(100);
+				baseValue = entityDefinition.BuffPluginDefinition.Power * FixedFloat.FromIntValue(100);
 			}
 			break;
 		case CardStatType.SecondaryDamage:
 			if (entityDefinition.SecondaryDamageDefinition != null)
 			{
-				zero = entityDefinition.SecondaryDamageDefinition.Damage;
+				baseValue = entityDefinition.SecondaryDamageDefinition.Damage;
 			}
 			break;
 		case CardStatType.SecondaryDPS:
-			zero = entityDefinition.SecondaryBaseDPS;
+			baseValue = entityDefinition.SecondaryBaseDPS;
 			break;
 		case CardStatType.SecondaryHitSpeed:
 			if (entityDefinition.SecondaryShooterDefinition != null)
 			{
-				zero = entityDefinition.SecondaryShooterDefinition.TimeBetweenAttacks;
+				baseValue = entityDefinition.SecondaryShooterDefinition.TimeBetweenAttacks;
 			}
 			break;
 		case CardStatType.SecondaryRange:
 			if (entityDefinition.SecondaryShooterDefinition != null)
 			{
-				zero = entityDefinition.SecondaryShooterDefinition.Range;
+				baseValue = entityDefinition.SecondaryShooterDefinition.Range;
 			}
 			break;
 		case CardStatType.SecondaryRadius:
 			if (entityDefinition.SecondaryDamageDefinition != null)
 			{
-				zero = entityDefinition.SecondaryDamageDefinition.ImpactScale;
+				baseValue = entityDefinition.SecondaryDamageDefinition.ImpactScale;
 			}
 			break;
 		case CardStatType.MaxAmmo:
 			if (entityDefinition.LimitedAmmoDefinition != null)
 			{
-				zero = FixedFloat.FromIntValue(entityDefinition.LimitedAmmoDefinition.MaxAmmo);
+				baseValue = FixedFloat.FromIntValue(entityDefinition.LimitedAmmoDefinition.MaxAmmo);
 			}
 			break;
 		}
-		return zero;
+		return baseValue;
 	}
 }

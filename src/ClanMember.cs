@@ -4,7 +4,7 @@
 public class ClanMember
 {
     /// <summary>
-    /// Lower values are higher ranks; src promotes with -1 and demotes with +1.
+    /// Lower values are higher ranks; promoting subtracts 1 and demoting adds 1.
     /// </summary>
     public enum Rank
     {

@@ -12,7 +12,7 @@ public class CrateDefinition
     private List<CrateArenaData> _arenaData = new List<CrateArenaData>();
     private int _crc = 0;
     private string _id;
-    private string _createArt;
+    private string _crateArt;
     private string _worldModel;
     private long _openDuration;
     private bool _displayInShop;
@@ -24,10 +24,10 @@ public class CrateDefinition
         set { _id = value; }
     }
 
-    public string CreateArt
+    public string CrateArt
     {
-        get { return _createArt; }
-        set { _createArt = value; }
+        get { return _crateArt; }
+        set { _crateArt = value; }
     }
 
     public string WorldModel

@@ -16,7 +16,7 @@ public class DamageDefinition
 
     private FixedFloat _damage;
     private FixedFloat _impactScale;
-    private FixedFloat _armourPenatration;
+    private FixedFloat _armourPenetration;
     private DamageImpactType _impactType;
 
     public FixedFloat Damage
@@ -37,10 +37,10 @@ public class DamageDefinition
     /// <summary>
     /// Fraction of the target's armour that is ignored (0 ignores none).
     /// </summary>
-    public FixedFloat ArmourPenatration
+    public FixedFloat ArmourPenetration
     {
-        get { return _armourPenatration; }
-        set { _armourPenatration = value; }
+        get { return _armourPenetration; }
+        set { _armourPenetration = value; }
     }
 
     public DamageImpactType ImpactType

@@ -116,11 +116,11 @@ public class Deck
         }
     }
 
-    private Card GetCard(List<Card> cards, string Id)
+    private Card GetCard(List<Card> cards, string cardId)
     {
         foreach (Card card in cards)
         {
-            if (card.Id == Id)
+            if (card.Id == cardId)
             {
                 return card;
             }

@@ -60,8 +60,8 @@ public class GUIBattleTaunt : UIMappings
 	{
 		string state = string.Empty;
 		
-		States label = (States)id;
-		switch(label)
+		States stateId = (States)id;
+		switch(stateId)
 		{
 		case States.Selected:
 			// Only one taunt widget reads as selected at a time, the one the manager currently

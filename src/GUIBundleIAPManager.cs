@@ -140,7 +140,7 @@ using System.Linq;
 
             switch ((Sprites)sprite)
             {
-                case Sprites.PurchasedItemReward1: { CrateDefinition crateDef = GameData<GameData_Crates>.Instance.GetCrate(GetCrateId()); if (crateDef != null) { text = crateDef.CreateArt; } break; }
+                case Sprites.PurchasedItemReward1: { CrateDefinition crateDef = GameData<GameData_Crates>.Instance.GetCrate(GetCrateId()); if (crateDef != null) { text = crateDef.CrateArt; } break; }
                 case Sprites.PurchasedItemReward2: 
                 {
                     int goldAmount = GetGoldAmount();
@@ -149,7 +149,7 @@ using System.Linq;
                     // entry always sets the art, even if the total is smaller. This assumes the
                     // table is sorted by rising amount: with tiers 100, 500, 1200 and 600 gold,
                     // the 500 tier's art is used.
-                    for (int i = 0; i < GameData<GameData_IAPs>.Instance.GetNumPremimumIAPs(); ++i)
+                    for (int i = 0; i < GameData<GameData_IAPs>.Instance.GetNumPremiumIAPs(); ++i)
                     {
                         if (string.IsNullOrEmpty(text) || goldAmount >= GameData<GameData_IAPs>.Instance.GetPremiumIAP(i).PremiumAmount)
                         {

@@ -132,7 +132,7 @@ public class GUICardInformation : UIMappings
 
     #region private mapping callbacks
     // String name callback
-    private string GetState(int label)
+    private string GetState(int state)
     {
         // The same answer is given for every state id, because HasChildCardInformation is the only
         // state.
@@ -226,7 +226,7 @@ public class GUICardInformation : UIMappings
 
                     // Any armour penetration above zero counts as piercing; the size of the value
                     // is not shown.
-                    if (definition.DamageDefinition != null && definition.DamageDefinition.ArmourPenatration > FixedFloat.Zero) {
+                    if (definition.DamageDefinition != null && definition.DamageDefinition.ArmourPenetration > FixedFloat.Zero) {
                         retStr = GUIString.GetString(_sArmourPierceYes);
                     }
                     else {
@@ -401,9 +401,9 @@ public class GUICardInformation : UIMappings
         return retVal;
     }
 
-    private void CallFunction(int execute)
+    private void CallFunction(int id)
     {
-        Function function = (Function)execute;
+        Function function = (Function)id;
 
         switch(function) {
             case Function.SetInfoAsSalient:

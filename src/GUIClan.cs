@@ -118,8 +118,8 @@ public class GUIClan : UIMappings
 	float GetValues(int id)
 	{
 		float value = 0f;
-		Values state = (Values)id;
-		switch (state)
+		Values valueId = (Values)id;
+		switch (valueId)
 		{
 		case Values.ClanRatingRequirement:
 			value = PendingRequiredRating;
@@ -134,13 +134,13 @@ public class GUIClan : UIMappings
 	/// <param name="id">State.</param>
 	void SetValues(int id, float value)
 	{
-		Values state = (Values)id;
-		switch (state)
+		Values valueId = (Values)id;
+		switch (valueId)
 		{
 		case Values.ClanRatingRequirement:
 			// Rounds to the nearest multiple, never below 0. For example, 1249 becomes 1200, 1250
 			// becomes 1300, and -30 or -180 give 0.
-			PendingRequiredRating = System.Math.Max(0, _ratingQuantization * (int)((value / (float)_ratingQuantization) + .5f)); // Round to nearest multiple of _ratingQuantization
+			PendingRequiredRating = System.Math.Max(0, _ratingQuantization * (int)((value / _ratingQuantization) + .5f)); // Round to nearest multiple of _ratingQuantization
 			break;
 		}
 	}
@@ -148,8 +148,8 @@ public class GUIClan : UIMappings
 	//Update Clan description
 	void SetLabel(int id, string newLabel)
 	{
-		Labels state = (Labels)id;
-		switch (state)
+		Labels labelId = (Labels)id;
+		switch (labelId)
 		{
 		case Labels.ClanDescription:
 			PendingDescription = newLabel;
@@ -169,42 +169,42 @@ public class GUIClan : UIMappings
 	/// <summary>
 	/// Gets the string value for the given label id.
 	/// </summary>
-	/// <param name="id">State.</param>
+	/// <param name="id">Label id.</param>
 	string GetLabel(int id)
 	{
-		string state = string.Empty;
+		string text = string.Empty;
 
 		// Before anything, we first must check to make sure our clan is not null
 		if (_clanObject == null)
 		{
-			return state;
+			return text;
 		}
 
-		Labels value = (Labels)id;
-		switch (value)
+		Labels label = (Labels)id;
+		switch (label)
 		{
 		case Labels.ClanName:
 			// Clan name and description text are only shown when user generated content is
 			// permitted; otherwise they stay empty.
 			if (GalviTro.User.HasUserGeneratedContentPermissions)
 			{
-				state = _clanObject.Information.Name;
+				text = _clanObject.Information.Name;
 			}
 			break;
 		case Labels.ClanRating:
-			state = GUIString.CommaDelimit(_clanObject.Rating.Rating);
+			text = GUIString.CommaDelimit(_clanObject.Rating.Rating);
 			break;
 		case Labels.ClanDescription:
 			if (GalviTro.User.HasUserGeneratedContentPermissions)
 			{
-				state = PendingDescription;
+				text = PendingDescription;
 			}
 			break;
 		case Labels.ClanMemberCount:
 			
 			int numMembers = _clanObject.Information.NumMembers;
 			int maxMembers = _clanObject.Members.MaxMembers;
-			state = GUIString.FormatString( _sClanMemberCountId, numMembers.ToString(), maxMembers.ToString());
+			text = GUIString.FormatString( _sClanMemberCountId, numMembers.ToString(), maxMembers.ToString());
 			break;
 		case Labels.ClanLocation:			
 			// Now, get the locations name
@@ -212,26 +212,26 @@ public class GUIClan : UIMappings
 			PlayerLocation location = GameData<GameData_Location>.Instance.GetPlayerLocation(locationId);
 			if (location != null)
 			{
-				state = location.DisplayName;
+				text = location.DisplayName;
 			}
 			break;
 		case Labels.ClanRatingRequirement:
-			state = GUIString.CommaDelimit(PendingRequiredRating);
+			text = GUIString.CommaDelimit(PendingRequiredRating);
 			break;
 		case Labels.ClanType:
 			if (PendingClanStatusInviteOnly)
 			{
-				state = GUIString.GetString(_sClanInviteOnlyId);
+				text = GUIString.GetString(_sClanInviteOnlyId);
 			}
 			else
 			{
 				if (PendingClanStatusOpen)
 				{
-					state = GUIString.GetString(_sClanOpenId);
+					text = GUIString.GetString(_sClanOpenId);
 				}
 				else
 				{
-					state = GUIString.GetString(_sClanClosedId);
+					text = GUIString.GetString(_sClanClosedId);
 				}
 			}
 			break;
@@ -240,14 +240,14 @@ public class GUIClan : UIMappings
 			break;
 		case Labels.ClanId:
 			{
-				state = _clanObject.Information.Id;
+				text = _clanObject.Information.Id;
 			}
 			break;
 		case Labels.ClanCurrentLeader:
-			state = ClanCurrentLeaderName();
+			text = ClanCurrentLeaderName();
 			break;
 		}
-		return state;
+		return text;
 	}
 
 	UIObjectInterface GetObjectEntry(int objectId, int index)

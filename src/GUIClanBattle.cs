@@ -95,19 +95,19 @@ public class GUIClanBattle : UIMappings
 	/// <summary>
 	/// Gets the string value for the given label id.
 	/// </summary>
-	/// <param name="label">State.</param>
+	/// <param name="label">Label id.</param>
 	string GetLabel(int label)
 	{
-		string state = string.Empty;
+		string text = string.Empty;
 		
 		switch ((Labels)label)
 		{
 		case Labels.Description:
-			state = _description;
+			text = _description;
 			break;
 		}
 		
-		return state;
+		return text;
 	}
 	
 	/// <summary>

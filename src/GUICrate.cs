@@ -32,7 +32,7 @@ public class GUICrate : UIMappings
 	/// Holds the crate just collected so the WorldModel sprite can still resolve after the slot
 	/// clears; stays set until ClearCollectCrate runs.
 	/// </summary>
-	private PendingCrate _collectingCrateDefinition = null;
+	private PendingCrate _collectingCrate = null;
 	private CrateDefinition _shopCrate = null;
 	private PendingCrate _pendingCrate = null;
 	/// <summary>
@@ -48,7 +48,7 @@ public class GUICrate : UIMappings
 		// The first state table holds the five slot states; the other four are the
 		// Enabled/Disabled tables for rare, epic, legendary and supplies, in CrateStates order.
 		AddStates(typeof(CrateStates), new string[][] {new string[] { "OpeningOther", "ReadyToOpen", "Opening", "ReadyToCollect", "Empty" }, BooleanStates, BooleanStates, BooleanStates, BooleanStates}, GetCrateState);
-		AddFunctions(typeof(Function), ExecuteGUICard);
+		AddFunctions(typeof(Function), ExecuteCrateFunction);
 	}
 
     /// <summary>
@@ -369,10 +369,9 @@ public class GUICrate : UIMappings
 				{
 					if (null != CrateDefinition)
 					{
-						var arenaData = ArenaData;
 						// A minimum of zero or less hides the rarity row; the same rule applies to
 						// epic, rare and supplies.
-						returnString = arenaData.DisplayLegendaryMin <= 0 ? "Disabled" : "Enabled";
+						returnString = ArenaData.DisplayLegendaryMin <= 0 ? "Disabled" : "Enabled";
 					}
 					else
 					{
@@ -384,8 +383,7 @@ public class GUICrate : UIMappings
 				{
 					if (null != CrateDefinition)
 					{
-						var arenaData = ArenaData;
-						returnString = arenaData.DisplayEpicMin <= 0 ? "Disabled" : "Enabled";
+						returnString = ArenaData.DisplayEpicMin <= 0 ? "Disabled" : "Enabled";
 					}
 					else
 					{
@@ -434,7 +432,7 @@ public class GUICrate : UIMappings
 				{
 					if (null != CrateDefinition)
 					{
-						returnString = CrateDefinition.CreateArt;
+						returnString = CrateDefinition.CrateArt;
 					}
 				}
 				break;
@@ -444,9 +442,9 @@ public class GUICrate : UIMappings
                     {
                         returnString = CrateDefinition.WorldModel;
                     }
-                    else if(null != _collectingCrateDefinition)
+                    else if(null != _collectingCrate)
                     {
-                        returnString = _collectingCrateDefinition.CrateType.WorldModel;
+                        returnString = _collectingCrate.CrateType.WorldModel;
                     }
                 }
                 break;
@@ -455,7 +453,7 @@ public class GUICrate : UIMappings
 		return returnString;
 	}
 
-	private void ExecuteGUICard(int function)
+	private void ExecuteCrateFunction(int function)
 	{
 		switch ((Function)function)
 		{
@@ -536,7 +534,7 @@ public class GUICrate : UIMappings
 
 	public void ClearCollectCrate()
 	{
-		_collectingCrateDefinition = null;
+		_collectingCrate = null;
 	}
 
 	#region Crate Commands
@@ -549,7 +547,7 @@ public class GUICrate : UIMappings
 	{
 		if (CrateDefinition.ValidateCRC())
 		{
-			_collectingCrateDefinition = _pendingCrate;        
+			_collectingCrate = _pendingCrate;        
 			AudioManager.Instance.SetMusic(AudioManager.MusicState.OpenCrate, true, AudioManager.FadeType.EarlyFade, 0.4f, 0.8f);
 			Singleton<CrateManager>.Instance.CollectCrate(_pendingCrate);
 		}

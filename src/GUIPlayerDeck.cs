@@ -138,12 +138,12 @@ public class GUIPlayerDeck : UIMappings
 	/// <summary>
 	/// Gets the string value for the given value name.
 	/// </summary>
-	/// <param name="label">Value.</param>
+	/// <param name="label">Label id.</param>
 	string GetLabel(int label)
 	{
-		string state = string.Empty;
-		Labels value = (Labels)label;
-		switch (value)
+		string text = string.Empty;
+		Labels labelId = (Labels)label;
+		switch (labelId)
 		{
 		case Labels.AverageCost:
 			FixedFloat averageCost = FixedFloat.Zero;
@@ -158,14 +158,14 @@ public class GUIPlayerDeck : UIMappings
 			// zero this divides by zero, so the label is only meaningful once a deck has been
 			// synced.
 			averageCost = averageCost/FixedFloat.FromIntValue(_numCards);
-			state = GUIString.FormatString(_AverageCPFormat, averageCost.ToString("N1"));
+			text = GUIString.FormatString(_AverageCPFormat, averageCost.ToString("N1"));
 			break;
 		case Labels.CollectedCards:
 			Player player = Singleton<PlayerManager>.Instance.DefaultPlayer;
-			state = GUIString.FormatString(_DeckCountFormat, player.NumOwnedCards.ToString(), _totalNumCards.ToString());
+			text = GUIString.FormatString(_DeckCountFormat, player.NumOwnedCards.ToString(), _totalNumCards.ToString());
 			break;
 		}
-		return state;
+		return text;
 	}
 
 	/// <summary>
@@ -274,9 +274,9 @@ public class GUIPlayerDeck : UIMappings
 	/// <summary>
 	/// Sync our list of cards with the database.
 	/// </summary>
-	public void SyncCards(Player _player)
+	public void SyncCards(Player player)
 	{
-		Deck deck = _player.CurrentDeck;
+		Deck deck = player.CurrentDeck;
 		EntityDefinition selectedCard = null;
 		EntityDefinition useCard = null;
 
@@ -285,7 +285,7 @@ public class GUIPlayerDeck : UIMappings
 		{
 			// A selected card whose arena unlock is -1 is dropped rather than restored after the
 			// sync.
-			if (SelectedCard.Card != null && SelectedCard.Card.CardDefinition.ArenaUnlockDefinition.Arena != -1)
+			if (SelectedCard.Card != null && SelectedCard.Card.CardDefinition.ArenaUnlockDefinition.Arena != ArenaType.Undefined)
 			{
 				selectedCard = SelectedCard.Card.CardDefinition;
 			}
@@ -318,7 +318,7 @@ public class GUIPlayerDeck : UIMappings
 		
 		// Sync our unused cards list with the player.
 		
-		int numOwnedCards = _player.NumOwnedCards;
+		int numOwnedCards = player.NumOwnedCards;
 		// Make sure we have the correct number of cards in our unused array
 		while (UnusedCards.Count < numOwnedCards - deck.GetNumCards())
 		{
@@ -335,7 +335,7 @@ public class GUIPlayerDeck : UIMappings
 		for (int i = 0; i < numOwnedCards; ++i)
 		{
 			// If the card is not in the deck, add to our GUICards list
-			Card card = _player.GetOwnedCard(i);
+			Card card = player.GetOwnedCard(i);
 			ownedCards.Add(card.CardDefinition);
 			if (deck.CardInUse(card) == false)
 			{
@@ -358,12 +358,11 @@ public class GUIPlayerDeck : UIMappings
 			if (ownedCards.Contains(card) == false && card.IsTimeLocked == true)
 			{
 				// Placeholder card with level 0, used only for display.
-				Card temp = new Card(card.Id, 0);
 				GUICard guiCard = new GUICard();
-				guiCard.Card = temp;
+				guiCard.Card = new Card(card.Id, 0);
 				_comingSoonCards.Add(guiCard);
 			}
-			else if (card.ArenaUnlockDefinition.Arena != -1)
+			else if (card.ArenaUnlockDefinition.Arena != ArenaType.Undefined)
 			{
 				// Counts every arena-unlockable card, owned or not. Owned cards with no arena
 				// unlock are counted in the last branch, so the total covers everything
@@ -371,9 +370,8 @@ public class GUIPlayerDeck : UIMappings
 				_totalNumCards++;
 				if (ownedCards.Contains(card) == false)
 				{
-					Card temp = new Card(card.Id, 0);
 					GUICard guiCard = new GUICard();
-					guiCard.Card = temp;
+					guiCard.Card = new Card(card.Id, 0);
 					LockedCards.Add(guiCard);
 				}
 			}
@@ -388,7 +386,7 @@ public class GUIPlayerDeck : UIMappings
 		// their final lists.
 		SortCards();
 		SortComingSoonCards();
-		LockedCards.Sort(new Comparison<GUICard>(GUICardFilter.CompareArenaUnlock));
+		LockedCards.Sort(GUICardFilter.CompareArenaUnlock);
 
 		GUIArenaManager.Instance.SyncArenas();
 		GUIClanDonations.Instance.BuildCardList();
@@ -431,13 +429,13 @@ public class GUIPlayerDeck : UIMappings
 		switch ((GUICardFilter.FilterType)preferredFilterValue)
 		{
 		case GUICardFilter.FilterType.CompareArenaUnlock:
-			UnusedCards.Sort(new Comparison<GUICard>(GUICardFilter.CompareArenaUnlock));
+			UnusedCards.Sort(GUICardFilter.CompareArenaUnlock);
 			break;
 		case GUICardFilter.FilterType.CompareCost:
-			UnusedCards.Sort(new Comparison<GUICard>(GUICardFilter.CompareCost));
+			UnusedCards.Sort(GUICardFilter.CompareCost);
 			break;
 		case GUICardFilter.FilterType.CompareRarity:
-			UnusedCards.Sort(new Comparison<GUICard>(GUICardFilter.CompareRarity));
+			UnusedCards.Sort(GUICardFilter.CompareRarity);
 			break;
 		default:
 			break;
@@ -447,7 +445,7 @@ public class GUIPlayerDeck : UIMappings
 	private void SortComingSoonCards()
 	{
 		// Sort our coming soon cards
-		ComingSoonCards.Sort(new Comparison<GUICard>(GUICardFilter.CompareReleaseDate));
+		ComingSoonCards.Sort(GUICardFilter.CompareReleaseDate);
 	}
 
 	/// <summary>

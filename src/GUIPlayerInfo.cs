@@ -28,7 +28,7 @@ public class GUIPlayerInfo : UIMappings
 	/// One week in seconds: 60 * 60 * 24 * 7 = 604800. Last-active times above this use the warning
 	/// string.
 	/// </summary>
-	private const long _sOfflineWarningPeriod = (long)(60 * 60 * 24) * 7;
+	private const long _sOfflineWarningPeriod = 60 * 60 * 24 * 7;
 	
 	private static readonly int _sLastActiveHidden = StringUID.GenerateUID("LastActive_Hidden");
 
@@ -109,15 +109,15 @@ public class GUIPlayerInfo : UIMappings
 				BooleanStates,
 				BooleanStates, 
 		},
-		new UIStringMapping.Callback( GetState ) );
+		GetState );
 		
-		AddLabels( typeof(Labels), new UIStringMapping.Callback( GetLabel ) );
+		AddLabels( typeof(Labels), GetLabel );
 		
-		AddValues( typeof(Values), new UIValueMapping.Callback( GetValues ) );
+		AddValues( typeof(Values), GetValues );
 		
-		AddFunctions( typeof(Functions), new UIFunctionMapping.Callback( ExecuteFunction ) );
+		AddFunctions( typeof(Functions), ExecuteFunction );
 		
-		AddObjects( typeof(PlayerObjects), new UIObjectMapping.Callback( GetPlayerObject ) );
+		AddObjects( typeof(PlayerObjects), GetPlayerObject );
 
 	}
 	
@@ -125,9 +125,9 @@ public class GUIPlayerInfo : UIMappings
 	{
 		// This instance is only used to register the mapping names under the category; live data
 		// comes through GUIPlayerInfoManager's instances.
-		GUIPlayerInfo deleteMe = new GUIPlayerInfo( );
-		deleteMe.RegisterMappings( MappingCategory );
-		deleteMe = null;
+		GUIPlayerInfo mappings = new GUIPlayerInfo( );
+		mappings.RegisterMappings( MappingCategory );
+		mappings = null;
 	}
 	
 	private UIObjectInterface GetPlayerObject( int id, int index )
@@ -194,7 +194,7 @@ public class GUIPlayerInfo : UIMappings
 			}
 			else if( Game.Instance.ToolsMode )
 			{
-				if ((int)_player.ClanMemberInfo.MemberRank == (int)ClanMember.Rank.Leader)
+				if (_player.ClanMemberInfo.MemberRank == ClanMember.Rank.Leader)
 				{
 					Singleton<Alert>.Instance.Show( Alert.AlertShownReason.ToolsMistake, "Demote Player Error", "Cannot demote, please Promote another leader", "OK", string.Empty);
 				}
@@ -340,7 +340,7 @@ public class GUIPlayerInfo : UIMappings
 			if ((_player != null) && 
 				(Singleton<PlayerManager>.Instance.DefaultPlayer != null) && 
 				(Singleton<PlayerManager>.Instance.DefaultPlayer.Clan != null) && 
-				((object)_player.Clan == (object)Singleton<PlayerManager>.Instance.DefaultPlayer.Clan))
+				(_player.Clan == Singleton<PlayerManager>.Instance.DefaultPlayer.Clan))
 			{
 				state = GUIMapping.Enabled;
 			}
@@ -511,8 +511,8 @@ public class GUIPlayerInfo : UIMappings
 						}
 						else
 						{
-							int time = (value <= _sOfflineWarningPeriod) ? _sLastActiveTime : _sLastActiveWarning;
-							result = GUIString.FormatString( time, GUIString.GetFormattedTime( value ) );
+							int formatId = (value <= _sOfflineWarningPeriod) ? _sLastActiveTime : _sLastActiveWarning;
+							result = GUIString.FormatString( formatId, GUIString.GetFormattedTime( value ) );
 						}
 					}
 				}
@@ -631,7 +631,7 @@ public class GUIPlayerInfo : UIMappings
 			}
 			// A leader can never be demoted directly; leadership moves only through promoting
 			// someone else.
-			if((int)_player.ClanMemberInfo.MemberRank == (int)ClanMember.Rank.Leader)
+			if(_player.ClanMemberInfo.MemberRank == ClanMember.Rank.Leader)
 			{
 				result = false;
 			}

@@ -34,20 +34,20 @@ public class GUIPlayerInfoManager : UIMappings
 	
 	public GUIPlayerInfoManager( )
 	{
-		AddObjects( typeof(Objects), new UIObjectMapping.Callback( GetObjectEntry ) );
+		AddObjects( typeof(Objects), GetObjectEntry );
 		
-		AddFunctions(typeof(Functions), new UIFunctionMapping.Callback( ExecuteFunction ) );
+		AddFunctions(typeof(Functions), ExecuteFunction );
 		
 		AddStates( typeof(States), 
 			GetBooleanStateTable<States>( ), 
-			new UIStringMapping.Callback( GetState ) );
+			GetState );
 	}
 	
 	public static void RegisterUIMappings()
 	{
-		GUIPlayerInfoManager deleteMe = new GUIPlayerInfoManager( );
-		deleteMe.RegisterMappings( MappingCategory );
-		deleteMe = null;
+		GUIPlayerInfoManager mappings = new GUIPlayerInfoManager( );
+		mappings.RegisterMappings( MappingCategory );
+		mappings = null;
 	}
 
 	public void SetLocalPlayer( Player player )

@@ -33,7 +33,7 @@ public class GUIPromoCrate : GUICrate
         // ReadyForCollection are boolean, CratesAvailable takes "0" to "2". Adding or reordering
         // enum values must keep this list aligned.
         AddStates(typeof(PromoCrateStates), new string[][] { UIMappings.BooleanStates, UIMappings.BooleanStates, new string[] { "0", "1", "2" } }, GetCrateState);
-        AddFunctions(typeof(Function), ExecuteFreeCrate);
+        AddFunctions(typeof(Function), ExecutePromoCrate);
     }
 
     public static void RegisterUIMappings()
@@ -96,7 +96,7 @@ public class GUIPromoCrate : GUICrate
         return returnValue;
     }
 
-    void ExecuteFreeCrate(int function)
+    void ExecutePromoCrate(int function)
     {
         switch ((Function)function)
         {

@@ -24,7 +24,7 @@ public class GUIPromoCrate2 : GUICrate
     {
         // A single boolean state array, matching the single IsAvailable value.
         AddStates(typeof(PromoCrateStates), new string[][] { UIMappings.BooleanStates }, GetCrateState);
-        AddFunctions(typeof(Function), ExecuteFreeCrate);
+        AddFunctions(typeof(Function), ExecutePromoCrate);
     }
 
     public static void RegisterUIMappings()
@@ -54,7 +54,7 @@ public class GUIPromoCrate2 : GUICrate
         return returnValue;
     }
 
-    void ExecuteFreeCrate(int function)
+    void ExecutePromoCrate(int function)
     {
         switch ((Function)function)
         {

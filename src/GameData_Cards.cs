@@ -91,7 +91,7 @@ public class GameData_Cards : GameData<GameData_Cards>
         {
             definition.UnitShieldDefinition = new UnitShieldDefinition();
             definition.UnitShieldDefinition.ShieldId = GetString("ShieldId");
-            definition.UnitShieldDefinition.ShielededMaxRotation = GetFixedFloat("ShieldedMaxRotation", FixedFloat.Zero);
+            definition.UnitShieldDefinition.ShieldedMaxRotation = GetFixedFloat("ShieldedMaxRotation", FixedFloat.Zero);
         }
 
         if (HasValue("Speed"))
@@ -225,7 +225,7 @@ public class GameData_Cards : GameData<GameData_Cards>
             damage.Damage = GetFixedFloat(prefix + "Damage");
             damage.ImpactType = GetEnum(prefix + "ImpactType", DamageDefinition.DamageImpactType.Direct);
             damage.ImpactScale = GetFixedFloat(prefix + "ImpactScale", FixedFloat.Zero);
-            damage.ArmourPenatration = GetFixedFloat(prefix + "ArmourPenetration", FixedFloat.Zero);
+            damage.ArmourPenetration = GetFixedFloat(prefix + "ArmourPenetration", FixedFloat.Zero);
         }
         return damage;
     }

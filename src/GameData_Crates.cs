@@ -24,7 +24,7 @@ public class GameData_Crates : GameData<GameData_Crates>
     {
         CrateDefinition crate = new CrateDefinition();
         crate.Id = GetString("Id");
-        crate.CreateArt = GetString("CrateArt", string.Empty);
+        crate.CrateArt = GetString("CrateArt", string.Empty);
         crate.WorldModel = GetString("WorldModel", string.Empty);
         crate.OpenDuration = GetLong("OpenDuration", 0);
         crate.DisplayInShop = GetBool("DisplayInShop", false);

@@ -44,7 +44,7 @@ public class GameData_IAPs : GameData<GameData_IAPs>
         }
     }
 
-    public int GetNumPremimumIAPs()
+    public int GetNumPremiumIAPs()
     {
         return _premiumIAPs.Count;
     }

@@ -19,12 +19,12 @@ public class GameSimulation
 	public event SimulationLogicUpdater UpdateSimulation {
 		add {
 			// Duplicates are allowed; remove takes out only the first matching entry.
-			_simluationDelegates.Add(value);
+			_simulationDelegates.Add(value);
 		}
 		remove {
-			int index = _simluationDelegates.IndexOf(value);
+			int index = _simulationDelegates.IndexOf(value);
 			if(index != -1) {
-				_simluationDelegates.RemoveAt(index);	
+				_simulationDelegates.RemoveAt(index);	
 				// update the list iterator if we remove a delegate that hasn't
 				// been called yet
 				if(_updatingDelegate >= index)
@@ -49,12 +49,12 @@ public class GameSimulation
 
 	public event SimulationLogicUpdater PostUpdateSimulation {
 		add {
-			_postSimluationDelegates.Add(value);
+			_postSimulationDelegates.Add(value);
 		}
 		remove {
-			int index = _postSimluationDelegates.IndexOf(value);
+			int index = _postSimulationDelegates.IndexOf(value);
 			if(index != -1) {
-				_postSimluationDelegates.RemoveAt(index);	
+				_postSimulationDelegates.RemoveAt(index);	
 				// update the list iterator if we remove a delegate that hasn't
 				// been called yet
 				if(_postUpdatingDelegate >= index)
@@ -106,7 +106,7 @@ public class GameSimulation
     {
         // fix the time to approximately the start time and catch up
         // occasionally send an update! this creates a loading effect.
-        DateTime startTime = _realTime - _threeSecondTimeSpan;
+        DateTime startTime = _realTime - _fourSecondTimeSpan;
         
         // let the start time hit the game start time (when the first player starts).
         while(startTime < _baseTime)
@@ -243,9 +243,9 @@ public class GameSimulation
 
 	public void Shutdown() 
     {
-		_simluationDelegates.Clear();
+		_simulationDelegates.Clear();
 		_frameDelegates.Clear();
-		_postSimluationDelegates.Clear();
+		_postSimulationDelegates.Clear();
 		if(ReferenceEquals(Instance, this))
         {
 			Instance = null;
@@ -259,20 +259,20 @@ public class GameSimulation
 		// Indices are fields so the remove accessors can move them back when a listener removes
 		// itself or an earlier one mid-step, keeping the next listener from being skipped.
 		_updatingDelegate = 0;
-		while(_updatingDelegate < _simluationDelegates.Count) {
-			_simluationDelegates[_updatingDelegate](_simulationStep);
+		while(_updatingDelegate < _simulationDelegates.Count) {
+			_simulationDelegates[_updatingDelegate](_simulationStep);
 			_updatingDelegate++;
 		}
 
 		_postUpdatingDelegate = 0;
-		while(_postUpdatingDelegate < _postSimluationDelegates.Count) {
-			_postSimluationDelegates[_postUpdatingDelegate](_simulationStep);
+		while(_postUpdatingDelegate < _postSimulationDelegates.Count) {
+			_postSimulationDelegates[_postUpdatingDelegate](_simulationStep);
 			_postUpdatingDelegate++;
 		}
 	}
 
-	public void SetTimeMultiplier(double timeMultipler) {
-		_timeMultiplier = timeMultipler;
+	public void SetTimeMultiplier(double timeMultiplier) {
+		_timeMultiplier = timeMultiplier;
 	}
 	
 	public double TimeMultiplier {
@@ -317,18 +317,15 @@ public class GameSimulation
 		}
 	}
 
-	// This is a simulation step of 40ms: FixedDouble works at the 10000 scale:
+	// This is a simulation step of 40ms: FixedFloat works at the 10000 scale:
     // it represents 400 * (10000 ^ -1) =  .04 (40ms in simulation time)
     readonly FixedFloat _simulationStep = FixedFloat.FromFixedValue(400);
 	readonly TimeSpan _simulationStepTimeSpan = TimeSpan.FromTicks((int)(0.04 * TimeSpan.TicksPerSecond));
 	readonly TimeSpan _frameTimeSpan = TimeSpan.FromTicks((int)(0.25 * TimeSpan.TicksPerSecond));
-	/// <summary>
-	/// Despite the name, this is four seconds.
-	/// </summary>
-	readonly TimeSpan _threeSecondTimeSpan = TimeSpan.FromTicks((int)(4 * TimeSpan.TicksPerSecond));
+	readonly TimeSpan _fourSecondTimeSpan = TimeSpan.FromTicks(4 * TimeSpan.TicksPerSecond);
     
-	List<SimulationLogicUpdater> _simluationDelegates = new List<SimulationLogicUpdater>();
-	List<SimulationLogicUpdater> _postSimluationDelegates = new List<SimulationLogicUpdater>();
+	List<SimulationLogicUpdater> _simulationDelegates = new List<SimulationLogicUpdater>();
+	List<SimulationLogicUpdater> _postSimulationDelegates = new List<SimulationLogicUpdater>();
 	List<Action> _frameDelegates = new List<Action>();
 	int _instanceId = -1;
 	

@@ -2,7 +2,7 @@ public class MatchMakingActivePartition {
 
 	private int _partition;
 	private MatchMakingResult _matchMakingParent;
-	private MultiplayerRoom _roomWatingIn;
+	private MultiplayerRoom _roomWaitingIn;
 	private MultiplayerRoomSearch _roomSearch;
 	private int _searchAttempt;
 	private bool _connected;
@@ -48,17 +48,17 @@ public class MatchMakingActivePartition {
 					}
 				}
 
-				if (_roomWatingIn != null)
+				if (_roomWaitingIn != null)
 				{
-					if (_roomWatingIn.State == MultiplayerRoom.RoomState.Connected)
+					if (_roomWaitingIn.State == MultiplayerRoom.RoomState.Connected)
 					{
 						// Disconnect() can arrive while a join is pending; the room that connects
 						// afterwards is closed instead of used.
 						if (_disconnected)
 						{
-							_roomWatingIn.Disconnect();
-							_roomWatingIn.MessageHandlers -= OnMessage;
-							_roomWatingIn = null;
+							_roomWaitingIn.Disconnect();
+							_roomWaitingIn.MessageHandlers -= OnMessage;
+							_roomWaitingIn = null;
 						}
 						else
 						{
@@ -71,31 +71,31 @@ public class MatchMakingActivePartition {
 							_lastTick = ServerAPI_Time.Now;
 						}
 					}
-					else if (_roomWatingIn.State == MultiplayerRoom.RoomState.Error ||
-						_roomWatingIn.State == MultiplayerRoom.RoomState.LostConnection)
+					else if (_roomWaitingIn.State == MultiplayerRoom.RoomState.Error ||
+						_roomWaitingIn.State == MultiplayerRoom.RoomState.LostConnection)
 					{
 						UnityEngine.Debug.Log("Player: " + _matchMakingParent.PlayerId + " Room Connect Error:" + _matchMakingParent.TimeInQueue);
 						//Ok, redo the search?
 						SearchForRooms();
-						_roomWatingIn.MessageHandlers -= OnMessage;
-						_roomWatingIn = null;
+						_roomWaitingIn.MessageHandlers -= OnMessage;
+						_roomWaitingIn = null;
 					}
 				}
 			}
 			else
 			{
-				if (_roomWatingIn != null)
+				if (_roomWaitingIn != null)
 				{
-					if (_roomWatingIn.State == MultiplayerRoom.RoomState.LostConnection ||
-					_roomWatingIn.State == MultiplayerRoom.RoomState.Error)
+					if (_roomWaitingIn.State == MultiplayerRoom.RoomState.LostConnection ||
+					_roomWaitingIn.State == MultiplayerRoom.RoomState.Error)
 					{
 						_connected = false;
 						// The lock handler gets both notifications before the room reference is
 						// dropped.
 						_matchMakingParent.LockHandler.PartitionDisconnected(this);
 						_matchMakingParent.LockHandler.DisconnectPartition(this);
-						_roomWatingIn.MessageHandlers -= OnMessage;
-						_roomWatingIn = null;
+						_roomWaitingIn.MessageHandlers -= OnMessage;
+						_roomWaitingIn = null;
 
 						SearchForRooms();
 					}
@@ -124,7 +124,7 @@ public class MatchMakingActivePartition {
 		// Messages sent while not connected are dropped without notice.
 		if (_connected)
 		{
-			_roomWatingIn.Send(message);
+			_roomWaitingIn.Send(message);
 		}
 	}
 
@@ -134,11 +134,11 @@ public class MatchMakingActivePartition {
 		_disconnected = true;
 
 		// A room still joining is closed as well as a connected one.
-		if (_roomWatingIn != null)
+		if (_roomWaitingIn != null)
 		{
-			_roomWatingIn.MessageHandlers -= OnMessage;
-			_roomWatingIn.Disconnect();
-			_roomWatingIn = null;
+			_roomWaitingIn.MessageHandlers -= OnMessage;
+			_roomWaitingIn.Disconnect();
+			_roomWaitingIn = null;
 
 			_connected = false;
 		}
@@ -156,7 +156,7 @@ public class MatchMakingActivePartition {
 	{
 		// Disconnect dropped the search and the room, so a new search starts here.
 		_disconnected = false;
-		if (_roomSearch == null && _roomWatingIn == null)
+		if (_roomSearch == null && _roomWaitingIn == null)
 		{
 			SearchForRooms();
 		}
@@ -226,24 +226,24 @@ public class MatchMakingActivePartition {
 		{
 			// Rooms whose id does not end in a number are left out of both the totals and the
 			// weighting.
-			int index2 = GetRoomIndex(currentRoomList[index]);
-			if (index2 < 0)
+			int listedRoomIndex = GetRoomIndex(currentRoomList[index]);
+			if (listedRoomIndex < 0)
 			{
 				continue;
 			}
 
 			int playerCount = currentRoomList[index].OnlineUsers;
-			float weightedPlayerCount = RoomJoinRate(currentRoomList[index]);
-			int totalWeightedPlayers = playerCount + (int)weightedPlayerCount;
+			float joinRate = RoomJoinRate(currentRoomList[index]);
+			int totalWeightedPlayers = playerCount + (int)joinRate;
 			totalPlayers += playerCount;
-			totalJoinRate += weightedPlayerCount;
+			totalJoinRate += joinRate;
 
-			highestRoomIndex = UnityEngine.Mathf.Max(highestRoomIndex, index2);
+			highestRoomIndex = UnityEngine.Mathf.Max(highestRoomIndex, listedRoomIndex);
 
 			// Weight is the number of free places out of 20, counting the room's JoinRate as extra
 			// occupants. Example: 12 online plus JoinRate 1 gives 20 - 13 = 7; full rooms get 0.
-			roomWeighting[index2] = UnityEngine.Mathf.Max(20 - totalWeightedPlayers, 0);
-			weightTotal += roomWeighting[index2];
+			roomWeighting[listedRoomIndex] = UnityEngine.Mathf.Max(20 - totalWeightedPlayers, 0);
+			weightTotal += roomWeighting[listedRoomIndex];
 		}
 
 		int totalWaitingPlayers = (int)(totalPlayers + totalJoinRate);
@@ -295,11 +295,11 @@ public class MatchMakingActivePartition {
 
 		id = id.Replace('.', '_');
 
-		_roomWatingIn = ServerAPI_Multiplayer.CreateOrJoinRoom("MatchMaking",
+		_roomWaitingIn = ServerAPI_Multiplayer.CreateOrJoinRoom("MatchMaking",
 			id,
 			GetCreateRoomData(), GetPlayerJoinData());
 
-		_roomWatingIn.MessageHandlers += OnMessage;
+		_roomWaitingIn.MessageHandlers += OnMessage;
 	}
 
 	private int

@@ -33,11 +33,10 @@ public class ToolProcess_Demote : ToolProcess_PlayerModification
             }
             else if (player.ClanMemberInfo.MemberRank < ClanMember.Rank.Member)
             {
-                ClanMember.Rank oldRank = player.ClanMemberInfo.MemberRank + 1;
+                ClanMember.Rank newRank = player.ClanMemberInfo.MemberRank + 1;
 
-                string rank = oldRank.ToString();
                 // Promote takes the target rank's name, so it also handles demotion.
-                player.Clan.Management.Promote(player.Id, rank);
+                player.Clan.Management.Promote(player.Id, newRank.ToString());
             }
         }
 	}

@@ -21,9 +21,8 @@ public class ToolProcess_Promote : ToolProcess_PlayerModification
         if (player.ClanMemberInfo != null && player.ClanMemberInfo.MemberRank != ClanMember.Rank.Leader)
         {
             // Lower values are higher ranks, so subtracting 1 moves one rank up.
-            ClanMember.Rank oldRank = player.ClanMemberInfo.MemberRank - 1;
-            string rank = oldRank.ToString();
-            player.Clan.Management.Promote(player.Id, rank);
+            ClanMember.Rank newRank = player.ClanMemberInfo.MemberRank - 1;
+            player.Clan.Management.Promote(player.Id, newRank.ToString());
 
             // A co-leader promoted here takes the Leader rank, so the current leader is demoted
             // through ToolManager.

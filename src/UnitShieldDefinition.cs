@@ -1,13 +1,13 @@
 /// <summary>
 /// A shield a unit carries in front of it. The shield is an entity of its own (ShieldId in the
-/// cards table) with its own health and armour; ShielededMaxRotation is the unit's turn rate, in
+/// cards table) with its own health and armour; ShieldedMaxRotation is the unit's turn rate, in
 /// radians per second, while shielded.
 /// </summary>
 public class UnitShieldDefinition
 {
     private EntityDefinition _shieldDefinition;
     private string _shieldId;
-    private FixedFloat _shielededMaxRotation;
+    private FixedFloat _shieldedMaxRotation;
 
     public string ShieldId
     {
@@ -15,10 +15,10 @@ public class UnitShieldDefinition
         set { _shieldId = value; }
     }
 
-    public FixedFloat ShielededMaxRotation
+    public FixedFloat ShieldedMaxRotation
     {
-        get { return _shielededMaxRotation; }
-        set { _shielededMaxRotation = value; }
+        get { return _shieldedMaxRotation; }
+        set { _shieldedMaxRotation = value; }
     }
 
     public EntityDefinition ShieldDefinition
