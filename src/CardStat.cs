@@ -179,7 +179,7 @@ public class CardStat
 			break;
 		case CardStatType.DeployCount:
 			// Mirrors the spawned-unit rule above. Without a spawner, the card's own count is
-			// shown instead. An index beyond SpawnCounts leaves baseValue.
+			// shown instead. An index beyond SpawnCounts leaves zero.
 			if (definition.DeployDefinition.DeployCount == 0 || StatsFromSpawned)
 			{
 				if (definition.SpawnerDefinition != null)
@@ -203,7 +203,7 @@ public class CardStat
 			if (definition.SpawnerDefinition != null && definition.SpawnerDefinition.SpawnTimeOverloads != null && definition.SpawnerDefinition.SpawnTimeOverloads.Length > 0)
 			{
 				// Shows the largest overload time, not a sum. For overloads of 2, 5 and 3 it shows
-				// 5. Negative entries never beat the starting baseValue.
+				// 5. Negative entries never beat the starting zero.
 				for (int i = 0; i < definition.SpawnerDefinition.SpawnTimeOverloads.Length; i++)
 				{
 					if (definition.SpawnerDefinition.SpawnTimeOverloads[i] > baseValue)
@@ -324,7 +324,7 @@ public class CardStat
 			if (entityDefinition.CommandPointGeneratorDefinition != null)
 			{
 				// Shows seconds per command point, the inverse of the rate. For example, 0.5
-				// points per second shows 2. A rate of baseValue is not guarded.
+				// points per second shows 2. A rate of zero is not guarded.
 				baseValue = FixedFloat.One / entityDefinition.CommandPointGeneratorDefinition.CommandPointsPerSecond;
 			}
 			break;
@@ -332,7 +332,7 @@ public class CardStat
 		{
 			// Lifetime is BaseHealth divided by the health lost per second. For example, with 200
 			// health and a 0.1 decay, that is 200 / 20, giving 10. HealthDefinition must exist and
-			// the decay must be non-baseValue.
+			// the decay must be non-zero.
 			FixedFloat value = entityDefinition.HealthDefinition.HealthDecayPercentage * entityDefinition.HealthDefinition.BaseHealth;
 			baseValue = entityDefinition.HealthDefinition.BaseHealth / value;
 			break;
