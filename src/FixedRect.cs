@@ -24,7 +24,7 @@ public class FixedRect
 	}
 
 	/// <summary>
-	/// Create a FRect which is identical to otherRect
+	/// Create a FixedRect which is identical to otherRect
 	/// </summary>
 	/// <param name="otherRect"></param>
 	public FixedRect(FixedRect otherRect)
